@@ -1,0 +1,34 @@
+///-------------------------------------------------
+/// Seed Draggable Item Container Manager
+///-------------------------------------------------
+
+using UnityEngine;
+
+public class SeedDraggableItemContainerManager : DraggableItemContainerManager 
+{
+
+	#region Protected Variables
+	[SerializeField]
+	protected SeedTrayController m_SeedTray;
+	#endregion
+
+	/// <summary>
+	/// Rauses the on clone event.
+	/// </summary>
+	protected override void OnClone(ItemContainer oldItemContainer, ItemContainer newItemContainer)
+	{
+		//don't know if we actually need this, but its probably good to
+		//explicitly set the seedtray if we need to
+		if(m_CurrentDraggableItemContainer != null)
+		{
+			// Assumes the container has a GardenDraggableItemContainer component. A non-seed
+			// entity becomes null through "as" and then throws on the assignment.
+			DraggableEntity entity = m_CurrentDraggableItemContainer.GetComponent<GardenDraggableItemContainer>().CurrentDraggableEntity;
+
+			if(entity != null)
+			{
+				(entity as SeedDraggableEntity).SeedTray = m_SeedTray;
+			}
+		}
+	}
+}
