@@ -50,7 +50,7 @@ public class CustomSelectionState : SelectionState
 				if ( draggable.IsPlacedOnGarden )
 				{
 					draggable.OnTouchBegan( pos );
-					m_NextStateID = eStateId.ENTITYDRAG_STATE;
+					m_NextStateID = WorldMap.Touch.eStateId.ENTITYDRAG_STATE;
 					m_IsDone = true;
 				}
 			}
@@ -102,7 +102,7 @@ public class CustomSelectionState : SelectionState
 		{
 			if(!m_IsDone)
 			{
-				m_NextStateID = eStateId.CAMERADRAG_STATE;
+				m_NextStateID = WorldMap.Touch.eStateId.CAMERADRAG_STATE;
 				m_IsDone = true;
 			}
 		}

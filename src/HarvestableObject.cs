@@ -85,7 +85,7 @@ public class HarvestableObject : SubjectObserver
 		if ( m_UpdatePhysics )
 		{
 			
-			PhysicsController.UpdatePhysicData( m_Physicsdata );
+			PhysicsController.UpdatePhysicData( m_Physicsdata, true, Vector3.zero );
 			transform.position += m_Physicsdata.deltaPositionInMivilinMeter;
 			// Landing is detected only by dropping below the target height, so the launch velocity
 			// must carry the item above the target and then bring it down through it.

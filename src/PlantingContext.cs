@@ -165,7 +165,7 @@ public class PlantingContext : Context
                                                                  m_DragHintTarget,
                                                                  HINT_OFFSET,
                                                                  GameEnums.eHintDirection.UP,
-                                                                 hintLifeTime: TAP_HINT_TIMER);
+                                                                 preDelay: TAP_HINT_TIMER);
         }
     }
 
@@ -179,7 +179,7 @@ public class PlantingContext : Context
                                                                  m_DragHintTarget,
                                                                  HINT_OFFSET,
                                                                  GameEnums.eHintDirection.UP,
-                                                                 hintLifeTime: TAP_HINT_TIMER);
+                                                                 preDelay: TAP_HINT_TIMER);
         }
 
     }

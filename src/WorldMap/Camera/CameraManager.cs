@@ -19,6 +19,8 @@ namespace WorldMap.Camera
         private UnityEngine.Camera m_Camera;
         [SerializeField]
         private float m_WorldBounderiesMargin;
+        [SerializeField]
+        private UnityEngine.Camera m_GUICamera;
 
 
         public static CameraManager Instance
@@ -54,6 +56,16 @@ namespace WorldMap.Camera
         public UnityEngine.Camera Camera
         {
             get { return m_Camera; }
+        }
+
+        public UnityEngine.Camera MainCamera
+        {
+            get { return m_Camera; }
+        }
+
+        public UnityEngine.Camera GUICamera
+        {
+            get { return m_GUICamera; }
         }
             
         protected virtual void Awake()

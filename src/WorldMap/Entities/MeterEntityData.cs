@@ -7,7 +7,7 @@ namespace WorldMap.Entities
     /// <summary>
     /// Saved form of a MeterEntity: only the victory count is added to the base attributes.
     /// </summary>
-    public class MeterEntityData : WorldMap.Entities.EntityData
+    public class MeterEntityData : EntityData
     {
         protected const string CURRENT_VICTORY_PROGRESSION_KEY = "CurrentVictoryProgression";
 

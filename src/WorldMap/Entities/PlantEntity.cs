@@ -171,7 +171,7 @@ namespace WorldMap.Entities
 			// 7_0 through 7_3.
 			for(int i=0; i<MAX_CANVASES; i++)
 			{
-				string path = Path.Combine(GameConstants.SPRINKLES_IMAGES_PATH, EntityID + "_" + i);
+				string path = System.IO.Path.Combine(GameConstants.SPRINKLES_IMAGES_PATH, EntityID + "_" + i);
 				File.Delete(path);
 			}
 

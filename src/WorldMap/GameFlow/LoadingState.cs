@@ -24,6 +24,8 @@ namespace WorldMap.GameFlow
 					entity.Load();
 				}
 			}
+
+			m_IsDone = true;
 		}
 
 		public override void OnEnd()

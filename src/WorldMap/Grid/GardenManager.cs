@@ -224,7 +224,7 @@ namespace WorldMap.Grid
             // Runs before the new plant is registered, so the count does not yet include it.
             TelemetryFullyPlantedGarden();
             
-            if (seedData.m_SeedType == WorldMap.Grid.GameEnums.eSeedType.MIXED)
+            if (seedData.m_SeedType == global::GameEnums.eSeedType.MIXED)
             {
                 SingletonComponent<SeedManager>.Instance.CurrentMixedSeedData = null;
             }

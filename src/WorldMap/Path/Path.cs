@@ -119,7 +119,7 @@ namespace WorldMap.Path
         {
             foreach (var point in m_Points)
             {
-                FactoryManager.Instance.Recycle(point);
+                FactoryManager.Instance.Recycle<Point>(point);
             }
 
             if (m_Gizmo != null)
@@ -137,7 +137,7 @@ namespace WorldMap.Path
         {
             if (m_AutoDeletePath && (m_Points.Count == 0))
             {
-                FactoryManager.Instance.Recycle(this);
+                FactoryManager.Instance.Recycle<Path>(this);
             }
         }
 
@@ -178,7 +178,7 @@ namespace WorldMap.Path
                     B.ParentPath = null;
                     B.OnPointReached -= AutoDeletePoint;
                     m_Points.Remove(B);
-                    FactoryManager.Instance.Recycle(B);
+                    FactoryManager.Instance.Recycle<Point>(B);
 
                     // Set next B point
                     B = A.NextPoint;
@@ -343,7 +343,7 @@ namespace WorldMap.Path
         {
             point.OnPointReached -= AutoDeletePoint;
             m_Points.Remove(point);
-            FactoryManager.Instance.Recycle(point);
+            FactoryManager.Instance.Recycle<Point>(point);
 
             // Check to see if the path should be auto deleted
             CheckAutoDeletePath();

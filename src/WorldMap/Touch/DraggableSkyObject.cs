@@ -66,7 +66,8 @@ namespace WorldMap.Touch
       IDLE,
       DRAGGING,
       RETURNING,
-      RESET
+      RESET,
+      RAIN = IDLE // the cloud's name for its resting state
     }
 
     #endregion

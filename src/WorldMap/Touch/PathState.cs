@@ -111,7 +111,7 @@ namespace WorldMap.Touch
 
 			FinalizeAutoDeletePathState ();
 
-			TouchManager.Instance.CancelAllTouches();
+			global::TouchManager.Instance.CancelAllTouches();
 
 		}
 

@@ -66,7 +66,7 @@ namespace WorldMap.Touch
 		{
 			base.OnEnd ();
 
-			TouchManager.Instance.CancelAllTouches();
+			global::TouchManager.Instance.CancelAllTouches();
 		}
 
 		public override void OnTouchMove (TouchEvent touchEvent)

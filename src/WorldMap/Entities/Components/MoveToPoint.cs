@@ -151,11 +151,11 @@ namespace WorldMap.Entities.Components
         {
             if (m_TargetPoint != null)
             {
-                FactoryManager.Instance.Recycle(m_TargetPoint.ParentPath);
+                FactoryManager.Instance.Recycle<Path.Path>(m_TargetPoint.ParentPath);
             }
             else if (m_CurrentPoint != null)
             {
-                FactoryManager.Instance.Recycle(m_CurrentPoint.ParentPath);
+                FactoryManager.Instance.Recycle<Path.Path>(m_CurrentPoint.ParentPath);
             }
 
             m_CurrentPoint = null;

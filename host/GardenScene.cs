@@ -1,0 +1,130 @@
+using System.Collections.Generic;
+using UnityEngine;
+using WorldMap.Entities;
+using WorldMap.Grid;
+using static Host.Wiring;
+
+namespace Host
+{
+	/// <summary>
+	/// Builds what the garden scene would hold, with the game's own classes and the fields the scene
+	/// sets, and registers the prefabs the game loads by path.
+	/// </summary>
+	public static class GardenScene
+	{
+		public const string INTRO_CLIP = "Intro";
+
+		public static UnityEngine.Camera MainCamera;
+		public static GardenManager Garden;
+		public static WorldMap.GameFlow.GameFlowManager GameFlow;
+
+		public static void Build()
+		{
+			Screen.width = 1024;
+			Screen.height = 768;
+			BuildCameras();
+			BuildTouch();
+			BuildWorldMap();
+			BuildGameFlow();
+			BuildGarden();
+			Load();
+		}
+
+		private static void BuildCameras()
+		{
+			GameObject cameraObject = Object("Main Camera");
+			cameraObject.tag = "MainCamera";
+			cameraObject.transform.position = new Vector3(0, 0, -1000);
+			MainCamera = Add<UnityEngine.Camera>(cameraObject);
+			MainCamera.orthographicSize = 384;
+			// The intro clip the flow's intro state plays on the camera.
+			Animation intro = Add<Animation>(cameraObject);
+			intro.AddClip(new AnimationClip(INTRO_CLIP, 1f), INTRO_CLIP);
+			intro.playAutomatically = false;
+
+			GameObject guiObject = Object("GUI Camera");
+			guiObject.transform.position = new Vector3(0, 0, -1000);
+			UnityEngine.Camera guiCamera = Add<UnityEngine.Camera>(guiObject);
+			guiCamera.orthographicSize = 384;
+
+			GameObject manager = Object("CameraManager");
+			CustomCameraContext context = Add<CustomCameraContext>(manager,
+				("m_ParallaxLayers", new List<ParallaxLayer>()),
+				("m_ItemsToReposition", new List<WorldMap.Input.WorldMapRepositioner>()));
+			Add<CustomCameraManager>(manager, ("m_Context", (Context)context), ("m_Camera", MainCamera), ("m_GUICamera", guiCamera));
+			State<WorldMap.Camera.LoadingState>(manager, "m_CameraStateId", "LOADING_STATE");
+			State<WorldMap.Camera.SnapToPositionState>(manager, "m_CameraStateId", "SNAPTOPOSITION_STATE");
+			State<WorldMap.Camera.AnimationState>(manager, "m_CameraStateId", "ANIMATION_STATE");
+			State<WorldMap.Camera.MoveToPositionState>(manager, "m_CameraStateId", "MOVETOPOSITION_STATE");
+			State<WorldMap.Camera.FollowObjectState>(manager, "m_CameraStateId", "FOLLOWOBJECT_STATE");
+			State<WorldMap.Camera.FollowPathState>(manager, "m_CameraStateId", "FOLLOWPATH_STATE");
+		}
+
+		private static void BuildTouch()
+		{
+			Object("TouchInput", null, typeof(TouchManager));
+
+			GameObject manager = Object("TouchManager");
+			WorldMap.Touch.TouchContext context = Add<WorldMap.Touch.TouchContext>(manager);
+			// The ground: a collider under every touch that does not follow the finger.
+			GameObject ground = Object("Ground", manager.transform);
+			Add<BoxCollider>(ground).size = new Vector3(100000, 100000, 1);
+			WorldMap.Touch.TouchableCollider touchable = Add<WorldMap.Touch.TouchableCollider>(ground,
+				("m_IsDraggable", false), ("m_TargetCamera", MainCamera));
+			Add<WorldMap.Touch.TouchManager>(manager, ("m_Context", context), ("m_TouchableCollider", touchable));
+			State<WorldMap.Touch.LoadingState>(manager, "m_TouchStateId", "LOADING_STATE");
+			State<WorldMap.Touch.BlockState>(manager, "m_TouchStateId", "BLOCK_STATE");
+			State<CustomSelectionState>(manager, "m_TouchStateId", "SELECTION_STATE");
+			State<WorldMap.Touch.CustomCameraDragState>(manager, "m_TouchStateId", "CAMERADRAG_STATE");
+			State<WorldMap.Touch.PinchZoomState>(manager, "m_TouchStateId", "PINCHZOOM_STATE");
+			State<WorldMap.Touch.EntityDragState>(manager, "m_TouchStateId", "ENTITYDRAG_STATE");
+			State<WorldMap.Touch.PathState>(manager, "m_TouchStateId", "PATH_STATE");
+		}
+
+		private static void BuildWorldMap()
+		{
+			Add<WorldMap.WorldMapManager>(Object("WorldMapManager"), ("m_WorldMapSize", new Rect(0, 0, 1024 * 8, 768 * 2)));
+			Add<EntityManager>(Object("EntityManager"));
+		}
+
+		private static void BuildGameFlow()
+		{
+			GameObject manager = Object("GameFlowManager");
+			WorldMap.GameFlow.GameFlowContext context = Add<WorldMap.GameFlow.GameFlowContext>(manager);
+			GameFlow = Add<WorldMap.GameFlow.GameFlowManager>(manager, ("m_Context", (Context)context));
+			State<WorldMap.GameFlow.LoadingState>(manager, "m_GameFlowStateId", "LOADING_STATE");
+			State<WorldMap.GameFlow.IntroState>(manager, "m_GameFlowStateId", "INTRO_STATE").GetType();
+			Set(manager.GetComponentInChildren<WorldMap.GameFlow.IntroState>(true), ("m_IntroClipName", INTRO_CLIP));
+			State<WorldMap.GameFlow.RunningState>(manager, "m_GameFlowStateId", "RUNNING_STATE");
+			State<WorldMap.GameFlow.PayoffState>(manager, "m_GameFlowStateId", "PAYOFF_STATE");
+		}
+
+		private static void BuildGarden()
+		{
+			Add<ConfigurationManager>(Object("ConfigurationManager"));
+			Add<AudioManager>(Object("AudioManager"));
+			Add<VOController>(Object("VOController"));
+			Add<InactivityVOController>(Object("InactivityVOController"));
+			Add<ThoughtBubbleManager>(Object("ThoughtBubbleManager"));
+
+			GameObject garden = Object("Garden");
+			Transform plants = Object("Plants", garden.transform).transform;
+			Transform decorations = Object("Decorations", garden.transform).transform;
+			CloudManager clouds = Add<CloudManager>(Object("Clouds", garden.transform));
+			Garden = Add<GardenManager>(garden,
+				("m_PlantContainer", plants),
+				("m_DecorativeContainer", decorations),
+				("m_CloudManager", clouds),
+				("m_Initializers", new List<Initializer>()),
+				("m_FadeEntities", new List<Entity>()));
+		}
+
+		/// <summary>
+		/// A state on its own child of the context, with the id field its class reads.
+		/// </summary>
+		private static T State<T>(GameObject context, string idField, string id) where T : Component
+		{
+			return Add<T>(Object(id, context.transform), (idField, id));
+		}
+	}
+}

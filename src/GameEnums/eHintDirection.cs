@@ -1,0 +1,13 @@
+namespace GameEnums
+{
+	/// <summary>
+	/// Direction a swipe hint moves from its start position.
+	/// </summary>
+	public enum eHintDirection
+	{
+		UP,
+		DOWN,
+		LEFT,
+		RIGHT
+	}
+}

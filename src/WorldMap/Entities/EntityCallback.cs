@@ -1,0 +1,4 @@
+namespace WorldMap.Entities
+{
+	public delegate void EntityCallback(Entity entity);
+}

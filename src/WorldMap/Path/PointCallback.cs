@@ -1,0 +1,4 @@
+namespace WorldMap.Path
+{
+	public delegate void PointCallback(Point point);
+}

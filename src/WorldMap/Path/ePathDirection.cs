@@ -1,0 +1,11 @@
+namespace WorldMap.Path
+{
+	/// <summary>
+	/// Which way along a path an entity moves.
+	/// </summary>
+	public enum ePathDirection
+	{
+		Forward,
+		Backward,
+	}
+}
