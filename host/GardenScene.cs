@@ -14,7 +14,13 @@ namespace Host
 	{
 		public const string INTRO_CLIP = "Intro";
 
-		public static UnityEngine.Camera MainCamera;
+		public const int GUI_LAYER = 8, DRAGGABLE_ITEM_LAYER = 9, SPRINKLE_LAYER = 10, UI_LAYER = 5;
+
+		/// <summary>
+		/// The garden's camera (the world map camera, tagged MainCamera), the GUI camera, and the
+		/// app's own main camera that the garden view turns off while it shows.
+		/// </summary>
+		public static UnityEngine.Camera MainCamera, GUICamera, AppCamera;
 		public static GardenManager Garden;
 		public static WorldMap.GameFlow.GameFlowManager GameFlow;
 
@@ -27,16 +33,30 @@ namespace Host
 			BuildWorldMap();
 			BuildGameFlow();
 			BuildGarden();
+			GardenSky.Build();
+			GardenUI.Build();
 			Load();
 		}
 
 		private static void BuildCameras()
 		{
-			GameObject cameraObject = Object("Main Camera");
+			LayerMask.Register(GUI_LAYER, "GUI");
+			LayerMask.Register(DRAGGABLE_ITEM_LAYER, "DraggableItemLayer");
+			LayerMask.Register(SPRINKLE_LAYER, "Sprinkle");
+			int uiLayers = (1 << UI_LAYER) | (1 << GUI_LAYER) | (1 << DRAGGABLE_ITEM_LAYER) | (1 << SPRINKLE_LAYER);
+
+			GameObject appCameraObject = Object("App Camera");
+			AppCamera = Add<UnityEngine.Camera>(appCameraObject);
+			AppCamera.cullingMask = 0;
+			Add<AudioListener>(appCameraObject);
+
+			GameObject cameraObject = Object("Garden Camera");
 			cameraObject.tag = "MainCamera";
 			cameraObject.transform.position = new Vector3(0, 0, -1000);
 			MainCamera = Add<UnityEngine.Camera>(cameraObject);
 			MainCamera.orthographicSize = 384;
+			MainCamera.cullingMask = ~uiLayers;
+			Add<AudioListener>(cameraObject).enabled = false;
 			// The intro clip the flow's intro state plays on the camera.
 			Animation intro = Add<Animation>(cameraObject);
 			intro.AddClip(new AnimationClip(INTRO_CLIP, 1f), INTRO_CLIP);
@@ -44,14 +64,16 @@ namespace Host
 
 			GameObject guiObject = Object("GUI Camera");
 			guiObject.transform.position = new Vector3(0, 0, -1000);
-			UnityEngine.Camera guiCamera = Add<UnityEngine.Camera>(guiObject);
-			guiCamera.orthographicSize = 384;
+			GUICamera = Add<UnityEngine.Camera>(guiObject);
+			GUICamera.orthographicSize = 384;
+			GUICamera.cullingMask = uiLayers;
+			GUICamera.depth = 1;
 
 			GameObject manager = Object("CameraManager");
 			CustomCameraContext context = Add<CustomCameraContext>(manager,
 				("m_ParallaxLayers", new List<ParallaxLayer>()),
 				("m_ItemsToReposition", new List<WorldMap.Input.WorldMapRepositioner>()));
-			Add<CustomCameraManager>(manager, ("m_Context", (Context)context), ("m_Camera", MainCamera), ("m_GUICamera", guiCamera));
+			Add<CustomCameraManager>(manager, ("m_Context", (Context)context), ("m_Camera", MainCamera), ("m_GUICamera", GUICamera), ("m_MainCamera", AppCamera));
 			State<WorldMap.Camera.LoadingState>(manager, "m_CameraStateId", "LOADING_STATE");
 			State<WorldMap.Camera.SnapToPositionState>(manager, "m_CameraStateId", "SNAPTOPOSITION_STATE");
 			State<WorldMap.Camera.AnimationState>(manager, "m_CameraStateId", "ANIMATION_STATE");

@@ -8,7 +8,7 @@ namespace Utilities
 	/// from the list after it is loaded.
 	/// </summary>
 	[System.Serializable]
-	public class EditableSerializableDictionary<TKey, TValue, TPair> : Dictionary<TKey, TValue> where TPair : SerializableKeyValuePair<TKey, TValue>
+	public class EditableSerializableDictionary<TKey, TValue, TPair> : Dictionary<TKey, TValue>, ISerializationCallbackReceiver where TPair : SerializableKeyValuePair<TKey, TValue>
 	{
 		[SerializeField]
 		protected List<TPair> m_KeyValuePairList = new List<TPair>();
@@ -24,6 +24,10 @@ namespace Utilities
 			{
 				this[pair.Key] = pair.Value;
 			}
+		}
+
+		public virtual void OnBeforeSerialize()
+		{
 		}
 	}
 }

@@ -24,7 +24,11 @@ namespace UnityEngine
             GameObject root = CloneTree(go, null, map);
             foreach (KeyValuePair<Object, Object> pair in map)
             {
-                if (pair.Key is Component && !(pair.Key is Transform)) CopySerializedFields(pair.Key, pair.Value, pair.Key.GetType(), map, 0);
+                if (pair.Key is Component && !(pair.Key is Transform))
+                {
+                    CopySerializedFields(pair.Key, pair.Value, pair.Key.GetType(), map, 0);
+                    (pair.Value as ISerializationCallbackReceiver)?.OnAfterDeserialize();
+                }
             }
 
             // The clone has no parent: it takes the original's world position and rotation, or the given ones.
@@ -173,6 +177,7 @@ namespace UnityEngine
                 ? Activator.CreateInstance(type, true)
                 : RuntimeHelpers.GetUninitializedObject(type);
             CopySerializedFields(value, instance, type, map, depth + 1);
+            (instance as ISerializationCallbackReceiver)?.OnAfterDeserialize();
             return instance;
         }
 

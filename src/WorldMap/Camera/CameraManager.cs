@@ -21,6 +21,8 @@ namespace WorldMap.Camera
         private float m_WorldBounderiesMargin;
         [SerializeField]
         private UnityEngine.Camera m_GUICamera;
+        [SerializeField]
+        private UnityEngine.Camera m_MainCamera;
 
 
         public static CameraManager Instance
@@ -60,7 +62,7 @@ namespace WorldMap.Camera
 
         public UnityEngine.Camera MainCamera
         {
-            get { return m_Camera; }
+            get { return m_MainCamera; }
         }
 
         public UnityEngine.Camera GUICamera
