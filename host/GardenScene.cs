@@ -34,6 +34,9 @@ namespace Host
 			BuildGameFlow();
 			BuildGarden();
 			GardenSky.Build();
+			GardenBackground.Build();
+			GardenPlants.Build();
+			GardenCustomization.Build();
 			GardenUI.Build();
 			Load();
 		}
