@@ -110,6 +110,18 @@ namespace Host
 		{
 			Add<WorldMap.WorldMapManager>(Object("WorldMapManager"), ("m_WorldMapSize", new Rect(0, 0, 1024 * 8, 768 * 2)));
 			Add<EntityManager>(Object("EntityManager"));
+
+			// One entity that takes taps and one that can be dragged about the garden.
+			GameObject tappable = Object("Tappable");
+			tappable.transform.position = new Vector3(-300, -200, 0);
+			Add<BoxCollider2D>(tappable).size = new Vector2(100, 100);
+			Add<WorldMap.Entities.Components.Touchable>(tappable).OnFired += (sender, args) => Debug.Log("Tappable was tapped");
+			Add<Entity>(tappable);
+			GameObject draggable = Object("Draggable");
+			draggable.transform.position = new Vector3(300, -200, 0);
+			Add<BoxCollider2D>(draggable).size = new Vector2(100, 100);
+			Add<WorldMap.Entities.Components.Touchable>(draggable);
+			Add<DraggableEntity>(draggable, ("m_IsPlacedOnGarden", true));
 		}
 
 		private static void BuildGameFlow()

@@ -16,6 +16,7 @@ namespace Host
 		{
 			GardenScene.Build();
 			Run(0.5f);
+			Started();
 			Report();
 			string line;
 			while ((line = Console.ReadLine()) != null)
@@ -96,6 +97,20 @@ namespace Host
 			Input.SetTouches(touches);
 			Engine.Step(FRAME);
 			Input.SetTouches();
+		}
+
+		/// <summary>
+		/// What the garden's start did.
+		/// </summary>
+		private static void Started()
+		{
+			var garden = WorldMap.Grid.GardenManager.Instance;
+			Console.WriteLine(string.Format(CultureInfo.InvariantCulture,
+				"garden started: {0} extensions, {1} entities, {2} clouds, camera bound {3}x{4}, music {5}, view {6}",
+				garden.NumberGardenExtensions, WorldMap.Entities.EntityManager.Instance.Entities.Count, garden.CloudManager.Clouds.Count,
+				WorldMap.Camera.CameraManager.Instance.CameraBound.width, WorldMap.Camera.CameraManager.Instance.CameraBound.height,
+				Wiring.Get<string>(AudioManager.Instance, "m_CurrentMusicName"),
+				FlowManager.IsInstanceNull || FlowManager.Instance.CurrentView == null ? "none" : FlowManager.Instance.CurrentView.name));
 		}
 
 		private static void Report()

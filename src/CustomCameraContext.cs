@@ -195,6 +195,13 @@ public class CustomCameraContext : CameraContext
 		CameraManager.Instance.Camera.orthographicSize = m_TargetOrthographicSize;
 	}
 
+	public override void SetCameraZoomRatio(float zoomRatio, bool activateDelegate = true)
+	{
+		base.SetCameraZoomRatio(zoomRatio, activateDelegate);
+		// The snapped size becomes the target that ZoomCamera keeps applying.
+		m_TargetOrthographicSize = CameraManager.Instance.Camera.orthographicSize;
+	}
+
 	override protected void DoZoomCallbacks()
 	{
 	}
@@ -242,5 +249,6 @@ public class CustomCameraContext : CameraContext
 		m_OrthographicSize = GameConstants.IPAD_RESOLUTION.x * 0.5f / aspect;
 		CameraManager.Instance.Camera.orthographicSize = m_OrthographicSize;
 		m_TargetOrthographicSize = m_OrthographicSize;
+		m_ZoomRatio = OrthographicSizeToZoomRatio(m_OrthographicSize);
 	}
 }

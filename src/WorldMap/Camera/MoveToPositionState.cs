@@ -26,7 +26,7 @@ namespace WorldMap.Camera
 		//! scalar value of how close the target needs to be to stop
 		protected const float NEAR_THRESHOLD = 50f;
 		//! target camera zoom ratio to get to (0 == super close, 1 == far viable area)
-		protected float m_TargetRatio;
+		protected float m_TargetRatio = -1f;
 		//! source camera zooom ratio that we are moving from (0 == super close, 1 == far viable area)
 		protected float m_StartRatio;
 		//! starting position of camera look at position
