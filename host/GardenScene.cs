@@ -22,6 +22,7 @@ namespace Host
 		/// </summary>
 		public static UnityEngine.Camera MainCamera, GUICamera, AppCamera;
 		public static GardenManager Garden;
+		public static CustomCameraContext CameraContext;
 		public static WorldMap.GameFlow.GameFlowManager GameFlow;
 
 		public static void Build()
@@ -73,7 +74,7 @@ namespace Host
 			GUICamera.depth = 1;
 
 			GameObject manager = Object("CameraManager");
-			CustomCameraContext context = Add<CustomCameraContext>(manager,
+			CustomCameraContext context = CameraContext = Add<CustomCameraContext>(manager,
 				("m_ParallaxLayers", new List<ParallaxLayer>()),
 				("m_ItemsToReposition", new List<WorldMap.Input.WorldMapRepositioner>()));
 			Add<CustomCameraManager>(manager, ("m_Context", (Context)context), ("m_Camera", MainCamera), ("m_GUICamera", GUICamera), ("m_MainCamera", AppCamera));

@@ -767,6 +767,7 @@ public class CustomizationView : View
     protected void OnAllItemsHarvested()
     {
         SeedData seedData = m_SmallPlantEntity.SeedData;
+        AchievementManager.Instance.AddHarvestedSeed(seedData);
 
         Telemetry.CandyTree_TapCandyToBasket();
 

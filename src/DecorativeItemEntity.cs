@@ -107,7 +107,7 @@ public class DecorativeItemEntity : DraggableEntity
         if (null != m_MainVisual)
         {
             SetColorAndAlpha(ALPHA_DRAG, Color.white);
-            if (!string.IsNullOrEmpty(m_PlacedSpriteName))
+            if (!string.IsNullOrEmpty(m_DraggedSpriteName))
             {
                 m_MainVisual.SwitchSprite(m_DraggedSpriteName);
             }

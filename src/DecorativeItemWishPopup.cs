@@ -50,6 +50,7 @@ public class DecorativeItemWishPopup : SubjectObserver
                 AudioManager.Instance.PlaySFX("SSCCG_IG_RewardRequirementIn", false);
 
             m_IsShowing = true;
+            m_WishPopupTimer.Start();
             // Voice lines replay on every show call, even if it is already showing.
             VOData.GetWishVOs(m_SeedData).ForEach(vo => VOController.Instance.PlayVO(vo));
             // Requires m_Item to be assigned.

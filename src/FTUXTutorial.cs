@@ -18,6 +18,14 @@ public class FTUXTutorial : Context
 	}
 
 	/// <summary>
+	/// Null starts the tutorial at its start state.
+	/// </summary>
+	public override void SetCurrentState(string stateId)
+	{
+		base.SetCurrentState(stateId ?? m_StartState);
+	}
+
+	/// <summary>
 	/// These casts assume that every state in a tutorial is an FTUXState; any other state type
 	/// throws here.
 	/// </summary>

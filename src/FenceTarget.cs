@@ -21,7 +21,7 @@ public class FenceTarget : MonoBehaviour
     
     void Awake()
     {
-        // Counts are static, so they persist across scene loads and are never reset here.
+        // Counts are static; OnDestroy takes each piece off again, so a new scene counts afresh.
         m_TotalTargets++;
         if (m_TotalTargets < NUM_TARGETS_BEHIND_HOUSE || m_NumActiveTargets >= MAX_NUM_ACTIVE_TARGETS)
         {
@@ -34,6 +34,15 @@ public class FenceTarget : MonoBehaviour
         {
             IsActive = true;
             m_NumActiveTargets++;
+        }
+    }
+
+    void OnDestroy()
+    {
+        m_TotalTargets--;
+        if (IsActive)
+        {
+            m_NumActiveTargets--;
         }
     }
 }

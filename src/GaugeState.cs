@@ -118,10 +118,7 @@ public class GaugeState : InputState {
 		}
 
 
-		if(m_AutoHideTimer != null)
-			m_AutoHideTimer.Update();
-
-		// m_AutoHideTimer is dereferenced here without the null check used above. While the plant
+		// TimerState.UpdateState already updates m_AutoHideTimer once per frame. While the plant
 		// is pressed the auto-hide countdown is stopped; once released it restarts, so the UI
 		// hides 3 seconds after the last input.
 		if(IsReceivingInput && m_AutoHideTimer.IsStarted)
@@ -246,11 +243,13 @@ public class GaugeState : InputState {
 	#endregion
 	
 	/// <summary>
-	/// Sun and harvested-fruit stages ask for water, and the water stages ask for sun. Each hint
-	/// appears only once per save, because its flag is cleared before the hint is shown.
+	/// The seed, water and harvested-fruit stages ask for water, and the sun stage asks for sun
+	/// (as PlayFeedbackVO thanks them). Each hint appears only once per save, because its flag is
+	/// cleared before the hint is shown.
 	/// </summary>
 	protected void PlayInstructionVO () {
-		if (m_EntityStateId.Equals (eEntityStateId.NEED_SUN_STATE.Value) 
+		if (m_EntityStateId.Equals (eEntityStateId.NEED_WATER_STATE.Value) 
+			|| m_EntityStateId.Equals (eEntityStateId.NEED_WATER_2_STATE.Value) 
 			|| m_EntityStateId.Equals (eEntityStateId.FRUIT_HARVESTED_STATE.Value) 
 			|| m_EntityStateId.Equals (eEntityStateId.SEED_STATE.Value)) {
 
@@ -261,8 +260,7 @@ public class GaugeState : InputState {
 
 			//Raindrop VO
 			SingletonComponent<InactivityVOController>.Instance.PlayVO (VOData.GARDEN_WATERING_ALL);
-		} else if (m_EntityStateId.Equals (eEntityStateId.NEED_WATER_STATE.Value) 
-			|| m_EntityStateId.Equals (eEntityStateId.NEED_WATER_2_STATE.Value)) {
+		} else if (m_EntityStateId.Equals (eEntityStateId.NEED_SUN_STATE.Value)) {
 
 			if(SaveManager.Instance.IsFirstSunRequest){
 				SaveManager.Instance.IsFirstSunRequest = false;

@@ -35,6 +35,7 @@ public class SeedDropState : State
     protected readonly Vector3 CONTROL_POINT_OFFSET = new Vector3(50f, 0, 0);
     private float m_CurrentMoveRatio;
     private bool m_IsMaskSet;
+    private Vector3 m_StartPosition;
 
     protected virtual void Awake()
 	{
@@ -45,6 +46,9 @@ public class SeedDropState : State
 	public override void OnBegin ()
 	{
 		base.OnBegin ();
+
+        // Subclasses put the seed at its start position before calling this.
+        m_StartPosition = m_SeedDropping.transform.position;
 
         // The seed is moved under the dirt assets so that OnStateDone's local depth is measured in
         // that space.
@@ -119,10 +123,8 @@ public class SeedDropState : State
 
     private void SetSeedPosition()
     {
-        // The fruit start position is always used here; TreatDropState only places the seed and
-        // the control point before this runs.
         m_SeedDropping.transform.position = CalculateBezierPoint(m_CurrentMoveRatio, 
-                                                                m_PlantingContext.FruitSeedStartPosition, 
+                                                                m_StartPosition, 
                                                                 m_EndAnchor.transform.position, 
                                                                 m_ControlPoint.position);
 

@@ -7,10 +7,19 @@ using UnityEngine;
 /// </summary>
 public class Subject : MonoBehaviour, ISubject
 {
+	/// <summary>
+	/// Observers set in the inspector (components that are IObservers); they are registered the
+	/// first time the subject is used.
+	/// </summary>
+	[SerializeField]
+	protected List<MonoBehaviour> m_SerializedObservers = new List<MonoBehaviour>();
+
 	protected List<IObserver> m_Observers = new List<IObserver>();
+	private bool m_AreSerializedObserversAdded;
 
 	public virtual void RegisterObserver(IObserver observer)
 	{
+		AddSerializedObservers();
 		if (observer != null && !m_Observers.Contains(observer))
 		{
 			m_Observers.Add(observer);
@@ -19,6 +28,7 @@ public class Subject : MonoBehaviour, ISubject
 
 	public virtual void UnregisterObserver(IObserver observer)
 	{
+		AddSerializedObservers();
 		m_Observers.Remove(observer);
 	}
 
@@ -28,6 +38,7 @@ public class Subject : MonoBehaviour, ISubject
 	/// </summary>
 	public virtual void NotifyObservers(object args = null)
 	{
+		AddSerializedObservers();
 		foreach (IObserver observer in m_Observers.ToArray())
 		{
 			observer.OnNotify(this, args);
@@ -37,5 +48,23 @@ public class Subject : MonoBehaviour, ISubject
 	protected virtual void OnDestroy()
 	{
 		m_Observers.Clear();
+	}
+
+	private void AddSerializedObservers()
+	{
+		if (m_AreSerializedObserversAdded)
+		{
+			return;
+		}
+
+		m_AreSerializedObserversAdded = true;
+		foreach (MonoBehaviour behaviour in m_SerializedObservers)
+		{
+			IObserver observer = behaviour as IObserver;
+			if (observer != null && !m_Observers.Contains(observer))
+			{
+				m_Observers.Add(observer);
+			}
+		}
 	}
 }

@@ -82,7 +82,7 @@ public class WorldMapAudioPlayer : MonoBehaviour
     {
         if (m_AudioSource.isPlaying)
         {
-            // The flag is only set here, never cleared in this class.
+            // Set here, and cleared by the next Resume.
             m_WasPlaying = true;
         }
         m_AudioSource.Pause();
@@ -95,6 +95,7 @@ public class WorldMapAudioPlayer : MonoBehaviour
         {
             m_AudioSource.Play();
         }
+        m_WasPlaying = false;
     }
 
     public virtual void PlaySFX(AudioClip audioClip)

@@ -76,7 +76,7 @@ namespace UnityEngine
 
         public static void Save()
         {
-            Write();
+            if (s_Values != null) Write();
         }
 
         private static void Set(string key, object value)

@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Reflection;
 using Host;
 using UnityEngine;
 using Xunit;
@@ -16,16 +17,45 @@ namespace Game.Tests
 	{
 		protected SceneTest()
 		{
-			Engine.Reset();
 			Application.persistentDataPath = Path.Combine(Path.GetTempPath(), "garden-tests", Guid.NewGuid().ToString("N"));
+			Restart();
 			PlayerPrefs.DeleteAll();
+			Start();
+		}
+
+		/// <summary>
+		/// The garden scene as the host builds it, after half a second.
+		/// </summary>
+		protected static void Start()
+		{
 			GardenScene.Build();
 			Program.Run(0.5f);
 		}
 
+		/// <summary>
+		/// What quitting the app does: the scene is gone and so are the game's plain singletons; what
+		/// was saved on disk stays.
+		/// </summary>
+		protected static void Restart()
+		{
+			string saves = Application.persistentDataPath;
+			Engine.Reset();
+			Application.persistentDataPath = saves;
+			foreach (Type type in typeof(GardenView).Assembly.GetTypes())
+			{
+				FieldInfo instance = type.GetField("m_Instance", BindingFlags.Static | BindingFlags.NonPublic) ?? type.GetField("s_Instance", BindingFlags.Static | BindingFlags.NonPublic);
+				if (instance != null && !type.ContainsGenericParameters)
+				{
+					instance.SetValue(null, null);
+				}
+			}
+		}
+
 		public void Dispose()
 		{
-			Engine.Reset();
+			// The pause is the game's own state, not the engine's: a view left open keeps it.
+			PauseManager.Instance.Resume();
+			Restart();
 		}
 	}
 }

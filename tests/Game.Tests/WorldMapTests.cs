@@ -1,0 +1,132 @@
+using Host;
+using UnityEngine;
+using WorldMap.Entities;
+using WorldMap.Entities.Components;
+using Xunit;
+using CameraManager = WorldMap.Camera.CameraManager;
+using CameraContext = WorldMap.Camera.CameraContext;
+
+namespace Game.Tests
+{
+	/// <summary>
+	/// The world map's core: the game flow, the camera under touch, and touches on entities.
+	/// </summary>
+	public class WorldMapTests : SceneTest
+	{
+		private static string TouchState => WorldMap.Touch.TouchManager.Instance.Context.CurrentState.StateId;
+		private static Camera GardenCamera => CameraManager.Instance.Camera;
+
+		private static Vector3 ScreenOf(GameObject go)
+		{
+			return GardenCamera.WorldToScreenPoint(go.transform.position);
+		}
+
+		[Fact]
+		public void TheFlowLoadsPlaysTheIntroClipAndRuns()
+		{
+			GardenScene.GameFlow.Initialize();
+			Assert.Equal("LOADING_STATE", GardenScene.GameFlow.Context.CurrentState.StateId);
+			Assert.Equal("BLOCK_STATE", TouchState);
+
+			Engine.Step(Program.FRAME);
+			Assert.Equal("INTRO_STATE", GardenScene.GameFlow.Context.CurrentState.StateId);
+			Assert.Equal("ANIMATION_STATE", CameraManager.Instance.Context.CurrentState.StateId);
+			Assert.True(GardenCamera.GetComponent<Animation>().IsPlaying(GardenScene.INTRO_CLIP));
+
+			Program.Run(1.2f);
+			Assert.Equal("RUNNING_STATE", GardenScene.GameFlow.Context.CurrentState.StateId);
+			Assert.Equal("SELECTION_STATE", TouchState);
+		}
+
+		[Fact]
+		public void ADragOnTheGroundPansTheCameraWhichGlidesOnAndStaysInTheGarden()
+		{
+			float start = GardenCamera.transform.position.x;
+			Program.Fingers(TouchPhase.Began, (600, 400));
+			for (int x = 580; x >= 300; x -= 20)
+			{
+				Program.Fingers(TouchPhase.Moved, (x, 400));
+			}
+			float released = GardenCamera.transform.position.x;
+			Assert.True(released > start + 200);
+			Program.Fingers(TouchPhase.Ended, (300, 400));
+			Program.Run(0.5f);
+			Assert.True(GardenCamera.transform.position.x > released);
+			Assert.Equal("SELECTION_STATE", TouchState);
+
+			for (int i = 0; i < 10; i++)
+			{
+				Program.Drag(1000, 400, 20, 400);
+			}
+			// Two extensions of one screen each: the view stops at the second one's right edge.
+			Assert.Equal(1024, GardenCamera.transform.position.x, 1);
+		}
+
+		[Fact]
+		public void TwoCloseFingersPinchTheZoomWhichStays()
+		{
+			float size = GardenCamera.orthographicSize;
+			Program.Pinch(400, 384, 624, 384, -100);
+			Program.Run(1f);
+			Assert.True(GardenCamera.orthographicSize > size + 50);
+
+			// Fingers far apart are two drags, not a pinch.
+			float zoomed = GardenCamera.orthographicSize;
+			Program.Pinch(20, 384, 1000, 384, -100);
+			Assert.Equal(zoomed, GardenCamera.orthographicSize);
+		}
+
+		[Fact]
+		public void TheCameraStatesMoveSnapAndFollow()
+		{
+			bool moved = false;
+			CameraManager.Instance.MoveToPosition(new Vector3(600, 0, 0), onComplete: () => moved = true);
+			Program.Run(1f);
+			Assert.True(moved);
+			Assert.Equal(600, GardenCamera.transform.position.x, 1);
+			Assert.Equal(384, GardenCamera.orthographicSize, 1);
+
+			var snap = (WorldMap.Camera.SnapToPositionState)CameraManager.Instance.Context.GetState(WorldMap.Camera.eStateId.SNAPTOPOSITION_STATE);
+			snap.TargetPosition = new Vector3(100, 0, 0);
+			CameraManager.Instance.Context.SetCurrentState(WorldMap.Camera.eStateId.SNAPTOPOSITION_STATE);
+			Engine.Step(Program.FRAME);
+			Assert.Equal(100, GardenCamera.transform.position.x, 1);
+
+			GameObject target = GameObject.Find("Draggable");
+			CameraManager.Instance.FollowObject(target);
+			Program.Run(3f);
+			Assert.InRange(GardenCamera.transform.position.x, 250, target.transform.position.x);
+		}
+
+		[Fact]
+		public void ATapReachesTheTouchedEntityAndNoOther()
+		{
+			GameObject tappable = GameObject.Find("Tappable");
+			int taps = 0;
+			tappable.GetComponent<Touchable>().OnFired += (sender, args) => taps++;
+			Vector3 at = ScreenOf(tappable);
+			Program.Tap(at.x, at.y);
+			Assert.Equal(1, taps);
+			Program.Tap(at.x + 200, at.y);
+			Assert.Equal(1, taps);
+		}
+
+		[Fact]
+		public void ADraggableEntityFollowsTheFingerAndIsPlacedOnRelease()
+		{
+			GameObject draggable = GameObject.Find("Draggable");
+			Vector3 at = ScreenOf(draggable);
+			Program.Fingers(TouchPhase.Began, (at.x, at.y));
+			Assert.Equal("ENTITYDRAG_STATE", TouchState);
+			Program.Fingers(TouchPhase.Moved, (at.x - 100, at.y + 50));
+			Program.Fingers(TouchPhase.Moved, (at.x - 200, at.y + 100));
+			Vector3 finger = GardenCamera.ScreenToWorldPoint(new Vector3(at.x - 200, at.y + 100));
+			Assert.Equal(finger.x, draggable.transform.position.x, 1);
+			Program.Fingers(TouchPhase.Ended, (at.x - 200, at.y + 100));
+			Program.Run(1f);
+			Assert.Equal("SELECTION_STATE", TouchState);
+			Assert.True(draggable.GetComponent<DraggableEntity>().IsPlacedOnGarden);
+			Assert.Equal(finger.x, draggable.transform.position.x, 1);
+		}
+	}
+}
