@@ -38,6 +38,12 @@ namespace Host
 		public const string BUBBLE_APPEAR = "Appear", BUBBLE_EXPLODE = "Explode";
 
 		/// <summary>
+		/// Where the sprinkle canvases lie, around the harvest zoom centre (small plant units).
+		/// </summary>
+		public static readonly Vector3 SPRINKLE_AREA_CENTER = new Vector3(0, 260, 0);
+		public const float SPRINKLE_AREA_SIZE = 80;
+
+		/// <summary>
 		/// Local positions of the plant being built are given at the small plant's size.
 		/// </summary>
 		private static float s_Scale = 1f;
@@ -346,17 +352,24 @@ namespace Host
 			return Add<HarvestableObject>(item);
 		}
 
+		/// <summary>
+		/// A painted quad over the treats (the canvas quad spans -0.5 to 0.5, so its scale is its size).
+		/// </summary>
 		private static SprinklesCanvas BuildCanvas(Transform parent, string name)
 		{
-			GameObject canvas = Child(name, parent);
+			GameObject canvas = Child(name, parent, SPRINKLE_AREA_CENTER);
+			canvas.transform.localScale = new Vector3(SPRINKLE_AREA_SIZE, SPRINKLE_AREA_SIZE, 1) * s_Scale;
 			MeshRenderer renderer = Add<MeshRenderer>(canvas);
 			return Add<SprinklesCanvas>(canvas, ("m_Renderer", renderer));
 		}
 
+		/// <summary>
+		/// The touch surface over the canvases (kept clear of the colour tray below).
+		/// </summary>
 		private static SprinkleCanvasGroup BuildCanvasGroup(Transform parent)
 		{
-			GameObject group = Child("CanvasGroup", parent, new Vector3(0, 200, -2));
-			Add<BoxCollider>(group).size = new Vector3(600, 600, 1);
+			GameObject group = Child("CanvasGroup", parent, SPRINKLE_AREA_CENTER + new Vector3(0, 0, -2));
+			Add<BoxCollider>(group).size = new Vector3(SPRINKLE_AREA_SIZE, SPRINKLE_AREA_SIZE, 1) * s_Scale;
 			group.SetActive(false);
 			return Add<SprinkleCanvasGroup>(group);
 		}

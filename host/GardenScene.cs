@@ -38,6 +38,7 @@ namespace Host
 			GardenBackground.Build();
 			GardenPlants.Build();
 			GardenCustomization.Build();
+			Set(GardenSky.ScriptedEvents, ("m_PlantableColliderEntity", GardenCustomization.Soil));
 			GardenUI.Build();
 			Load();
 		}

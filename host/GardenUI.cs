@@ -225,7 +225,9 @@ namespace Host
 			Add<HintController>(root,
 				("m_SwipeHint", swipeHint),
 				("m_TouchDetector", detector),
-				("m_CameraTransform", GardenScene.GUICamera.transform));
+				("m_CameraTransform", GardenScene.GUICamera.transform),
+				("m_SunTransform", GardenSky.Sun.transform),
+				("m_CloudTransform", GardenSky.Clouds[0].transform));
 			SetLayer(root, GardenScene.UI_LAYER);
 		}
 

@@ -117,8 +117,10 @@ namespace Host
 		{
 			Vector3 position = MainCameraPosition();
 			WorldMap.Entities.State touchState = WorldMap.Touch.TouchManager.Instance.Context.CurrentState;
-			Console.WriteLine(string.Format(CultureInfo.InvariantCulture, "camera {0:0.#} {1:0.#} zoom {2:0.#} | touch {3}",
-				position.x, position.y, GardenScene.MainCamera.orthographicSize, touchState != null ? touchState.StateId : "none"));
+			Console.WriteLine(string.Format(CultureInfo.InvariantCulture, "camera {0:0.#} {1:0.#} zoom {2:0.#} | touch {3} | view {4} | entities {5}",
+				position.x, position.y, GardenScene.MainCamera.orthographicSize, touchState != null ? touchState.StateId : "none",
+				FlowManager.Instance.CurrentView != null ? FlowManager.Instance.CurrentView.name : "none",
+				string.Join(" ", WorldMap.Entities.EntityManager.Instance.Entities.ConvertAll(e => e.GetType().Name))));
 		}
 
 		private static Vector3 MainCameraPosition()

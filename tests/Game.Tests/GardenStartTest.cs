@@ -1,5 +1,4 @@
-using UnityEngine;
-using WorldMap.Entities;
+using Host;
 using Xunit;
 
 namespace Game.Tests
@@ -7,11 +6,16 @@ namespace Game.Tests
 	public class GardenStartTest : SceneTest
 	{
 		[Fact]
-		public void TheGardenStartsWithItsCameraSizedAndTouchInSelection()
+		public void TheGardenStartsSizedToItsExtensionsWithMusicCloudsAndItsHomeView()
 		{
-			Assert.Equal("SELECTION_STATE", WorldMap.Touch.TouchManager.Instance.Context.CurrentState.StateId);
 			Assert.Equal(1024 * 2, WorldMap.Camera.CameraManager.Instance.CameraBound.width);
-			Assert.NotNull(EntityManager.Instance.Entities);
+			Assert.Equal("SSCCG_MUSIC_IG_Layer1", Wiring.Get<string>(AudioManager.Instance, "m_CurrentMusicName"));
+			Assert.True(AudioManager.Instance.IsPlayingMusic);
+			Assert.Equal(3, GardenScene.Garden.CloudManager.Clouds.FindAll(cloud => cloud.gameObject.activeInHierarchy).Count);
+			Assert.Same(GardenUI.View, FlowManager.Instance.CurrentView);
+			Assert.False(GardenUI.View.TreasureChestPanel.IsHidden);
+			Assert.False(GardenScene.AppCamera.gameObject.activeSelf);
+			Assert.Equal("SELECTION_STATE", WorldMap.Touch.TouchManager.Instance.Context.CurrentState.StateId);
 		}
 	}
 }

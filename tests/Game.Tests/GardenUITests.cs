@@ -41,15 +41,6 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void TheGardenOpensItsHomeViewWithItsPanelsShown()
-		{
-			Assert.Same(GardenUI.View, FlowManager.Instance.CurrentView);
-			Assert.Equal("GARDEN", FlowManager.Instance.CurrentView.ViewKey);
-			Assert.False(GardenUI.View.TreasureChestPanel.IsHidden);
-			Assert.False(GardenScene.AppCamera.gameObject.activeSelf);
-		}
-
-		[Fact]
 		public void TheChestListsItsItemsAndAnEarnedOneDraggedOutIsPlacedAndSaved()
 		{
 			Chest.AddDecorativeItemData(DecorativeItemType.GUMDROP_BENCH);
