@@ -55,11 +55,12 @@ public class MeterEntity : WorldMap.Entities.Entity
             m_OnMeterStepDone = onMeterStepDoneCallBack;
         }
         m_CurrentVictoryProgression++;
+        OnMeterStepDone();
     }
 
     /// <summary>
-    /// Meant to be triggered once the meter's step finishes; it runs the most recent callback given
-    /// to OnNewVictory.
+    /// The meter's step, run as each victory is added; it runs the most recent callback given to
+    /// OnNewVictory.
     /// </summary>
     public virtual void OnMeterStepDone()
     {

@@ -39,6 +39,29 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void ThePayoffPlaysItsProgressionAddsAVictoryAndRuns()
+		{
+			GameObject entity = new GameObject("Meter");
+			entity.SetActive(false);
+			foreach (ProgressionComponent part in new ProgressionComponent[] { entity.AddComponent<Payoff>(), entity.AddComponent<ProgressionMeter>(), entity.AddComponent<Reward>() })
+			{
+				part.m_MiniGameId = "NONE";
+			}
+			MeterEntity meter = Wiring.Set(entity.AddComponent<MeterEntity>(), ("m_EntityID", "Meter"));
+			Wiring.Set(entity.GetComponent<ProgressionMeter>(), ("m_MeterEntity", meter));
+			entity.SetActive(true);
+			EntityManager.Instance.AddEntity(meter);
+
+			var payoff = (WorldMap.GameFlow.PayoffState)GardenScene.GameFlow.Context.GetState(WorldMap.GameFlow.eStateId.PAYOFF_STATE);
+			payoff.MiniGameId = WorldMap.eMiniGameId.NONE;
+			GardenScene.GameFlow.Context.SetCurrentState(WorldMap.GameFlow.eStateId.PAYOFF_STATE);
+			Program.Run(0.2f);
+			Assert.Equal(1, meter.CurrentVictoryProgression);
+			Assert.Equal("RUNNING_STATE", GardenScene.GameFlow.Context.CurrentState.StateId);
+			Assert.Equal("SELECTION_STATE", TouchState);
+		}
+
+		[Fact]
 		public void ADragOnTheGroundPansTheCameraWhichGlidesOnAndStaysInTheGarden()
 		{
 			float start = GardenCamera.transform.position.x;
