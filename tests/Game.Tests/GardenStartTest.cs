@@ -1,4 +1,5 @@
 using Host;
+using UnityEngine;
 using Xunit;
 
 namespace Game.Tests
@@ -16,6 +17,19 @@ namespace Game.Tests
 			Assert.False(GardenUI.View.TreasureChestPanel.IsHidden);
 			Assert.False(GardenScene.AppCamera.gameObject.activeSelf);
 			Assert.Equal("SELECTION_STATE", WorldMap.Touch.TouchManager.Instance.Context.CurrentState.StateId);
+		}
+
+		[Fact]
+		public void TwoRemovalsWithinOnePuffBothTakeTheirEntityAndItsSaveAway()
+		{
+			GardenScene.Garden.AddWeed(new Vector3(-200, -300, 0));
+			GardenScene.Garden.AddWeed(new Vector3(200, -300, 0));
+			WeedEntity[] weeds = Object.FindObjectsOfType<WeedEntity>();
+			GardenScene.Garden.RemoveGardenItem(weeds[0]);
+			GardenScene.Garden.RemoveGardenItem(weeds[1]);
+			Program.Run(0.5f);
+			Assert.Empty(Object.FindObjectsOfType<WeedEntity>());
+			Assert.False(PersistentData.DataManager.Instance.DataExists<EntityData>(weeds[0]));
 		}
 	}
 }

@@ -221,9 +221,6 @@ namespace WorldMap.Grid
         {
             PlantEntity newPlant = PlantBuilder.Instance.BuildPlant(seedData);
             
-            // Runs before the new plant is registered, so the count does not yet include it.
-            TelemetryFullyPlantedGarden();
-            
             if (seedData.m_SeedType == global::GameEnums.eSeedType.MIXED)
             {
                 SingletonComponent<SeedManager>.Instance.CurrentMixedSeedData = null;
@@ -234,6 +231,7 @@ namespace WorldMap.Grid
 
             SetupPlant(newPlant, location);
             EntityManager.Instance.AddEntity(newPlant);
+            TelemetryFullyPlantedGarden();
 
             if (m_OnEntityAdded != null)
             {
@@ -396,6 +394,8 @@ namespace WorldMap.Grid
             // hardcoded positions and not relative ones (i.e. Vector3.zero)
             iTween.Stop(entityToRemove.gameObject);
 
+            // An entity still waiting for its puff to end goes now, so each removal is carried out.
+            DestroyEntity();
             m_EntityToDestroy = entityToRemove;
             Animation puff = GetAvailablePuffAnimation();
             // Puff runs at 1.5x speed; the entity is destroyed 0.2 s later, while the puff still
