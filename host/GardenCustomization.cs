@@ -351,12 +351,12 @@ namespace Host
 			}
 			SprinkleScrollData scrollData = Add<SprinkleScrollData>(data);
 
+			// The swatches loop around the selection point, so it sits in the middle of the screen.
 			GameObject scroll = Child("Scroll", tray);
-			scroll.transform.localPosition = new Vector3(-300, 0, 0);
-			Add<BoxCollider>(scroll, ("m_Center", new Vector3(300, 0, 0)), ("m_Size", new Vector3(1024, 150, 1)));
+			Add<BoxCollider>(scroll, ("m_Size", new Vector3(1024, 150, 1)));
 			SprinkleItemManager manager = Add<SprinkleItemManager>(tray, ("m_ScrollData", scrollData), ("m_Canvases", new SprinklesCanvas[0]));
 			CandyGardenScrollItemController scrollController = Add<CandyGardenScrollItemController>(scroll,
-				("m_ScrollData", scrollData), ("m_ItemManager", manager), ("m_FixedPadding", 20f), ("m_ItemContainerIsDraggable", false));
+				("m_ScrollData", scrollData), ("m_ItemManager", manager), ("m_FixedPadding", 20f), ("m_ItemContainerIsDraggable", false), ("m_IsLooping", true));
 			Add<ScrollTouchController>(scroll, ("m_ScrollItemController", scrollController));
 			Add<SprinkleTrayController>(tray, ("m_ScrollItemController", scrollController), ("m_UIPanel", panel));
 		}

@@ -248,6 +248,10 @@ namespace Host
 				Add<HarvestState>(harvestObject, harvestFields.ToArray());
 			}
 
+			if (isBig)
+			{
+				Set(entity, ("m_CanvasRenderer", BuildCanvasRenderer(canvases)));
+			}
 			Set(entity,
 				("m_PlantContext", context), ("m_ZoomCenter", zoomCenter), ("m_HarvestZoomCenter", harvestZoomCenter),
 				("m_DirtMound", dirtMound), ("m_SeedDirtPileSprite", dirtMound), ("m_PlantEntity", entity));
@@ -361,6 +365,28 @@ namespace Host
 			canvas.transform.localScale = new Vector3(SPRINKLE_AREA_SIZE, SPRINKLE_AREA_SIZE, 1) * s_Scale;
 			MeshRenderer renderer = Add<MeshRenderer>(canvas);
 			return Add<SprinklesCanvas>(canvas, ("m_Renderer", renderer));
+		}
+
+		/// <summary>
+		/// The sprinkle pattern under the canvases, one per sprinkle shape of the treats.
+		/// </summary>
+		private static SprinkleCanvasRenderer BuildCanvasRenderer(Transform parent)
+		{
+			GameObject pattern = Child("SprinklePattern", parent, SPRINKLE_AREA_CENTER + new Vector3(0, 0, 1));
+			pattern.transform.localScale = new Vector3(SPRINKLE_AREA_SIZE, SPRINKLE_AREA_SIZE, 1) * s_Scale;
+			Add<MeshRenderer>(pattern);
+			List<SprinkleCanvasRenderer.TextureAssociation> associations = new List<SprinkleCanvasRenderer.TextureAssociation>
+			{
+				Pattern("Round", GameEnums.eTreat.CANDY_CANE, GameEnums.eTreat.CANDY_CORN, GameEnums.eTreat.FLOWER_CANDY, GameEnums.eTreat.JELLY_HEART, GameEnums.eTreat.LOLLYPOP),
+				Pattern("Long", GameEnums.eTreat.DONUT, GameEnums.eTreat.MACARON, GameEnums.eTreat.MUFFIN_CUPCAKE),
+				Pattern("Hearth", GameEnums.eTreat.EGG_CANDY, GameEnums.eTreat.GUMMY_BEAR, GameEnums.eTreat.JELLY_BEAN, GameEnums.eTreat.MARSHMALLOWS),
+			};
+			return Add<SprinkleCanvasRenderer>(pattern, ("m_Associations", associations));
+		}
+
+		private static SprinkleCanvasRenderer.TextureAssociation Pattern(string shape, params GameEnums.eTreat[] treats)
+		{
+			return new SprinkleCanvasRenderer.TextureAssociation { m_TexturePath = "Textures/Sprinkles/" + shape + "Sprinkles", m_Treats = new List<GameEnums.eTreat>(treats) };
 		}
 
 		/// <summary>

@@ -363,7 +363,7 @@ public class HarvestState : GaugeState
 		}
 		else
 		{
-			Telemetry.CandyTree_Started_Trial( (m_CurrentContext as PlantContext).PlantEntity.SeedData.ToString() );
+			Telemetry.CandyTree_Completed_Trial( (m_CurrentContext as PlantContext).PlantEntity.SeedData.ToString() );
 		}
 	}
 	#endregion

@@ -197,7 +197,7 @@ public class HotSpot : MonoBehaviour
             duration *= factor;
         }
         m_IsFading = true;
-        iTween.ValueTo(gameObject, iTween.Hash("time", FADE_TIME, "from", m_CurrentAlpha, "to", targetAlpha, "onupdate", "SetAlpha", "onupdatetarget", gameObject, "oncomplete", "FadeComplete", "oncompletetarget", gameObject));
+        iTween.ValueTo(gameObject, iTween.Hash("time", duration, "from", m_CurrentAlpha, "to", targetAlpha, "onupdate", "SetAlpha", "onupdatetarget", gameObject, "oncomplete", "FadeComplete", "oncompletetarget", gameObject));
     }
 
     /// <summary>

@@ -16,7 +16,7 @@ public class PlantTempButton : MonoBehaviour
 	protected TouchableCollider m_TouchableCollider;
 	#endregion
 
-	protected void Awake()
+	protected void OnEnable()
 	{
 		if(m_TouchableCollider != null)
 		{
@@ -26,10 +26,6 @@ public class PlantTempButton : MonoBehaviour
 		}
 	}
 
-	/// <summary>
-	/// The handlers are removed on disable but added only in Awake, so after the object is
-	/// re-enabled it no longer gets touches.
-	/// </summary>
 	protected void OnDisable()
 	{
 		if(m_TouchableCollider != null)

@@ -55,13 +55,13 @@ public class SeedContainer : MonoBehaviour
 	/// <param name="treat">Treat.</param>
 	public void SetRightContainerActive(GameEnums.eTreat treat)
 	{
-		// m_Macaron is not switched off here, so it stays on once MACARON has been set.
 		m_ClassicCandy.SetActive(false);
 		m_CandyCorn.SetActive(false);
 		m_Donut.SetActive(false);
 		m_Lollypop.SetActive(false);
 		m_Marshmallows.SetActive(false);
 		m_MuffinCupcake.SetActive(false);
+		m_Macaron.SetActive(false);
 
 		switch(treat)
 		{

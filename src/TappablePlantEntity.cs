@@ -97,6 +97,7 @@ public class TappablePlantEntity : DraggableEntity, IThoughtBubbleHandler
                 {
                     m_DirtMoundLocalPosition = m_DirtMound.transform.localPosition;
                     m_DirtMound.transform.parent = transform.parent;
+                    m_DirtMoundWasActiveAtTouchBegin = false;
                     // Only plants hide their mound while dragged; the flag brings it back after
                     // the snap back or the placement.
                     if( (this is PlantEntity) && m_DirtMound.activeInHierarchy)

@@ -5,58 +5,77 @@ using UnityEngine;
 using WorldMap.Entities;
 using WorldMap.Grid;
 using Xunit;
-using Xunit.Abstractions;
 
 namespace Game.Tests
 {
 	public class SprinkleTests : SceneTest
 	{
-		private readonly ITestOutputHelper m_Out;
-		public SprinkleTests(ITestOutputHelper output) { m_Out = output; }
+		private static HarvestState OpenSprinkles(PlantEntity plant)
+		{
+			Vector3 screen = GardenScene.MainCamera.WorldToScreenPoint(plant.transform.position + new Vector3(0, 150, 0));
+			Program.Tap(screen.x, screen.y);
+			Program.Run(3f);
+			return ((CustomizationView)FlowManager.Instance.CurrentView).GetComponentInChildren<HarvestState>();
+		}
+
+		private static Vector3 ScreenOf(Transform t)
+		{
+			return GardenScene.GUICamera.WorldToScreenPoint(t.position);
+		}
 
 		[Fact]
-		public void Probe()
+		public void PaintedSprinklesTakeThePickedColourAndAreSavedAndReloaded()
 		{
 			AchievementManager.Instance.ResetWishes();
 			SeedData seed = new SeedData { m_SeedType = GameEnums.eSeedType.MIXED, m_Fruit = GameEnums.eFruit.LEMON, m_Treat = GameEnums.eTreat.DONUT };
-			m_Out.WriteLine("wish " + AchievementManager.Instance.IsOnWishList(seed));
+			Assert.False(AchievementManager.Instance.IsOnWishList(seed));
 			PlantEntity plant = GardenManager.Instance.AddPlant(new Vector3(300, -200, 0), seed);
 			Program.Run(0.1f);
 			plant.PlantContext.UpdateAssets("HARVEST_STATE");
 			plant.PlantContext.SetCurrentState("HARVEST_STATE");
 			Program.Run(0.5f);
-			Vector3 s = GardenScene.MainCamera.WorldToScreenPoint(plant.transform.position + new Vector3(0, 150, 0));
-			Program.Tap(s.x, s.y);
+			string id = plant.EntityID;
+
+			HarvestState harvest = OpenSprinkles(plant);
+			SprinklesCanvas canvas = harvest.Canvases.Single();
+			Assert.False(FlowManager.Instance.CurrentView.GetComponentInChildren<SprinkleTrayController>().IsTrayClosed);
+
+			// Blue is picked in the tray.
+			Vector3 swatch = ScreenOf(FlowManager.Instance.CurrentView.GetComponentsInChildren<ItemContainer>().Single(x => x.m_ItemId == "BlueSprinkles").transform);
+			Program.Tap(swatch.x, swatch.y);
+			Assert.Equal(new Color(0.3f, 0.5f, 1f), canvas.BrushColor);
+			Assert.NotNull(canvas.BrushTexture);
+
+			// Strokes over the middle of the canvas cover it past the threshold, which is saved.
+			Vector3 center = ScreenOf(canvas.transform);
+			float half = GardenScene.GUICamera.WorldToScreenPoint(canvas.transform.position + canvas.transform.lossyScale * 0.4f).x - center.x;
+			for (float y = center.y - half; y <= center.y + half; y += 10)
+			{
+				Program.Drag(center.x - half, y, center.x + half, y);
+			}
+			Assert.InRange(canvas.PercentComplete, 0.5f, 0.9f);
+			Assert.True(PersistentData.DataManager.Instance.GetPersistentData<PlantEntityData>(id).SprinkleThresholdReached);
+
+			// The photo button closes the view and the drawing and photo are written to disk.
+			Vector3 button = ScreenOf(FlowManager.Instance.CurrentView.transform.Find("ConfirmationPanel/ConfirmationButton"));
+			Program.Tap(button.x, button.y);
 			Program.Run(3f);
-			CustomizationView view = Object.FindObjectOfType<CustomizationView>();
-			m_Out.WriteLine("view " + view + " current " + FlowManager.Instance.CurrentView);
-			SprinkleTrayController tray = view.GetComponentInChildren<SprinkleTrayController>();
-			m_Out.WriteLine("tray " + tray + " closed " + tray?.IsTrayClosed);
-			HarvestState harvest = view.GetComponentInChildren<HarvestState>();
-			m_Out.WriteLine("harvest " + harvest + " canvases " + harvest.Canvases.Length + " group " + harvest.CanvasGroup.gameObject.activeInHierarchy);
-			foreach (SprinklesCanvas c in harvest.Canvases)
-				m_Out.WriteLine("canvas " + c.name + " col " + c.BrushColor + " tex " + c.CanvasTexture?.width + " pos " + c.transform.position + " lossy " + c.transform.lossyScale + " brushscale " + c.BrushScale + " screen " + GardenScene.GUICamera.WorldToScreenPoint(c.transform.position));
-			CandyGardenScrollItemController scroll = view.GetComponentInChildren<CandyGardenScrollItemController>();
-			foreach (GameObject g in scroll.ItemContainers)
-				m_Out.WriteLine("item " + g.GetComponent<ItemContainer>().m_ItemId + " " + GardenScene.GUICamera.WorldToScreenPoint(g.transform.position) + " " + g.activeInHierarchy);
-			GameObject blue = scroll.ItemContainers.First(x => x.GetComponent<ItemContainer>().m_ItemId == "BlueSprinkles");
-			Vector3 b = GardenScene.GUICamera.WorldToScreenPoint(blue.transform.position);
-			Program.Tap(b.x, b.y);
-			SprinklesCanvas canvas = harvest.Canvases[0];
-			m_Out.WriteLine("after tap col " + canvas.BrushColor + " tex " + canvas.BrushTexture);
-			Vector3 c0 = GardenScene.GUICamera.WorldToScreenPoint(canvas.transform.position);
-			float half = GardenScene.GUICamera.WorldToScreenPoint(canvas.transform.position + canvas.transform.lossyScale * 0.5f).x - c0.x;
-			m_Out.WriteLine("canvas screen " + c0 + " half " + half);
-			for (float y = c0.y - half; y < c0.y + half; y += 8)
-				Program.Drag(c0.x - half, y, c0.x + half, y);
-			m_Out.WriteLine("painted " + canvas.CanvasTexture.GetPixels().Count(px => px.a > 0.1f) + " cp " + Wiring.Get<System.Collections.Generic.List<int>>(canvas, "m_Checkpoints").Count + " enabled " + canvas.IsEnabled + " grp " + harvest.CanvasGroup.IsEnabled + " obs " + Wiring.Get<System.Collections.Generic.List<IObserver>>(harvest.CanvasGroup, "m_Observers").Count + " ev " + harvest.CanvasGroup.TouchEvent?.position + " pix " + Wiring.Get<Color[]>(canvas, "m_Pixels").Count(px => px.a > 0.1f));
-			m_Out.WriteLine("pct " + canvas.PercentComplete + " small thr " + ((HarvestState)plant.PlantContext.CurrentState).SprinkleThresholdReached);
-			m_Out.WriteLine("saved thr " + PersistentData.DataManager.Instance.GetPersistentData<PlantEntityData>(plant.EntityID).SprinkleThresholdReached);
-			Transform button = view.transform.Find("ConfirmationPanel/ConfirmationButton");
-			Vector3 bs = GardenScene.GUICamera.WorldToScreenPoint(button.position);
-			Program.Tap(bs.x, bs.y);
-			Program.Run(3f);
-			m_Out.WriteLine("view now " + FlowManager.Instance.CurrentView + " files " + string.Join(",", Directory.Exists(GameConstants.SPRINKLES_IMAGES_PATH) ? Directory.GetFiles(GameConstants.SPRINKLES_IMAGES_PATH) : new string[0]));
+			Assert.IsNotType<CustomizationView>(FlowManager.Instance.CurrentView);
+			Assert.True(File.Exists(Path.Combine(GameConstants.SPRINKLES_IMAGES_PATH, id + "_0")));
+			Assert.True(File.Exists(Path.Combine(GameConstants.SPRINKLES_IMAGES_PATH, id + "_ZoomIn")));
+
+			// After a restart the garden plant shows the photo and the canvas gets its drawing back.
+			Restart();
+			Start();
+			plant = (PlantEntity)EntityManager.Instance.GetEntityById(id);
+			Assert.True(((HarvestState)plant.PlantContext.CurrentState).m_HasSprinkles);
+			canvas = OpenSprinkles(plant).Canvases.Single();
+			Color middle = canvas.CanvasTexture.GetPixel(canvas.CanvasTexture.width / 2, canvas.CanvasTexture.height / 2);
+			// Saved as 8-bit PNG.
+			Assert.InRange(middle.r, 0.29f, 0.31f);
+			Assert.InRange(middle.g, 0.49f, 0.51f);
+			Assert.Equal(1f, middle.b);
+			Assert.Equal(1f, middle.a);
 		}
 	}
 }
