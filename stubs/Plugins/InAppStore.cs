@@ -6,7 +6,7 @@ using UnityEngine;
 /// <summary>
 /// The store, made on first use as a component of its own object (so a destroyed store is made
 /// again when next asked for). There is no store to reach here: no product is unlocked and no
-/// purchase happens unless a test calls UnlockProductForTest or RaisePurchaseSucceededForTest.
+/// purchase happens unless a test calls RaisePurchaseSucceededForTest.
 /// </summary>
 public class InAppStore : MonoBehaviour
 {
@@ -39,11 +39,6 @@ public class InAppStore : MonoBehaviour
     }
 
     #region Stand-in only, for tests
-    public void UnlockProductForTest(string productId)
-    {
-        m_UnlockedProducts.Add(productId);
-    }
-
     /// <summary>
     /// Does what a successful purchase does: unlocks the product and tells the listeners.
     /// </summary>

@@ -1,10 +1,10 @@
-// Stand-in for the native app bridge that reports the URL the app was opened with: keeps the listener; only a test can deliver a URL.
+// Stand-in for the native app bridge that reports the URL the app was opened with: keeps the listener; no URL comes here.
 using UnityEngine;
 
 namespace WorldMap.UI
 {
     /// <summary>
-    /// The listener gets "OnOpenUrl" with the URL when the app is opened through one.
+    /// The listener would get "OnOpenUrl" with the URL when the app is opened through one.
     /// </summary>
     public class NativeApp
     {
@@ -14,18 +14,5 @@ namespace WorldMap.UI
         {
             s_Listener = listener;
         }
-
-        #region Stand-in only, for tests
-        /// <summary>
-        /// Does what opening the app through a URL does: sends it to the listener.
-        /// </summary>
-        public static void OpenUrlForTest(string url)
-        {
-            if (s_Listener != null)
-            {
-                s_Listener.gameObject.SendMessage("OnOpenUrl", url);
-            }
-        }
-        #endregion
     }
 }
