@@ -47,11 +47,6 @@ public class DraggableItemContainer : ItemContainer, ITouchable
 		get { return m_HasBeenCloned; }
 	}
 
-	public bool IsDragging
-	{
-		get { return m_HasBeenCloned && m_Touch != null; }
-	}
-
 	/// <summary>
 	/// Entries that aren't draggable (locked ones) only scroll and tap.
 	/// </summary>

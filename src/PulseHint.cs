@@ -22,11 +22,6 @@ public class PulseHint : MonoBehaviour
 	protected float m_Time;
 	protected Vector3 m_RestingScale;
 
-	public bool IsPulsing
-	{
-		get { return m_IsPulsing; }
-	}
-
 	/// <summary>
 	/// Starts pulsing from the object's current scale. With restart false a pulse already running
 	/// goes on as it is.

@@ -12,23 +12,14 @@ public class ScrollDataItem : MonoBehaviour
 	public Collider m_ItemCollider;
 	public GameObject m_HighlightItem;
 
-	protected bool m_IsHighlighted;
-
 	public string ItemId
 	{
 		get { return m_ItemId; }
 		set { m_ItemId = value; }
 	}
 
-	public bool IsHighlighted
-	{
-		get { return m_IsHighlighted; }
-	}
-
 	public virtual void SetHighlighted(bool isHighlighted)
 	{
-		m_IsHighlighted = isHighlighted;
-
 		if (m_HighlightItem != null)
 		{
 			m_HighlightItem.SetActive(isHighlighted);

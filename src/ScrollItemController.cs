@@ -130,16 +130,6 @@ public class ScrollItemController : BaseItemController
 		get { return m_TouchPriority; }
 	}
 
-	public bool IsVertical
-	{
-		get { return m_IsVertical; }
-	}
-
-	public bool IsScrolling
-	{
-		get { return m_Mode != eScrollMode.NONE; }
-	}
-
 	public float ScrollOffset
 	{
 		get { return m_ScrollOffset; }

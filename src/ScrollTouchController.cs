@@ -53,14 +53,6 @@ public class ScrollTouchController : MonoBehaviour, ITouchable
 		get { return m_PreviousPosition; }
 	}
 
-	/// <summary>
-	/// Screen movement since the previous event.
-	/// </summary>
-	public Vector2 DeltaPosition
-	{
-		get { return m_Position - m_PreviousPosition; }
-	}
-
 	public float DeltaTime
 	{
 		get { return m_DeltaTime; }

@@ -52,11 +52,6 @@ public class TouchHandler
 		set { m_Priority = value; }
 	}
 
-	public bool IsFollowing(TouchEvent evt)
-	{
-		return m_Touches.Contains(evt);
-	}
-
 	/// <summary>
 	/// Offers the touch to the touchable; true when it took it.
 	/// </summary>

@@ -7,15 +7,7 @@ using System;
 [AttributeUsage(AttributeTargets.Field)]
 public class TypeSafeEnumAttribute : Attribute
 {
-	private Type m_EnumType;
-
 	public TypeSafeEnumAttribute(Type enumType)
 	{
-		m_EnumType = enumType;
-	}
-
-	public Type EnumType
-	{
-		get { return m_EnumType; }
 	}
 }

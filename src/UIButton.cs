@@ -100,11 +100,6 @@ public class UIButton : Subject, ITouchable
 	{
 		return IsState(subject, args, eButtonState.FIRED);
 	}
-
-	public bool IsPressed
-	{
-		get { return m_IsPressed; }
-	}
 	#endregion
 
 	#region ITouchable

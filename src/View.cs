@@ -39,11 +39,6 @@ public class View : MonoBehaviour, IObserver
 		set { m_Parameters = value != null ? value : new Dictionary<string, object>(); }
 	}
 
-	public bool HasFocus
-	{
-		get { return m_HasFocus; }
-	}
-
 	#region Unity Methods
 	protected virtual void Awake()
 	{

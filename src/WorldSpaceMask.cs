@@ -16,16 +16,6 @@ public class WorldSpaceMask : MonoBehaviour
 
 	protected Renderer m_Renderer;
 
-	public Transform MaskTransform
-	{
-		get { return m_MaskTransform; }
-	}
-
-	public Texture2D MaskTexture
-	{
-		get { return m_MaskTexture; }
-	}
-
 	protected void Awake()
 	{
 		m_Renderer = GetComponent<Renderer>();

@@ -104,11 +104,6 @@ namespace UnityEngine
             return state != null ? state.clip : null;
         }
 
-        public int GetClipCount()
-        {
-            return States.Count;
-        }
-
         // Plays the default clip.
         public bool Play()
         {
@@ -130,12 +125,6 @@ namespace UnityEngine
             Queued.Clear();
             StartState(state);
             return true;
-        }
-
-        // No blending here: the state starts at once.
-        public void CrossFade(string animation, float fadeLength = 0.3f)
-        {
-            Play(animation);
         }
 
         // Plays the state once everything playing now has stopped (at once when nothing plays).

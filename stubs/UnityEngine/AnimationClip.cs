@@ -6,7 +6,6 @@ namespace UnityEngine
     public class AnimationClip : Object
     {
         [SerializeField] private float m_Length = 1f;
-        [SerializeField] private float m_FrameRate = 60f;
         [SerializeField] private WrapMode m_WrapMode = WrapMode.Default;
         [SerializeField] private bool m_Legacy = true;
         [SerializeField] private List<AnimationEvent> m_Events = new List<AnimationEvent>();
@@ -23,7 +22,6 @@ namespace UnityEngine
         }
 
         public float length { get { return m_Length; } set { m_Length = value; } }
-        public float frameRate { get { return m_FrameRate; } set { m_FrameRate = value; } }
         public WrapMode wrapMode { get { return m_WrapMode; } set { m_WrapMode = value; } }
         public bool legacy { get { return m_Legacy; } set { m_Legacy = value; } }
 

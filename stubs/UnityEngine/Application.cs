@@ -34,7 +34,6 @@ namespace UnityEngine
         private static LogCallback s_RegisteredLogCallback;
         private static string s_PersistentDataPath = DEFAULT_PERSISTENT_DATA_PATH;
         private static RuntimePlatform s_Platform = RuntimePlatform.IPhonePlayer;
-        private static int s_TargetFrameRate = -1;
 
         public static event LogCallback logMessageReceived;
 
@@ -61,13 +60,10 @@ namespace UnityEngine
             set { s_PersistentDataPath = value; }
         }
 
-        public static bool isEditor { get { return false; } }
         public static bool isPlaying { get { return true; } }
 
         // Settable here (stand-in); the game is an iOS one.
         public static RuntimePlatform platform { get { return s_Platform; } set { s_Platform = value; } }
-
-        public static int targetFrameRate { get { return s_TargetFrameRate; } set { s_TargetFrameRate = value; } }
 
         // No browser here: the request is logged.
         public static void OpenURL(string url)
@@ -88,7 +84,6 @@ namespace UnityEngine
             logMessageReceived = null;
             s_PersistentDataPath = DEFAULT_PERSISTENT_DATA_PATH;
             s_Platform = RuntimePlatform.IPhonePlayer;
-            s_TargetFrameRate = -1;
         }
     }
 }

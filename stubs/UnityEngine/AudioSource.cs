@@ -1,5 +1,4 @@
 // Stand-in for Unity's AudioSource: plays nothing aloud, but is playing for its clip's length (looping keeps it playing).
-using System.Collections.Generic;
 
 namespace UnityEngine
 {
@@ -11,21 +10,16 @@ namespace UnityEngine
         [SerializeField] private bool m_Loop;
         [SerializeField] private bool m_Mute;
         [SerializeField] private float m_SpatialBlend;
-        [SerializeField] private bool m_PlayOnAwake = true;
 
         private bool m_Playing;
         private bool m_Paused;
         private float m_Time;
-        // Seconds left of each one-shot sound.
-        private readonly List<float> m_OneShots = new List<float>();
 
         public AudioClip clip { get { return m_Clip; } set { m_Clip = value; } }
         public float volume { get { return m_Volume; } set { m_Volume = Mathf.Clamp01(value); } }
-        public float pitch { get { return m_Pitch; } set { m_Pitch = value; } }
         public bool loop { get { return m_Loop; } set { m_Loop = value; } }
         public bool mute { get { return m_Mute; } set { m_Mute = value; } }
         public float spatialBlend { get { return m_SpatialBlend; } set { m_SpatialBlend = Mathf.Clamp01(value); } }
-        public bool playOnAwake { get { return m_PlayOnAwake; } set { m_PlayOnAwake = value; } }
 
         // Playback position in seconds within the clip.
         public float time
@@ -40,12 +34,12 @@ namespace UnityEngine
             }
         }
 
-        // True while the clip or a one-shot sound is playing (not while paused).
+        // True while the clip is playing (not while paused).
         public bool isPlaying
         {
             get
             {
-                return (m_Playing && !m_Paused) || m_OneShots.Count > 0;
+                return m_Playing && !m_Paused;
             }
         }
 
@@ -55,12 +49,6 @@ namespace UnityEngine
             m_Time = 0f;
             m_Paused = false;
             m_Playing = m_Clip != null && IsLive;
-        }
-
-        public void PlayOneShot(AudioClip clip, float volumeScale = 1f)
-        {
-            if (clip == null || !IsLive) return;
-            m_OneShots.Add(clip.length);
         }
 
         public void Pause()
@@ -78,7 +66,6 @@ namespace UnityEngine
             m_Playing = false;
             m_Paused = false;
             m_Time = 0f;
-            m_OneShots.Clear();
         }
 
         private bool IsLive
@@ -100,17 +87,11 @@ namespace UnityEngine
             // A disabled source or inactive object stops sounding.
             if (!IsLive)
             {
-                if (m_Playing || m_OneShots.Count > 0) Stop();
+                if (m_Playing) Stop();
                 return;
             }
             // AudioListener.pause holds every source where it is.
             if (AudioListener.pause) return;
-
-            for (int i = m_OneShots.Count - 1; i >= 0; i--)
-            {
-                m_OneShots[i] -= deltaTime * m_Pitch;
-                if (m_OneShots[i] <= 0f) m_OneShots.RemoveAt(i);
-            }
 
             if (!m_Playing || m_Paused) return;
             if (m_Clip == null)

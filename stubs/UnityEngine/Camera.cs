@@ -41,8 +41,6 @@ namespace UnityEngine
             }
         }
 
-        public static int allCamerasCount { get { return allCameras.Length; } }
-
         // Cameras on active scene objects, in creation order.
         private static List<Camera> Live()
         {
@@ -52,7 +50,6 @@ namespace UnityEngine
         // Only the orthographic projection is computed by the stand-in, whatever this says.
         public bool orthographic { get { return m_Orthographic; } set { m_Orthographic = value; } }
         public float orthographicSize { get { return m_OrthographicSize; } set { m_OrthographicSize = value; } }
-        public float nearClipPlane { get { return m_NearClipPlane; } set { m_NearClipPlane = value; } }
         public float farClipPlane { get { return m_FarClipPlane; } set { m_FarClipPlane = value; } }
         public float depth { get { return m_Depth; } set { m_Depth = value; } }
         public int cullingMask { get { return m_CullingMask; } set { m_CullingMask = value; } }
@@ -76,9 +73,6 @@ namespace UnityEngine
                 m_Rect = new Rect(value.x / w, value.y / h, value.width / w, value.height / h);
             }
         }
-
-        public int pixelWidth { get { return (int)pixelRect.width; } }
-        public int pixelHeight { get { return (int)pixelRect.height; } }
 
         // Width over height of the pixel rect, unless set (until ResetAspect).
         public float aspect
@@ -155,12 +149,6 @@ namespace UnityEngine
         public Ray ScreenPointToRay(Vector3 position)
         {
             Vector3 origin = ScreenToWorldPoint(new Vector3(position.x, position.y, m_NearClipPlane));
-            return new Ray(origin, transform.rotation * Vector3.forward);
-        }
-
-        public Ray ViewportPointToRay(Vector3 position)
-        {
-            Vector3 origin = ViewportToWorldPoint(new Vector3(position.x, position.y, m_NearClipPlane));
             return new Ray(origin, transform.rotation * Vector3.forward);
         }
     }

@@ -19,14 +19,12 @@ namespace UnityEngine
         private Vector2 m_Position;
         private Vector2 m_DeltaPosition;
         private float m_DeltaTime;
-        private int m_TapCount;
         private TouchPhase m_Phase;
 
         public int fingerId { get { return m_FingerId; } set { m_FingerId = value; } }
         public Vector2 position { get { return m_Position; } set { m_Position = value; } }
         public Vector2 deltaPosition { get { return m_DeltaPosition; } set { m_DeltaPosition = value; } }
         public float deltaTime { get { return m_DeltaTime; } set { m_DeltaTime = value; } }
-        public int tapCount { get { return m_TapCount; } set { m_TapCount = value; } }
         public TouchPhase phase { get { return m_Phase; } set { m_Phase = value; } }
     }
 
@@ -41,8 +39,6 @@ namespace UnityEngine
         private static bool s_PendingUp;
         private static bool s_MouseDown;
         private static bool s_MouseUp;
-
-        public static bool multiTouchEnabled { get { return s_MultiTouchEnabled; } set { s_MultiTouchEnabled = value; } }
 
         public static int touchCount { get { return s_MultiTouchEnabled ? s_Touches.Length : Math.Min(s_Touches.Length, 1); } }
 

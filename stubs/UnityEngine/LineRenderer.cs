@@ -1,16 +1,10 @@
-// Stand-in for Unity's LineRenderer: its points and widths (nothing is drawn); bounds enclose the points.
+// Stand-in for Unity's LineRenderer: its points (nothing is drawn, widths are not kept); bounds enclose the points.
 namespace UnityEngine
 {
     public class LineRenderer : Renderer
     {
         [SerializeField] private Vector3[] m_Positions = new Vector3[] { Vector3.zero, new Vector3(0f, 0f, 1f) };
-        [SerializeField] private float m_StartWidth = 1f;
-        [SerializeField] private float m_EndWidth = 1f;
         [SerializeField] private bool m_UseWorldSpace = true;
-
-        public float startWidth { get { return m_StartWidth; } set { m_StartWidth = value; } }
-        public float endWidth { get { return m_EndWidth; } set { m_EndWidth = value; } }
-        public bool useWorldSpace { get { return m_UseWorldSpace; } set { m_UseWorldSpace = value; } }
 
         public int positionCount
         {
@@ -34,15 +28,8 @@ namespace UnityEngine
             m_Positions[index] = position;
         }
 
-        public Vector3 GetPosition(int index)
-        {
-            return m_Positions[index];
-        }
-
         public void SetWidth(float start, float end)
         {
-            m_StartWidth = start;
-            m_EndWidth = end;
         }
 
         // The points in local space (world points are brought into the transform's space).

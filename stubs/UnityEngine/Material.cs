@@ -1,4 +1,4 @@
-// Stand-in for Unity's Material: a shader and its named properties (colors, floats, textures and their scale/offset).
+// Stand-in for Unity's Material: a shader and its named properties (colors, floats, textures and their scale).
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -6,12 +6,10 @@ namespace UnityEngine
     public class Material : Object
     {
         [SerializeField] private Shader m_Shader;
-        [SerializeField] private int m_RenderQueue = -1;
         private Dictionary<string, float> m_Floats = new Dictionary<string, float>();
         private Dictionary<string, Color> m_Colors = new Dictionary<string, Color>();
         private Dictionary<string, Texture> m_Textures = new Dictionary<string, Texture>();
         private Dictionary<string, Vector2> m_TextureScales = new Dictionary<string, Vector2>();
-        private Dictionary<string, Vector2> m_TextureOffsets = new Dictionary<string, Vector2>();
 
         public Material(Shader shader)
         {
@@ -29,20 +27,15 @@ namespace UnityEngine
 
         public Shader shader { get { return m_Shader; } set { m_Shader = value; } }
 
-        public int renderQueue { get { return m_RenderQueue; } set { m_RenderQueue = value; } }
-
         public Color color { get { return GetColor("_Color"); } set { SetColor("_Color", value); } }
         public Texture mainTexture { get { return GetTexture("_MainTex"); } set { SetTexture("_MainTex", value); } }
-        public Vector2 mainTextureScale { get { return GetTextureScale("_MainTex"); } set { SetTextureScale("_MainTex", value); } }
-        public Vector2 mainTextureOffset { get { return GetTextureOffset("_MainTex"); } set { SetTextureOffset("_MainTex", value); } }
 
         // Set properties, and the main color and texture every placeholder shader has.
         public bool HasProperty(string propertyName)
         {
             return propertyName == "_Color" || propertyName == "_MainTex"
                 || m_Floats.ContainsKey(propertyName) || m_Colors.ContainsKey(propertyName)
-                || m_Textures.ContainsKey(propertyName) || m_TextureScales.ContainsKey(propertyName)
-                || m_TextureOffsets.ContainsKey(propertyName);
+                || m_Textures.ContainsKey(propertyName) || m_TextureScales.ContainsKey(propertyName);
         }
 
         public void SetFloat(string propertyName, float value) { m_Floats[propertyName] = value; }
@@ -75,28 +68,12 @@ namespace UnityEngine
 
         public void SetTextureScale(string propertyName, Vector2 scale) { m_TextureScales[propertyName] = scale; }
 
-        public Vector2 GetTextureScale(string propertyName)
-        {
-            Vector2 value;
-            return m_TextureScales.TryGetValue(propertyName, out value) ? value : Vector2.one;
-        }
-
-        public void SetTextureOffset(string propertyName, Vector2 offset) { m_TextureOffsets[propertyName] = offset; }
-
-        public Vector2 GetTextureOffset(string propertyName)
-        {
-            Vector2 value;
-            return m_TextureOffsets.TryGetValue(propertyName, out value) ? value : Vector2.zero;
-        }
-
         public void CopyPropertiesFromMaterial(Material mat)
         {
             m_Floats = new Dictionary<string, float>(mat.m_Floats);
             m_Colors = new Dictionary<string, Color>(mat.m_Colors);
             m_Textures = new Dictionary<string, Texture>(mat.m_Textures);
             m_TextureScales = new Dictionary<string, Vector2>(mat.m_TextureScales);
-            m_TextureOffsets = new Dictionary<string, Vector2>(mat.m_TextureOffsets);
-            m_RenderQueue = mat.m_RenderQueue;
         }
     }
 }

@@ -5,7 +5,6 @@ namespace UnityEngine
     {
         [SerializeField] private Vector3[] m_Vertices = new Vector3[0];
         [SerializeField] private int[] m_Triangles = new int[0];
-        [SerializeField] private Vector2[] m_UV = new Vector2[0];
         [SerializeField] private Vector3[] m_Normals = new Vector3[0];
         [SerializeField] private Bounds m_Bounds;
 
@@ -26,26 +25,18 @@ namespace UnityEngine
             set { m_Triangles = value != null ? (int[])value.Clone() : new int[0]; }
         }
 
-        public Vector2[] uv
-        {
-            get { return (Vector2[])m_UV.Clone(); }
-            set { m_UV = value != null ? (Vector2[])value.Clone() : new Vector2[0]; }
-        }
-
         public Vector3[] normals
         {
             get { return (Vector3[])m_Normals.Clone(); }
             set { m_Normals = value != null ? (Vector3[])value.Clone() : new Vector3[0]; }
         }
 
-        public int vertexCount { get { return m_Vertices.Length; } }
         public Bounds bounds { get { return m_Bounds; } set { m_Bounds = value; } }
 
         public void Clear()
         {
             m_Vertices = new Vector3[0];
             m_Triangles = new int[0];
-            m_UV = new Vector2[0];
             m_Normals = new Vector3[0];
             m_Bounds = new Bounds();
         }

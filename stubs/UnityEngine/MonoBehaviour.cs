@@ -137,11 +137,6 @@ namespace UnityEngine
             AddInvoke(methodName, time, 0f);
         }
 
-        public void InvokeRepeating(string methodName, float time, float repeatRate)
-        {
-            AddInvoke(methodName, time, repeatRate);
-        }
-
         private void AddInvoke(string methodName, float time, float repeatRate)
         {
             s_Invokes.Add(new PendingInvoke { m_Owner = this, m_MethodName = methodName, m_DueTime = Time.s_Time + time, m_RepeatRate = repeatRate });
@@ -201,10 +196,5 @@ namespace UnityEngine
         }
 
         #endregion
-
-        public static void print(object message)
-        {
-            Debug.Log(message);
-        }
     }
 }

@@ -109,11 +109,6 @@ namespace UnityEngine
             DestroyImmediate(obj);
         }
 
-        // No scene is ever unloaded here, so every object already survives.
-        public static void DontDestroyOnLoad(Object target)
-        {
-        }
-
         #endregion
 
         #region Instantiate

@@ -17,18 +17,6 @@ namespace UnityEngine
             set { SetPath(0, value ?? new Vector2[0]); }
         }
 
-        public int pathCount
-        {
-            get { return m_PathLengths.Length; }
-            set
-            {
-                List<Vector2[]> paths = Paths();
-                while (paths.Count < value) paths.Add(new Vector2[0]);
-                if (value >= 1 && paths.Count > value) paths.RemoveRange(value, paths.Count - value);
-                Store(paths);
-            }
-        }
-
         public Vector2[] GetPath(int index)
         {
             return Paths()[index];
@@ -40,11 +28,6 @@ namespace UnityEngine
             while (paths.Count <= index) paths.Add(new Vector2[0]);
             paths[index] = (Vector2[])points.Clone();
             Store(paths);
-        }
-
-        public int GetTotalPointCount()
-        {
-            return m_Points.Length;
         }
 
         private List<Vector2[]> Paths()

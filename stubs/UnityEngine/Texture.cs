@@ -6,11 +6,9 @@ namespace UnityEngine
         [SerializeField] internal int m_Width;
         [SerializeField] internal int m_Height;
         [SerializeField] private TextureWrapMode m_WrapMode = TextureWrapMode.Repeat;
-        [SerializeField] private FilterMode m_FilterMode = FilterMode.Bilinear;
 
         public int width { get { return m_Width; } }
         public int height { get { return m_Height; } }
         public TextureWrapMode wrapMode { get { return m_WrapMode; } set { m_WrapMode = value; } }
-        public FilterMode filterMode { get { return m_FilterMode; } set { m_FilterMode = value; } }
     }
 }

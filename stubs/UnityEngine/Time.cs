@@ -5,7 +5,6 @@ namespace UnityEngine
     {
         // Scaled time kept in double so that many small steps add up without drift.
         internal static double s_Time;
-        private static double s_UnscaledTime;
         private static float s_DeltaTime;
         private static float s_UnscaledDeltaTime;
         private static int s_FrameCount;
@@ -13,19 +12,13 @@ namespace UnityEngine
 
         public static float time { get { return (float)s_Time; } }
         public static float deltaTime { get { return s_DeltaTime; } }
-        public static float unscaledTime { get { return (float)s_UnscaledTime; } }
         public static float unscaledDeltaTime { get { return s_UnscaledDeltaTime; } }
-        // Stepped time, not the wall clock, so runs are repeatable.
-        public static float realtimeSinceStartup { get { return (float)s_UnscaledTime; } }
-        public static float timeSinceLevelLoad { get { return (float)s_Time; } }
         public static int frameCount { get { return s_FrameCount; } }
-        public static float timeScale { get { return s_TimeScale; } set { s_TimeScale = value; } }
 
         internal static void Advance(float step)
         {
             s_FrameCount++;
             s_UnscaledDeltaTime = step;
-            s_UnscaledTime += step;
             s_DeltaTime = step * s_TimeScale;
             s_Time += s_DeltaTime;
         }
@@ -33,7 +26,6 @@ namespace UnityEngine
         internal static void ResetTime()
         {
             s_Time = 0;
-            s_UnscaledTime = 0;
             s_DeltaTime = 0f;
             s_UnscaledDeltaTime = 0f;
             s_FrameCount = 0;

@@ -105,11 +105,6 @@ namespace UnityEngine
             return rotation * direction;
         }
 
-        public Vector3 InverseTransformDirection(Vector3 direction)
-        {
-            return Quaternion.Inverse(rotation) * direction;
-        }
-
         private static float SafeDivide(float value, float divisor)
         {
             return divisor == 0f ? 0f : value / divisor;

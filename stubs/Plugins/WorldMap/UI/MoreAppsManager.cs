@@ -1,4 +1,4 @@
-// Stand-in for the ad service's "more apps" button manager: keeps whether the button is shown, nothing is drawn.
+// Stand-in for the ad service's "more apps" button manager: nothing is shown or drawn.
 using UnityEngine;
 
 namespace WorldMap.UI
@@ -9,8 +9,6 @@ namespace WorldMap.UI
     public class MoreAppsManager : MonoBehaviour
     {
         private static MoreAppsManager s_Instance;
-
-        private bool m_IsButtonShown;
 
         public static MoreAppsManager Instance
         {
@@ -24,21 +22,16 @@ namespace WorldMap.UI
             }
         }
 
-        public bool IsButtonShown { get { return m_IsButtonShown; } }
-
         public void ShowMoreAppsButton(string location, string buttonPrefabPath)
         {
-            m_IsButtonShown = true;
         }
 
         public void HideMoreAppsButton()
         {
-            m_IsButtonShown = false;
         }
 
         public void HideMoreAppsButtonImmediately()
         {
-            m_IsButtonShown = false;
         }
 
         private void OnDestroy()
