@@ -141,5 +141,23 @@ namespace Game.Tests
 			Assert.Equal(GameEnums.eTreat.DONUT, plant.SeedData.m_Treat);
 			Assert.True(plant.PlantContext.CurrentState is SeedState);
 		}
+
+		[Fact]
+		public void ALockedSeedLeadsToTheStoreAndIsNotPlanted()
+		{
+			PlantingContext planting = OpenPlanting();
+			GameObject locked = planting.m_TreatSeedTray.ScrollItemController.ItemContainers.First(x => x.GetComponent<ItemContainer>().m_ItemId == "CandyCornTreat");
+			// Locked bags are shown faded.
+			Assert.Equal(0.4f, locked.GetComponentInChildren<AlriLix>().Alpha);
+
+			// A drag only scrolls the tray; a tap leads to the store banner.
+			DragBag(planting.m_TreatSeedTray, "CandyCornTreat", planting);
+			Assert.Equal("PLANT_TREAT_STATE", planting.CurrentState.StateId);
+			Vector2 bag = GUIScreenOf(locked.transform.position);
+			Program.Tap(bag.x, bag.y);
+			Program.Run(0.5f);
+			Assert.Equal("STORE_BANNER_POPUP", FlowManager.Instance.CurrentView.ViewKey);
+			Assert.Equal("PLANT_TREAT_STATE", planting.CurrentState.StateId);
+		}
 	}
 }
