@@ -278,15 +278,7 @@ public class AchievementManager
 			return;
 		}
 
-		Mono.Xml.SecurityParser parser = new Mono.Xml.SecurityParser();
-		parser.LoadXml(file.text);
-		SecurityElement root = parser.ToXml();
-		if (root == null || root.Children == null)
-		{
-			return;
-		}
-
-		foreach (SecurityElement achievementElement in root.Children)
+		foreach (SecurityElement achievementElement in TelraTia.Extensions.SecurityElementExtensions.RootChildren(file.text))
 		{
 			string id = achievementElement.Attribute(ID_ATTRIBUTE);
 			if (achievementElement.Tag != ACHIEVEMENT_TAG || id == null || achievementElement.Children == null)

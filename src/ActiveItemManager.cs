@@ -63,15 +63,7 @@ public class ActiveItemManager
 			return;
 		}
 
-		Mono.Xml.SecurityParser parser = new Mono.Xml.SecurityParser();
-		parser.LoadXml(file.text);
-		SecurityElement root = parser.ToXml();
-		if (root == null || root.Children == null)
-		{
-			return;
-		}
-
-		foreach (SecurityElement itemElement in root.Children)
+		foreach (SecurityElement itemElement in TelraTia.Extensions.SecurityElementExtensions.RootChildren(file.text))
 		{
 			string itemId = itemElement.Attribute(ID_ATTRIBUTE);
 			if (itemElement.Tag == ITEM_TAG && itemId != null)

@@ -68,15 +68,7 @@ public class ConfigurationManager : SingletonComponent<ConfigurationManager>
 			return;
 		}
 
-		Mono.Xml.SecurityParser parser = new Mono.Xml.SecurityParser();
-		parser.LoadXml(file.text);
-		SecurityElement root = parser.ToXml();
-		if (root == null || root.Children == null)
-		{
-			return;
-		}
-
-		foreach (SecurityElement element in root.Children)
+		foreach (SecurityElement element in TelraTia.Extensions.SecurityElementExtensions.RootChildren(file.text))
 		{
 			if (element.Tag == VALUE_TAG && element.Attribute(KEY_ATTRIBUTE) != null && element.Attribute(VALUE_ATTRIBUTE) != null)
 			{

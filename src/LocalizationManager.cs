@@ -123,15 +123,7 @@ public class LocalizationManager
 			return;
 		}
 
-		Mono.Xml.SecurityParser parser = new Mono.Xml.SecurityParser();
-		parser.LoadXml(file.text);
-		SecurityElement root = parser.ToXml();
-		if (root == null || root.Children == null)
-		{
-			return;
-		}
-
-		foreach (SecurityElement stringElement in root.Children)
+		foreach (SecurityElement stringElement in TelraTia.Extensions.SecurityElementExtensions.RootChildren(file.text))
 		{
 			string key = stringElement.Attribute(KEY_ATTRIBUTE);
 			if (stringElement.Tag != STRING_TAG || key == null || stringElement.Children == null)

@@ -75,15 +75,7 @@ public class PackDefinition
 			return;
 		}
 
-		Mono.Xml.SecurityParser parser = new Mono.Xml.SecurityParser();
-		parser.LoadXml(file.text);
-		SecurityElement root = parser.ToXml();
-		if (root == null || root.Children == null)
-		{
-			return;
-		}
-
-		foreach (SecurityElement packElement in root.Children)
+		foreach (SecurityElement packElement in TelraTia.Extensions.SecurityElementExtensions.RootChildren(file.text))
 		{
 			string packName = packElement.Attribute(NAME_ATTRIBUTE);
 			if (packElement.Tag != PACK_TAG || packName == null || packElement.Children == null)

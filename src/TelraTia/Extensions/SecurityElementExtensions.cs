@@ -27,5 +27,16 @@ namespace TelraTia.Extensions
 			}
 			return elements;
 		}
+
+		/// <summary>
+		/// The children of the root element of an XML text; empty when the root has none.
+		/// </summary>
+		public static ArrayList RootChildren(string xml)
+		{
+			Mono.Xml.SecurityParser parser = new Mono.Xml.SecurityParser();
+			parser.LoadXml(xml);
+			SecurityElement root = parser.ToXml();
+			return root != null && root.Children != null ? root.Children : new ArrayList();
+		}
 	}
 }
