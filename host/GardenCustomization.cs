@@ -50,11 +50,13 @@ namespace Host
 		#region Garden
 		private static void BuildSoil()
 		{
+			// The garden hands a touch to the touchable whose transform is nearest: the soil's stands
+			// one soil width below its band, so what stands on the soil is always nearer.
 			GameObject soil = Object("Soil", GardenScene.Garden.transform);
-			soil.transform.position = new Vector3(SOIL.center.x, SOIL.center.y, 0);
+			soil.transform.position = new Vector3(SOIL.center.x, SOIL.yMin - SOIL.width, 0);
 			PolygonCollider2D collider = Add<PolygonCollider2D>(soil);
-			float hx = SOIL.width * 0.5f, hy = SOIL.height * 0.5f;
-			collider.points = new Vector2[] { new Vector2(-hx, -hy), new Vector2(hx, -hy), new Vector2(hx, hy), new Vector2(-hx, hy) };
+			float hx = SOIL.width * 0.5f, bottom = SOIL.width, top = SOIL.width + SOIL.height;
+			collider.points = new Vector2[] { new Vector2(-hx, bottom), new Vector2(hx, bottom), new Vector2(hx, top), new Vector2(-hx, top) };
 			Add<Touchable>(soil);
 			Soil = Add<PlantableColliderEntity>(soil, ("m_PlantHoleSFX", Resources.Load<AudioClip>("Audio/SFX/SSCCG_IG_DigHole")));
 			Set(GardenScene.Garden, ("m_PlantableCollider", collider));
@@ -226,7 +228,7 @@ namespace Host
 			scroll.transform.localPosition = new Vector3(-400, 0, 0);
 			Add<BoxCollider>(scroll, ("m_Center", new Vector3(400, 0, 0)), ("m_Size", new Vector3(1024, 150, 1)));
 			SeedTrayScrollItemController scrollController = Add<SeedTrayScrollItemController>(scroll,
-				("m_ScrollData", scrollData), ("m_ItemContainersManager", manager), ("m_FixedPadding", 20f));
+				("m_ScrollData", scrollData), ("m_ItemContainersManager", manager), ("m_Padding_4_3", 20f));
 			Add<ScrollTouchController>(scroll, ("m_ScrollItemController", scrollController));
 
 			SeedTrayController controller = Add<SeedTrayController>(tray, ("m_ScrollItemController", scrollController), ("m_UIPanel", panel),
@@ -356,7 +358,7 @@ namespace Host
 			Add<BoxCollider>(scroll, ("m_Size", new Vector3(1024, 150, 1)));
 			SprinkleItemManager manager = Add<SprinkleItemManager>(tray, ("m_ScrollData", scrollData), ("m_Canvases", new SprinklesCanvas[0]));
 			CandyGardenScrollItemController scrollController = Add<CandyGardenScrollItemController>(scroll,
-				("m_ScrollData", scrollData), ("m_ItemManager", manager), ("m_FixedPadding", 20f), ("m_ItemContainerIsDraggable", false), ("m_IsLooping", true));
+				("m_ScrollData", scrollData), ("m_ItemManager", manager), ("m_Padding_4_3", 20f), ("m_ItemContainerIsDraggable", false), ("m_IsLooping", true));
 			Add<ScrollTouchController>(scroll, ("m_ScrollItemController", scrollController));
 			Add<SprinkleTrayController>(tray, ("m_ScrollItemController", scrollController), ("m_UIPanel", panel));
 		}
@@ -370,6 +372,7 @@ namespace Host
 		private static void BuildView()
 		{
 			GameObject view = Prefab(VIEW_PREFAB);
+			GardenUI.Backdrop(view);
 			ResourceAssetLoader.Loader loader = Add<ResourceAssetLoader.Loader>(view, ("m_AssetPathList", new List<ResourceAssetLoader.AssetPath>
 			{
 				new ResourceAssetLoader.AssetPath("PlantingContext", PLANTING_CONTEXT_PREFAB),

@@ -72,8 +72,9 @@ namespace Host
 
 		private static void BuildPlant(string plant, bool isBig)
 		{
-			// The big plant is the high-res copy shown at about 0.21 of its size over the small one.
-			s_Scale = isBig ? 1f / 0.21f : 1f;
+			// The big plant is the high-res copy shown over the small one at the scale the game gives
+			// its treats (CustomizationView.UpdateHighResPlantPosition).
+			s_Scale = !isBig ? 1f : plant == TREAT_TREE || plant == "EggCandy" ? 1f / 0.31578f : 1f / 0.21f;
 			GameObject root = new GameObject(plant);
 			Resources.Register(PLANT_PATH + (isBig ? "Big/" : "") + plant, root);
 			Transform t = root.transform;
@@ -173,7 +174,8 @@ namespace Host
 			{
 				harvestFields.Add(("m_CanvasGroup", BuildCanvasGroup(t)));
 				UIButton shake = BuildButton("ShakeButton", t);
-				shake.transform.localPosition = new Vector3(200, 50, -5) * s_Scale;
+				// Beside the treats, inside the harvest zoom's view.
+				shake.transform.localPosition = new Vector3(60, 200, -5) * s_Scale;
 				harvestFields.Add(("m_ShakeHarvestButton", shake));
 			}
 
@@ -445,7 +447,12 @@ namespace Host
 			Resources.Register(GIFT_PAYOFF_POPUP_PATH, root);
 			GameObject controllerObject = Child("GiftPayoffController", root.transform);
 			AlriLix reward = Add<AlriLix>(Child("Reward", controllerObject.transform));
-			GiftPayoffController controller = Add<GiftPayoffController>(controllerObject, ("m_RewardSprite", reward));
+			GameObject box = Child("GiftBox", controllerObject.transform);
+			GiftBox giftBox = Add<GiftBox>(box, ("m_FrontSprite", Add<AlriLix>(Child("Front", box.transform))), ("m_InteriorSprite", Add<AlriLix>(Child("Interior", box.transform))),
+				("m_TopClosedSprite", Add<AlriLix>(Child("TopClosed", box.transform))), ("m_TopOpenedSprite", Add<AlriLix>(Child("TopOpened", box.transform))));
+			box.SetActive(false);
+			GiftPayoffController controller = Add<GiftPayoffController>(controllerObject, ("m_RewardSprite", reward), ("m_GiftBox", giftBox),
+				("m_BoxOpenSFX", Resources.Load<AudioClip>("Audio/SFX/SSCCG_PO_GiftBoxOpen")));
 			UIButton tappableZone = BuildButton("NoItemsTappableZone", root.transform);
 			tappableZone.gameObject.SetActive(false);
 			GameObject overlay = Child("Overlay", root.transform);
@@ -454,6 +461,7 @@ namespace Host
 			GameObject infoPanel = Child("InfoButtonPanel", infoAnchor.transform);
 			Add<PulseHint>(Child("Pulse", infoPanel.transform));
 			UIPanel panel = Add<UIPanel>(infoPanel, ("m_HideOnStart", true));
+			GardenUI.Backdrop(root);
 			Add<GiftPayoffPopupView>(root,
 				("m_GiftPayoffController", controller), ("m_NoItemsTappableZone", tappableZone), ("m_Overlay", overlay), ("m_InfoButtonPanel", panel));
 			SetLayer(root.transform, GardenScene.UI_LAYER);

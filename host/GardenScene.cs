@@ -43,6 +43,18 @@ namespace Host
 			Load();
 		}
 
+		/// <summary>
+		/// Loads the garden scene anew, as coming back to it from another scene does in Unity: every
+		/// scene object goes, what is saved and the game's plain objects stay, and the new scene's
+		/// flow opens the garden from the view that was left.
+		/// </summary>
+		public static void Reload(string fromViewKey)
+		{
+			Engine.UnloadScene();
+			Build();
+			Set(FlowManager.Instance, ("m_StartFromKey", fromViewKey));
+		}
+
 		private static void BuildCameras()
 		{
 			LayerMask.Register(GUI_LAYER, "GUI");
@@ -132,7 +144,7 @@ namespace Host
 			WorldMap.GameFlow.GameFlowContext context = Add<WorldMap.GameFlow.GameFlowContext>(manager);
 			GameFlow = Add<WorldMap.GameFlow.GameFlowManager>(manager, ("m_Context", (Context)context));
 			State<WorldMap.GameFlow.LoadingState>(manager, "m_GameFlowStateId", "LOADING_STATE");
-			State<WorldMap.GameFlow.IntroState>(manager, "m_GameFlowStateId", "INTRO_STATE").GetType();
+			State<WorldMap.GameFlow.IntroState>(manager, "m_GameFlowStateId", "INTRO_STATE");
 			Set(manager.GetComponentInChildren<WorldMap.GameFlow.IntroState>(true), ("m_IntroClipName", INTRO_CLIP));
 			State<WorldMap.GameFlow.RunningState>(manager, "m_GameFlowStateId", "RUNNING_STATE");
 			State<WorldMap.GameFlow.PayoffState>(manager, "m_GameFlowStateId", "PAYOFF_STATE");

@@ -40,14 +40,14 @@ namespace Host
 		public static readonly Vector2 RATE_BUTTON = new Vector2(512, 450);
 
 		/// <summary>
-		/// World heights of the garden's soil (where plants and decorations may go) and of the area
-		/// above it where a dropped decoration is snapped down to the soil's top.
+		/// World heights of the soil's top (where a decoration dropped above the soil is snapped
+		/// down to) and of the top of the area above it where that is done.
 		/// </summary>
-		public const float SOIL_BOTTOM = -250, SOIL_TOP = -30, DECORATION_AREA_TOP = 200;
+		public static readonly float SOIL_TOP = GardenCustomization.SOIL.yMax;
+		public const float DECORATION_AREA_TOP = 200;
 
 		private const float TRAY_ITEM_SIZE = 110, TRAY_PADDING = 10;
 		private const string VIEWS_PATH = "Prefabs/Views/";
-		private const string PUFF_PATH = "Prefabs/InGame/Puff";
 
 		/// <summary>
 		/// Items a purchase grants at once: they have no wish to earn them by.
@@ -99,8 +99,9 @@ namespace Host
 			dragHintTarget.position = Gui(TRAY_FIRST_ITEM);
 			Transform showThreshold = Object("TrayShowThreshold", manager.transform).transform;
 			showThreshold.position = Gui(new Vector2(512, 220));
+			// A decoration let go over the soil's lower half, where the tray lies, goes back to the chest.
 			Transform deletionThreshold = Object("TrayDeletionThreshold", manager.transform).transform;
-			deletionThreshold.position = Gui(new Vector2(512, 150));
+			deletionThreshold.position = new Vector3(0, GardenCustomization.SOIL.center.y, 0);
 			GameObject puff = Object("ChestPuff", manager.transform);
 			Animation puffAnimation = Add<Animation>(puff);
 			puffAnimation.AddClip(new AnimationClip("Puff", 0.5f), "Puff");
@@ -157,9 +158,6 @@ namespace Host
 				("m_ScrollData", (ScrollData)data),
 				("m_ItemManager", (ItemManager)trayController),
 				("m_ItemContainersManager", (DraggableItemContainerManager)containers),
-				("m_FixedPadding", TRAY_PADDING),
-				("m_Padding_16_9", TRAY_PADDING),
-				("m_Padding_3_2", TRAY_PADDING),
 				("m_Padding_4_3", TRAY_PADDING));
 			Add<ScrollTouchController>(scrollObject, ("m_ScrollItemController", (ScrollItemController)scroll));
 			return scroll;
@@ -232,26 +230,16 @@ namespace Host
 		}
 
 		/// <summary>
-		/// Where decorations may be dropped, unless the scene's garden already has them: the soil,
-		/// the area above it and the soil's top line.
+		/// Where decorations may be dropped beside the soil: the area above it, and the soil's top
+		/// line that one dropped there is snapped down to.
 		/// </summary>
 		private static void BuildGardenAreas()
 		{
 			GardenManager garden = GardenScene.Garden;
-			if (Get<PolygonCollider2D>(garden, "m_PlantableCollider") == null)
-			{
-				Set(garden, ("m_PlantableCollider", Area("PlantableArea", garden.transform, SOIL_BOTTOM, SOIL_TOP)));
-			}
-			if (Get<PolygonCollider2D>(garden, "m_DecorativeItemCollider") == null)
-			{
-				Set(garden, ("m_DecorativeItemCollider", Area("DecorativeArea", garden.transform, SOIL_BOTTOM, DECORATION_AREA_TOP)));
-			}
-			if (Get<Transform>(garden, "m_MaxDecorativeItemHeightAnchor") == null)
-			{
-				Transform anchor = Object("MaxDecorativeItemHeight", garden.transform).transform;
-				anchor.position = new Vector3(0, SOIL_TOP, 0);
-				Set(garden, ("m_MaxDecorativeItemHeightAnchor", anchor));
-			}
+			Transform anchor = Object("MaxDecorativeItemHeight", garden.transform).transform;
+			anchor.position = new Vector3(0, SOIL_TOP, 0);
+			Set(garden, ("m_DecorativeItemCollider", Area("DecorativeArea", garden.transform, GardenCustomization.SOIL.yMin, DECORATION_AREA_TOP)),
+				("m_MaxDecorativeItemHeightAnchor", anchor));
 		}
 
 		private static PolygonCollider2D Area(string name, Transform parent, float bottom, float top)
@@ -294,10 +282,8 @@ namespace Host
 			Button("LaterButton", rate.transform, POPUP_CLOSE, new Vector2(150, 80), "CLOSE");
 			Add<CustomRateThisAppView>(rate, ("m_RateButton", rateButton));
 
-			// The eating scene is not in this code: a plain view that goes back to the garden.
 			GameObject eating = Prefab("EatingView");
-			Button("GardenButton", eating.transform, POPUP_CLOSE, new Vector2(150, 80), "GO_TO_GARDEN");
-			Add<View>(eating);
+			Add<EatingView>(eating, ("m_GardenButton", Button("GardenButton", eating.transform, POPUP_CLOSE, new Vector2(150, 80))));
 
 			foreach (GameObject view in new[] { reset, ageGate, messageBox, storeBanner, rate, eating })
 			{
@@ -328,19 +314,34 @@ namespace Host
 		}
 
 		/// <summary>
-		/// A view prefab, registered under its path before its scripts are added.
+		/// A view prefab, registered under its path before its scripts are added, with its backdrop.
 		/// </summary>
 		private static GameObject Prefab(string name)
 		{
 			GameObject prefab = new GameObject(name);
 			Resources.Register(VIEWS_PATH + name, prefab);
+			Backdrop(prefab);
 			return prefab;
+		}
+
+		/// <summary>
+		/// What a view or popup prefab holds so that only the open view is touched: a full-screen
+		/// backdrop behind its own buttons and canvases, that swallows the touches they don't take
+		/// before they reach the garden.
+		/// </summary>
+		public static void Backdrop(GameObject view)
+		{
+			GameObject backdrop = Object("Backdrop", view.transform);
+			backdrop.layer = view.layer;
+			backdrop.transform.localPosition = new Vector3(0, 0, 1);
+			Add<BoxCollider>(backdrop).size = new Vector3(1024, 768, 1);
+			Add<UIButton>(backdrop, ("m_TouchPriority", TouchHandler.Priority.Medium));
 		}
 		#endregion
 
 		#region Decorations
 		/// <summary>
-		/// One prefab per decoration, and the smoke puff that hides one going back to the chest.
+		/// One prefab per decoration.
 		/// </summary>
 		private static void BuildDecorations()
 		{
@@ -370,16 +371,6 @@ namespace Host
 					("m_DraggedSpriteName", assetName),
 					("m_Shadow", shadow),
 					("m_ParticleSystemDrag", particles));
-			}
-
-			if (Resources.Load<GameObject>(PUFF_PATH) == null)
-			{
-				GameObject puff = new GameObject("Puff");
-				Resources.Register(PUFF_PATH, puff);
-				Animation animation = Add<Animation>(puff);
-				animation.AddClip(new AnimationClip("Puff", 0.5f), "Puff");
-				animation.clip = animation.GetClip("Puff");
-				animation.playAutomatically = false;
 			}
 		}
 		#endregion

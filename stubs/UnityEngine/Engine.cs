@@ -1,5 +1,5 @@
 // Stand-in for Unity's player loop (stand-in only, no Unity API): the host and tests step frames, reset the
-// engine and send application pause; it keeps the scene's objects and the pending destroys.
+// engine, unload the scene and send application pause; it keeps the scene's objects and the pending destroys.
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -82,6 +82,15 @@ namespace UnityEngine
             foreach (MonoBehaviour behaviour in s_Behaviours.ToArray())
             {
                 if (!behaviour.m_IsDestroyed && behaviour.gameObject.IsActiveInScene) Messages.Call(behaviour, "OnApplicationQuit");
+            }
+        }
+
+        // What loading another scene does to this one: every scene object (not the assets) is destroyed at once.
+        public static void UnloadScene()
+        {
+            foreach (GameObject go in SceneObjects())
+            {
+                if (!go.m_IsDestroyed && ReferenceEquals(go.m_Transform.m_Parent, null)) DestroyNow(go);
             }
         }
 

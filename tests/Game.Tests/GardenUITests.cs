@@ -80,7 +80,7 @@ namespace Game.Tests
 			DecorativeItemEntity placed = EntityManager.Instance.GetEntitiesOfType<DecorativeItemEntity>().Single();
 			Assert.True(placed.IsPlacedOnGarden);
 			// The snap keeps the base's offset as it was while the held item was enlarged (x1.25).
-			Assert.InRange(placed.GetFirstEntityComponent<CustomStaticAutoDepth>().RepositionTransform.position.y, GardenUI.SOIL_TOP, GardenUI.SOIL_TOP + 40 * 0.25f);
+			Assert.Equal(GardenUI.SOIL_TOP + 40 * 0.25f, placed.GetFirstEntityComponent<CustomStaticAutoDepth>().RepositionTransform.position.y, 2);
 
 			Vector3 screen = GardenScene.MainCamera.WorldToScreenPoint(placed.transform.position);
 			Program.Drag(screen.x, screen.y, 300, 60);
