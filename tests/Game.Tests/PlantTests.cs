@@ -139,6 +139,17 @@ namespace Game.Tests
 			Assert.True(plant.PlantContext.CurrentState.IsDone);
 			Assert.False(AchievementManager.Instance.IsOnWishList(wished));
 			Assert.NotNull(AchievementManager.Instance.LastCompletedWish);
+
+			// Back from eating, the garden scene loads anew: base zoom, the plant from the save, and
+			// the completed wish's gift payoff.
+			Program.Run(3f);
+			Assert.Equal("EATING", FlowManager.Instance.CurrentView.ViewKey);
+			Program.Tap(GardenUI.POPUP_CLOSE.x, GardenUI.POPUP_CLOSE.y);
+			Program.Run(1f);
+			Assert.True(plant == null);
+			Assert.Equal(384, GardenScene.MainCamera.orthographicSize);
+			Assert.True(EntityManager.Instance.GetEntityById(plant.EntityID).gameObject.activeInHierarchy);
+			Assert.IsType<GiftPayoffPopupView>(FlowManager.Instance.CurrentView);
 		}
 
 		[Fact]
