@@ -1,5 +1,7 @@
 using System;
+using System.Collections.Generic;
 using System.Globalization;
+using System.Linq;
 using UnityEngine;
 
 namespace Host
@@ -12,14 +14,20 @@ namespace Host
 	{
 		public const float FRAME = 1f / 30f;
 
+		/// <summary>
+		/// Where the held finger (id 0) stands, between down and up.
+		/// </summary>
+		private static Vector2? s_Held;
+
 		public static void Main()
 		{
+			AudioSource.Started = clip => Console.WriteLine("plays " + clip.name);
 			GardenScene.Build();
 			Run(0.5f);
 			Started();
 			Report();
 			string line;
-			while ((line = Console.ReadLine()) != null)
+			while ((line = Console.ReadLine()) != null && line.Trim() != "quit")
 			{
 				string[] words = line.Split(' ', StringSplitOptions.RemoveEmptyEntries);
 				if (words.Length == 0)
@@ -32,12 +40,19 @@ namespace Host
 					case "tap": Tap(n[0], n[1]); break;
 					case "drag": Drag(n[0], n[1], n[2], n[3]); break;
 					case "pinch": Pinch(n[0], n[1], n[2], n[3], n[4]); break;
+					case "down": Down(n[0], n[1]); break;
+					case "move": Move(n[0], n[1]); break;
+					case "up": Up(); break;
 					case "wait": Run(n[0]); break;
-					case "quit": return;
-					default: Console.WriteLine("commands: tap X Y | drag X1 Y1 X2 Y2 | pinch X1 Y1 X2 Y2 D | wait SECONDS | quit"); continue;
+					case "pause": Engine.SetApplicationPaused(true); break;
+					case "resume": Engine.SetApplicationPaused(false); break;
+					case "look": Look(); continue;
+					default: Console.WriteLine("commands: tap X Y | drag X1 Y1 X2 Y2 | pinch X1 Y1 X2 Y2 D | down X Y | move X Y | up | wait SECONDS | pause | resume | look | quit"); continue;
 				}
 				Report();
 			}
+			// Leaving the app, as a phone does: it goes to the background first.
+			Engine.SetApplicationPaused(true);
 		}
 
 		public static void Run(float seconds)
@@ -67,6 +82,39 @@ namespace Host
 		}
 
 		/// <summary>
+		/// The finger touches down and stays there, held still, until it moves or lifts.
+		/// </summary>
+		public static void Down(float x, float y)
+		{
+			Fingers(TouchPhase.Began, (x, y));
+			s_Held = new Vector2(x, y);
+			Run(0.1f);
+		}
+
+		public static void Move(float x, float y, int steps = 10)
+		{
+			if (s_Held is Vector2 from)
+			{
+				for (int i = 1; i <= steps; i++)
+				{
+					Fingers(TouchPhase.Moved, (from.x + (x - from.x) * i / steps, from.y + (y - from.y) * i / steps));
+				}
+				s_Held = new Vector2(x, y);
+				Run(0.1f);
+			}
+		}
+
+		public static void Up()
+		{
+			if (s_Held is Vector2 at)
+			{
+				s_Held = null;
+				Fingers(TouchPhase.Ended, (at.x, at.y));
+				Run(0.1f);
+			}
+		}
+
+		/// <summary>
 		/// Two fingers at the two points, moved apart (or together, when d is negative) by d each.
 		/// </summary>
 		public static void Pinch(float x1, float y1, float x2, float y2, float d, int steps = 10)
@@ -85,7 +133,8 @@ namespace Host
 		}
 
 		/// <summary>
-		/// One frame with these fingers (ids 0, 1...) in this phase.
+		/// One frame with these fingers (ids 0, 1...) in this phase; then the held finger, if any, stays
+		/// still (TouchPhase.Stationary) in the frames that follow.
 		/// </summary>
 		public static void Fingers(TouchPhase phase, params (float x, float y)[] points)
 		{
@@ -96,7 +145,7 @@ namespace Host
 			}
 			Input.SetTouches(touches);
 			Engine.Step(FRAME);
-			Input.SetTouches();
+			Input.SetTouches(s_Held is Vector2 held ? new[] { new Touch { fingerId = 0, position = held, phase = TouchPhase.Stationary, deltaTime = FRAME } } : new Touch[0]);
 		}
 
 		/// <summary>
@@ -120,7 +169,84 @@ namespace Host
 			Console.WriteLine(string.Format(CultureInfo.InvariantCulture, "camera {0:0.#} {1:0.#} zoom {2:0.#} | touch {3} | view {4} | entities {5}",
 				position.x, position.y, GardenScene.MainCamera.orthographicSize, touchState != null ? touchState.StateId : "none",
 				FlowManager.Instance.CurrentView != null ? FlowManager.Instance.CurrentView.name : "none",
-				string.Join(" ", WorldMap.Entities.EntityManager.Instance.Entities.ConvertAll(e => e.GetType().Name))));
+				string.Join(", ", WorldMap.Entities.EntityManager.Instance.Entities.ConvertAll(e =>
+					e.GetType().Name + " " + Pixels(GardenScene.MainCamera.WorldToScreenPoint(e.transform.position)) + State(e.gameObject)))));
+		}
+
+		/// <summary>
+		/// What a finger can touch on the screen now: each enabled collider of an active object that
+		/// the garden or GUI camera draws, at the middle of its part inside the screen, with the
+		/// sprite and the state of a state machine on it.
+		/// </summary>
+		private static void Look()
+		{
+			List<(GameObject go, Bounds bounds)> colliders = new List<(GameObject, Bounds)>();
+			foreach (Collider collider in UnityEngine.Object.FindObjectsOfType<Collider>())
+			{
+				if (collider.enabled)
+				{
+					colliders.Add((collider.gameObject, collider.bounds));
+				}
+			}
+			foreach (Collider2D collider in UnityEngine.Object.FindObjectsOfType<Collider2D>())
+			{
+				if (collider.enabled)
+				{
+					colliders.Add((collider.gameObject, collider.bounds));
+				}
+			}
+			foreach (var (go, bounds) in colliders)
+			{
+				foreach (UnityEngine.Camera camera in new[] { GardenScene.MainCamera, GardenScene.GUICamera })
+				{
+					if (!camera.isActiveAndEnabled || (camera.cullingMask & (1 << go.layer)) == 0)
+					{
+						continue;
+					}
+					Vector3 min = camera.WorldToScreenPoint(bounds.min), max = camera.WorldToScreenPoint(bounds.max);
+					min = Vector3.Max(min, Vector3.zero);
+					max = Vector3.Min(max, new Vector3(Screen.width, Screen.height));
+					if (min.x < max.x && min.y < max.y)
+					{
+						AlriLix sprite = On<AlriLix>(go).FirstOrDefault(s => s.SpriteName != "");
+						Console.WriteLine(go.name + " " + Pixels((min + max) / 2) + (sprite != null ? " " + sprite.SpriteName : "") + State(go));
+					}
+				}
+			}
+		}
+
+		private static string Pixels(Vector3 screen)
+		{
+			return string.Format(CultureInfo.InvariantCulture, "{0:0},{1:0}", screen.x, screen.y);
+		}
+
+		/// <summary>
+		/// The current state of the first state machine on the object, if any.
+		/// </summary>
+		private static string State(GameObject go)
+		{
+			WorldMap.Entities.Context context = On<WorldMap.Entities.Context>(go).FirstOrDefault(c => c.CurrentState != null);
+			return context != null ? " " + context.CurrentState.StateId : "";
+		}
+
+		/// <summary>
+		/// The components on the object or under it, short of a child that a finger touches on its
+		/// own (one with a collider).
+		/// </summary>
+		private static IEnumerable<T> On<T>(GameObject go) where T : Component
+		{
+			foreach (T component in go.GetComponentsInChildren<T>())
+			{
+				Transform owner = component.transform;
+				while (owner != go.transform && owner.GetComponent<Collider>() == null && owner.GetComponent<Collider2D>() == null)
+				{
+					owner = owner.parent;
+				}
+				if (owner == go.transform)
+				{
+					yield return component;
+				}
+			}
 		}
 
 		private static Vector3 MainCameraPosition()

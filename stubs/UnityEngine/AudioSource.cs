@@ -11,6 +11,9 @@ namespace UnityEngine
         [SerializeField] private bool m_Mute;
         [SerializeField] private float m_SpatialBlend;
 
+        // Stand-in only: told of each clip that starts playing (the host prints it).
+        public static System.Action<AudioClip> Started;
+
         private bool m_Playing;
         private bool m_Paused;
         private float m_Time;
@@ -49,6 +52,7 @@ namespace UnityEngine
             m_Time = 0f;
             m_Paused = false;
             m_Playing = m_Clip != null && IsLive;
+            if (m_Playing && Started != null) Started(m_Clip);
         }
 
         public void Pause()
