@@ -175,8 +175,9 @@ namespace Host
 
 		/// <summary>
 		/// What a finger can touch on the screen now: each enabled collider of an active object that
-		/// the garden or GUI camera draws, at the middle of its part inside the screen, with the
-		/// sprite and the state of a state machine on it.
+		/// takes touches (an enabled touch handler, or a garden entity's touchable) and that the garden
+		/// or GUI camera draws, at the middle of its part inside the screen, with the sprite and the
+		/// state of a state machine on it.
 		/// </summary>
 		private static void Look()
 		{
@@ -195,9 +196,11 @@ namespace Host
 					colliders.Add((collider.gameObject, collider.bounds));
 				}
 			}
-			foreach (var (go, bounds) in colliders)
+			// An open view's backdrop takes every touch that would reach the garden.
+			UnityEngine.Camera[] cameras = GameObject.Find("Backdrop") != null ? new[] { GardenScene.GUICamera } : new[] { GardenScene.MainCamera, GardenScene.GUICamera };
+			foreach (var (go, bounds) in colliders.Where(c => TakesTouches(c.go)))
 			{
-				foreach (UnityEngine.Camera camera in new[] { GardenScene.MainCamera, GardenScene.GUICamera })
+				foreach (UnityEngine.Camera camera in cameras)
 				{
 					if (!camera.isActiveAndEnabled || (camera.cullingMask & (1 << go.layer)) == 0)
 					{
@@ -213,6 +216,12 @@ namespace Host
 					}
 				}
 			}
+		}
+
+		private static bool TakesTouches(GameObject go)
+		{
+			return go.GetComponent<WorldMap.Entities.Components.Touchable>() != null
+				|| go.GetComponents<MonoBehaviour>().Any(b => b is ITouchable && b.isActiveAndEnabled && !(b is UIButton button && !button.m_IsEnabled));
 		}
 
 		private static string Pixels(Vector3 screen)
