@@ -8,7 +8,7 @@ using UnityEngine;
 /// <summary>
 /// Static calls start tweens described by a Hashtable of arguments (see Hash). Each tween is an
 /// iTween component added to the tweened GameObject; its Update advances it with Time.deltaTime,
-/// and the onstart / onupdate / oncomplete callbacks are sent by name with SendMessage to the
+/// and the onupdate / oncomplete callbacks are sent by name with SendMessage to the
 /// "...target" object (the tweened GameObject when none is given). Argument keys are read
 /// without regard to case. Time defaults to 1 second and the ease to easeOutExpo; "speed"
 /// replaces "time" with distance / speed. A new tween replaces a running one of the same kind
@@ -56,10 +56,8 @@ public class iTween : MonoBehaviour
     private Hashtable m_Args;
     private string m_Name;
     private EaseType m_EaseType;
-    private float m_Delay;
     private float m_Duration;
     private float m_Elapsed;
-    private bool m_HasBegun;
     private bool m_IsStopped;
     private bool m_IsLocal;
     private bool m_IsWorldSpace;
@@ -216,7 +214,7 @@ public class iTween : MonoBehaviour
     }
 
     /// <summary>
-    /// Number of tweens running (or waiting for their delay) on the object.
+    /// Number of tweens running on the object.
     /// </summary>
     public static int Count(GameObject target)
     {
@@ -265,15 +263,10 @@ public class iTween : MonoBehaviour
         tween.m_Args = args;
         tween.m_Name = args.Contains("name") ? args["name"] as string : null;
         tween.m_EaseType = ReadEaseType(args);
-        tween.m_Delay = ReadFloat(args, "delay", 0.0f);
         tween.m_IsLocal = ReadBool(args, "islocal", false);
         tween.m_IsWorldSpace = ReadIsWorldSpace(args);
         s_Tweens.Add(tween);
-
-        if (tween.m_Delay <= 0.0f)
-        {
-            tween.Begin();
-        }
+        tween.Begin();
     }
 
     /// <summary>
@@ -302,20 +295,7 @@ public class iTween : MonoBehaviour
             return;
         }
 
-        float deltaTime = Time.deltaTime;
-        if (!m_HasBegun)
-        {
-            m_Delay -= deltaTime;
-            if (m_Delay > 0.0f)
-            {
-                return;
-            }
-            // The part of the frame past the delay already counts.
-            deltaTime = -m_Delay;
-            Begin();
-        }
-
-        Advance(deltaTime);
+        Advance(Time.deltaTime);
     }
 
     private void OnDestroy()
@@ -329,7 +309,6 @@ public class iTween : MonoBehaviour
     /// </summary>
     private void Begin()
     {
-        m_HasBegun = true;
         m_Elapsed = 0.0f;
         Transform target = transform;
         float distance = -1.0f;
@@ -417,8 +396,6 @@ public class iTween : MonoBehaviour
         {
             m_Duration = distance / speed;
         }
-
-        SendCallback("onstart", null, false);
     }
 
     private void Advance(float deltaTime)
@@ -534,7 +511,7 @@ public class iTween : MonoBehaviour
             return;
         }
 
-        if (m_Type == eTweenType.SHAKE_POSITION && m_HasBegun)
+        if (m_Type == eTweenType.SHAKE_POSITION)
         {
             SetPosition(transform, m_From, m_IsLocal);
         }
@@ -592,14 +569,13 @@ public class iTween : MonoBehaviour
 
     #region Path
     /// <summary>
-    /// Keeps the path points, starting from the current position when the path starts elsewhere
-    /// (unless "movetopath" is false), with the distance along the straight segments.
+    /// Keeps the path points, starting from the current position when the path starts elsewhere,
+    /// with the distance along the straight segments.
     /// </summary>
     private void BuildPath(Vector3[] points)
     {
         List<Vector3> path = new List<Vector3>();
-        bool moveToPath = ReadBool(m_Args, "movetopath", true);
-        if (points == null || points.Length == 0 || (moveToPath && points[0] != m_From))
+        if (points == null || points.Length == 0 || points[0] != m_From)
         {
             path.Add(m_From);
         }
@@ -755,7 +731,7 @@ public class iTween : MonoBehaviour
     }
 
     /// <summary>
-    /// The Vector3 under the key (or the base value), with "x", "y", "z" replacing single axes.
+    /// The Vector3 under the key (or the base value), with "y" replacing that axis.
     /// </summary>
     private static Vector3 ReadVector(Hashtable args, string key, Vector3 baseValue)
     {
@@ -764,9 +740,7 @@ public class iTween : MonoBehaviour
         {
             vector = (Vector3)args[key];
         }
-        vector.x = ReadFloat(args, "x", vector.x);
         vector.y = ReadFloat(args, "y", vector.y);
-        vector.z = ReadFloat(args, "z", vector.z);
         return vector;
     }
 
@@ -790,7 +764,7 @@ public class iTween : MonoBehaviour
     }
 
     /// <summary>
-    /// "space" is "world" or "self" (a string or a Space value); self is the default.
+    /// "space" is "world" or "self"; self is the default.
     /// </summary>
     private static bool ReadIsWorldSpace(Hashtable args)
     {

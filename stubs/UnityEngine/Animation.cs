@@ -77,7 +77,8 @@ namespace UnityEngine
             States.Add(new AnimationState(this, clip, newName));
         }
 
-        public void RemoveClip(string clipName)
+        // A clip added again under a name replaces the one there.
+        private void RemoveClip(string clipName)
         {
             int index = System.Array.IndexOf(m_AnimationNames, clipName);
             if (index < 0) return;
@@ -88,14 +89,6 @@ namespace UnityEngine
             m_Animations = clips.ToArray();
             m_AnimationNames = names.ToArray();
             States.RemoveAll(s => s.name == clipName);
-        }
-
-        public void RemoveClip(AnimationClip clip)
-        {
-            foreach (AnimationState state in States.ToArray())
-            {
-                if (state.clip == clip) RemoveClip(state.name);
-            }
         }
 
         public AnimationClip GetClip(string name)
@@ -151,17 +144,6 @@ namespace UnityEngine
             NotePlayCall();
             AnimationState state = this[name];
             if (state != null) StopState(state);
-        }
-
-        public void Rewind()
-        {
-            foreach (AnimationState state in States) state.time = 0f;
-        }
-
-        public void Rewind(string name)
-        {
-            AnimationState state = this[name];
-            if (state != null) state.time = 0f;
         }
 
         // Applies the states at their current time; with no curves there is nothing to apply.
@@ -339,35 +321,18 @@ namespace UnityEngine
             }
         }
 
-        // Like Unity: the parameter passed is the one matching the receiving method's parameter type.
+        // The receiver takes no parameter or the event's string.
         private void SendEvent(AnimationEvent evt, AnimationState state)
         {
             if (string.IsNullOrEmpty(evt.functionName)) return;
             MethodInfo receiver = FindReceiver(evt.functionName);
             if (receiver == null)
             {
-                if (evt.messageOptions == SendMessageOptions.RequireReceiver)
-                {
-                    Debug.LogError("AnimationEvent '" + evt.functionName + "' on animation '" + state.name + "' has no receiver! Are you missing a component?");
-                }
+                Debug.LogError("AnimationEvent '" + evt.functionName + "' on animation '" + state.name + "' has no receiver! Are you missing a component?");
                 return;
             }
-            evt.animationState = state;
-            ParameterInfo[] parameters = receiver.GetParameters();
-            if (parameters.Length == 0)
-            {
-                gameObject.SendMessage(evt.functionName, SendMessageOptions.DontRequireReceiver);
-                return;
-            }
-            Type type = parameters[0].ParameterType;
-            object value;
-            if (type == typeof(float)) value = evt.floatParameter;
-            else if (type == typeof(int)) value = evt.intParameter;
-            else if (type.IsEnum) value = Enum.ToObject(type, evt.intParameter);
-            else if (type == typeof(string)) value = evt.stringParameter;
-            else if (type == typeof(AnimationEvent)) value = evt;
-            else value = evt.objectReferenceParameter;
-            gameObject.SendMessage(evt.functionName, value, SendMessageOptions.DontRequireReceiver);
+            if (receiver.GetParameters().Length == 0) gameObject.SendMessage(evt.functionName, SendMessageOptions.DontRequireReceiver);
+            else gameObject.SendMessage(evt.functionName, evt.stringParameter, SendMessageOptions.DontRequireReceiver);
         }
 
         private MethodInfo FindReceiver(string functionName)

@@ -5,13 +5,6 @@ namespace UnityEngine
     {
         public float time;
         public string functionName = "";
-        public float floatParameter;
-        public int intParameter;
         public string stringParameter = "";
-        public Object objectReferenceParameter;
-        public SendMessageOptions messageOptions = SendMessageOptions.RequireReceiver;
-
-        // The state that fired the event, while it is being sent.
-        public AnimationState animationState { get; internal set; }
     }
 }

@@ -58,7 +58,8 @@ namespace UnityEngine
         // Normalized viewport rect on the screen (or target texture).
         public Rect rect { get { return m_Rect; } set { m_Rect = value; } }
 
-        public Rect pixelRect
+        // The viewport rect in pixels of the screen (or target texture).
+        private Rect PixelRect
         {
             get
             {
@@ -66,29 +67,18 @@ namespace UnityEngine
                 float h = m_TargetTexture != null ? m_TargetTexture.height : Screen.height;
                 return new Rect(m_Rect.x * w, m_Rect.y * h, m_Rect.width * w, m_Rect.height * h);
             }
-            set
-            {
-                float w = m_TargetTexture != null ? m_TargetTexture.width : Screen.width;
-                float h = m_TargetTexture != null ? m_TargetTexture.height : Screen.height;
-                m_Rect = new Rect(value.x / w, value.y / h, value.width / w, value.height / h);
-            }
         }
 
-        // Width over height of the pixel rect, unless set (until ResetAspect).
+        // Width over height of the pixel rect, unless set.
         public float aspect
         {
             get
             {
                 if (m_Aspect > 0f) return m_Aspect;
-                Rect r = pixelRect;
+                Rect r = PixelRect;
                 return r.height > 0f ? r.width / r.height : 1f;
             }
             set { m_Aspect = value; }
-        }
-
-        public void ResetAspect()
-        {
-            m_Aspect = -1f;
         }
 
         // Draws nothing: there is no renderer behind the stand-in.
@@ -122,21 +112,17 @@ namespace UnityEngine
             return FromCameraSpace(new Vector3((position.x - 0.5f) * 2f * halfWidth, (position.y - 0.5f) * 2f * halfHeight, position.z));
         }
 
-        public Vector3 ViewportToScreenPoint(Vector3 position)
-        {
-            Rect r = pixelRect;
-            return new Vector3(r.x + position.x * r.width, r.y + position.y * r.height, position.z);
-        }
-
         public Vector3 ScreenToViewportPoint(Vector3 position)
         {
-            Rect r = pixelRect;
+            Rect r = PixelRect;
             return new Vector3((position.x - r.x) / r.width, (position.y - r.y) / r.height, position.z);
         }
 
         public Vector3 WorldToScreenPoint(Vector3 position)
         {
-            return ViewportToScreenPoint(WorldToViewportPoint(position));
+            Vector3 viewport = WorldToViewportPoint(position);
+            Rect r = PixelRect;
+            return new Vector3(r.x + viewport.x * r.width, r.y + viewport.y * r.height, viewport.z);
         }
 
         // position.z is the distance in front of the camera.

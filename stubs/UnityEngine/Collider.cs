@@ -1,6 +1,4 @@
 // Stand-in for Unity's Collider: a 3D collider whose world bounds answer ray casts (no physics simulation).
-using System.Collections.Generic;
-
 namespace UnityEngine
 {
     public class Collider : Component
@@ -44,12 +42,6 @@ namespace UnityEngine
             hitInfo.m_Distance = distance;
             hitInfo.m_Collider = this;
             return true;
-        }
-
-        // Enabled colliders on active scene objects.
-        internal static List<Collider> GetLive()
-        {
-            return SceneComponents.Live<Collider>().FindAll(c => c.m_Enabled);
         }
     }
 }

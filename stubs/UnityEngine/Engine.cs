@@ -20,10 +20,6 @@ namespace UnityEngine
         private static readonly List<GameObject> s_GameObjects = new List<GameObject>();
         private static readonly List<MonoBehaviour> s_Behaviours = new List<MonoBehaviour>();
         private static readonly List<PendingDestroy> s_PendingDestroys = new List<PendingDestroy>();
-        private static bool s_QuitRequested;
-
-        // Set by Application.Quit; the host may stop its loop.
-        public static bool QuitRequested { get { return s_QuitRequested; } }
 
         #region Frame
 
@@ -76,15 +72,6 @@ namespace UnityEngine
             }
         }
 
-        internal static void RequestQuit()
-        {
-            s_QuitRequested = true;
-            foreach (MonoBehaviour behaviour in s_Behaviours.ToArray())
-            {
-                if (!behaviour.m_IsDestroyed && behaviour.gameObject.IsActiveInScene) Messages.Call(behaviour, "OnApplicationQuit");
-            }
-        }
-
         #endregion
 
         #region Reset
@@ -109,7 +96,6 @@ namespace UnityEngine
             s_GameObjects.Clear();
             s_Behaviours.Clear();
             s_PendingDestroys.Clear();
-            s_QuitRequested = false;
             Coroutine.ResetAll();
             MonoBehaviour.ResetInvokes();
             Time.ResetTime();

@@ -41,7 +41,7 @@ namespace UnityEngine
             m_Bounds = new Bounds();
         }
 
-        public void RecalculateBounds()
+        private void RecalculateBounds()
         {
             if (m_Vertices.Length == 0)
             {

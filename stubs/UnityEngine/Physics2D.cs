@@ -1,32 +1,12 @@
-// Stand-in for Unity's Physics2D: point queries over the live 2D colliders and trigger enter/stay/exit messages (no simulation).
+// Stand-in for Unity's Physics2D: trigger enter/stay/exit messages (no simulation).
 using System.Collections.Generic;
 
 namespace UnityEngine
 {
     public class Physics2D
     {
-        public const int DefaultRaycastLayers = -5;
-        public const int AllLayers = -1;
-        public const int IgnoreRaycastLayer = 4;
-
         // Trigger pairs that overlapped at the last step, keyed by the two collider ids (lower first).
         private static readonly Dictionary<long, Collider2D[]> s_Contacts = new Dictionary<long, Collider2D[]>();
-
-        public static Collider2D OverlapPoint(Vector2 point, int layerMask = DefaultRaycastLayers)
-        {
-            Collider2D[] all = OverlapPointAll(point, layerMask);
-            return all.Length > 0 ? all[0] : null;
-        }
-
-        public static Collider2D[] OverlapPointAll(Vector2 point, int layerMask = DefaultRaycastLayers)
-        {
-            List<Collider2D> result = new List<Collider2D>();
-            foreach (Collider2D c in Collider2D.GetLive())
-            {
-                if ((layerMask & (1 << c.gameObject.layer)) != 0 && c.OverlapPoint(point)) result.Add(c);
-            }
-            return result.ToArray();
-        }
 
         // Once a frame (Engine.Step): pairs of live 2D colliders, at least one a trigger and at least one
         // with a Rigidbody2D, whose world bounds overlap in x and y get OnTriggerEnter2D on the first frame,

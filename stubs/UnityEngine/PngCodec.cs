@@ -39,7 +39,7 @@ namespace UnityEngine
             return output.ToArray();
         }
 
-        // An 8-bit, non-interlaced PNG (gray, gray+alpha, RGB or RGBA) to RGBA bytes, top row first;
+        // An 8-bit, non-interlaced, unfiltered RGBA PNG, as Encode writes it, to RGBA bytes, top row first;
         // null for anything else.
         internal static byte[] Decode(byte[] data, out int width, out int height)
         {
@@ -51,7 +51,7 @@ namespace UnityEngine
                 if (data[i] != SIGNATURE[i]) return null;
             }
 
-            int colorType = -1, channels = 0;
+            bool rgba8 = false;
             MemoryStream idat = new MemoryStream();
             int pos = 8;
             while (pos + 8 <= data.Length)
@@ -64,18 +64,7 @@ namespace UnityEngine
                 {
                     width = (int)ReadUInt32(data, body);
                     height = (int)ReadUInt32(data, body + 4);
-                    int bitDepth = data[body + 8];
-                    colorType = data[body + 9];
-                    int interlace = data[body + 12];
-                    if (bitDepth != 8 || interlace != 0) return null;
-                    switch (colorType)
-                    {
-                        case 0: channels = 1; break;
-                        case 2: channels = 3; break;
-                        case 4: channels = 2; break;
-                        case 6: channels = 4; break;
-                        default: return null;
-                    }
+                    rgba8 = data[body + 8] == 8 && data[body + 9] == 6 && data[body + 12] == 0;
                 }
                 else if (type == "IDAT")
                 {
@@ -87,9 +76,9 @@ namespace UnityEngine
                 }
                 pos = body + length + 4;
             }
-            if (channels == 0 || width <= 0 || height <= 0) return null;
+            if (!rgba8 || width <= 0 || height <= 0) return null;
 
-            int stride = width * channels;
+            int stride = width * 4;
             byte[] raw = new byte[(stride + 1) * height];
             try
             {
@@ -110,52 +99,13 @@ namespace UnityEngine
                 return null;
             }
 
-            byte[] pixels = new byte[stride * height];
+            byte[] rgba = new byte[stride * height];
             for (int y = 0; y < height; y++)
             {
-                int filter = raw[y * (stride + 1)];
-                int src = y * (stride + 1) + 1;
-                int dst = y * stride;
-                for (int x = 0; x < stride; x++)
-                {
-                    int a = x >= channels ? pixels[dst + x - channels] : 0;
-                    int b = y > 0 ? pixels[dst - stride + x] : 0;
-                    int c = x >= channels && y > 0 ? pixels[dst - stride + x - channels] : 0;
-                    int value = raw[src + x];
-                    switch (filter)
-                    {
-                        case 0: break;
-                        case 1: value += a; break;
-                        case 2: value += b; break;
-                        case 3: value += (a + b) / 2; break;
-                        case 4: value += Paeth(a, b, c); break;
-                        default: return null;
-                    }
-                    pixels[dst + x] = (byte)value;
-                }
-            }
-
-            byte[] rgba = new byte[width * height * 4];
-            for (int i = 0; i < width * height; i++)
-            {
-                int s = i * channels, d = i * 4;
-                switch (channels)
-                {
-                    case 1: rgba[d] = rgba[d + 1] = rgba[d + 2] = pixels[s]; rgba[d + 3] = 255; break;
-                    case 2: rgba[d] = rgba[d + 1] = rgba[d + 2] = pixels[s]; rgba[d + 3] = pixels[s + 1]; break;
-                    case 3: rgba[d] = pixels[s]; rgba[d + 1] = pixels[s + 1]; rgba[d + 2] = pixels[s + 2]; rgba[d + 3] = 255; break;
-                    default: Array.Copy(pixels, s, rgba, d, 4); break;
-                }
+                if (raw[y * (stride + 1)] != 0) return null;
+                Array.Copy(raw, y * (stride + 1) + 1, rgba, y * stride, stride);
             }
             return rgba;
-        }
-
-        private static int Paeth(int a, int b, int c)
-        {
-            int p = a + b - c;
-            int pa = Math.Abs(p - a), pb = Math.Abs(p - b), pc = Math.Abs(p - c);
-            if (pa <= pb && pa <= pc) return a;
-            return pb <= pc ? b : c;
         }
 
         private static void WriteChunk(Stream output, string type, byte[] body)

@@ -8,8 +8,6 @@ namespace UnityEngine
 {
     public class Resources
     {
-        private static readonly string[] TEXT_EXTENSIONS = { ".xml", ".txt", ".json", ".bytes" };
-
         private static readonly Dictionary<string, Object> s_Registered = new Dictionary<string, Object>();
         // Text assets and placeholders already loaded, per path: the same path gives the same object.
         private static readonly Dictionary<string, List<Object>> s_Loaded = new Dictionary<string, List<Object>>();
@@ -77,41 +75,11 @@ namespace UnityEngine
             return made;
         }
 
+        // The game's text assets are XML files, at the exact path.
         private static TextAsset LoadText(string path)
         {
-            string root = Path.Combine(AppContext.BaseDirectory, "Resources");
-            foreach (string extension in TEXT_EXTENSIONS)
-            {
-                string file = FindFile(root, path + extension);
-                if (file != null) return new TextAsset(File.ReadAllBytes(file));
-            }
-            return null;
-        }
-
-        // Resources paths ignore case, as on the platforms Unity builds for.
-        private static string FindFile(string root, string relativePath)
-        {
-            string exact = Path.Combine(root, relativePath);
-            if (File.Exists(exact)) return exact;
-            string current = root;
-            string[] parts = relativePath.Split('/');
-            for (int i = 0; i < parts.Length; i++)
-            {
-                if (!Directory.Exists(current)) return null;
-                string match = null;
-                IEnumerable<string> entries = i == parts.Length - 1 ? Directory.EnumerateFiles(current) : Directory.EnumerateDirectories(current);
-                foreach (string entry in entries)
-                {
-                    if (string.Equals(Path.GetFileName(entry), parts[i], StringComparison.OrdinalIgnoreCase))
-                    {
-                        match = entry;
-                        break;
-                    }
-                }
-                if (match == null) return null;
-                current = match;
-            }
-            return current;
+            string file = Path.Combine(AppContext.BaseDirectory, "Resources", path + ".xml");
+            return File.Exists(file) ? new TextAsset(File.ReadAllBytes(file)) : null;
         }
 
         // Never a GameObject or component. An untyped load (Load(path)) is taken as a texture, or an audio

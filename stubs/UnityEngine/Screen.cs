@@ -1,25 +1,21 @@
-// Stand-in for Unity's Screen: a settable screen size (default 1024x768, an iPad in landscape) and dpi.
+// Stand-in for Unity's Screen: a settable screen size (default 1024x768, an iPad in landscape).
 namespace UnityEngine
 {
     public class Screen
     {
         private const int DEFAULT_WIDTH = 1024;
         private const int DEFAULT_HEIGHT = 768;
-        private const float DEFAULT_DPI = 132f;
 
         private static int s_Width = DEFAULT_WIDTH;
         private static int s_Height = DEFAULT_HEIGHT;
-        private static float s_Dpi = DEFAULT_DPI;
 
         public static int width { get { return s_Width; } set { s_Width = value; } }
         public static int height { get { return s_Height; } set { s_Height = value; } }
-        public static float dpi { get { return s_Dpi; } set { s_Dpi = value; } }
 
         internal static void ResetScreen()
         {
             s_Width = DEFAULT_WIDTH;
             s_Height = DEFAULT_HEIGHT;
-            s_Dpi = DEFAULT_DPI;
         }
     }
 }

@@ -6,8 +6,6 @@ namespace UnityEngine
 {
     public class Texture2D : Texture
     {
-        [SerializeField] private TextureFormat m_Format;
-        [SerializeField] private bool m_MipChain;
         [SerializeField] private Color[] m_Pixels;
 
         // A blank placeholder (Resources: art that does not exist).
@@ -19,14 +17,11 @@ namespace UnityEngine
         {
         }
 
+        // Every format keeps 8-bit RGBA here.
         public Texture2D(int width, int height, TextureFormat format, bool mipmap)
         {
-            m_Format = format;
-            m_MipChain = mipmap;
             Allocate(width, height);
         }
-
-        public TextureFormat format { get { return m_Format; } }
 
         private void Allocate(int width, int height)
         {
@@ -61,17 +56,6 @@ namespace UnityEngine
             return (Color[])m_Pixels.Clone();
         }
 
-        public Color[] GetPixels(int x, int y, int blockWidth, int blockHeight)
-        {
-            CheckBlock(x, y, blockWidth, blockHeight);
-            Color[] result = new Color[blockWidth * blockHeight];
-            for (int row = 0; row < blockHeight; row++)
-            {
-                Array.Copy(m_Pixels, (y + row) * m_Width + x, result, row * blockWidth, blockWidth);
-            }
-            return result;
-        }
-
         public void SetPixels(Color[] colors)
         {
             SetPixels(0, 0, m_Width, m_Height, colors);
@@ -98,16 +82,10 @@ namespace UnityEngine
             }
         }
 
-        // 8-bit formats keep 256 levels per channel; RGB24 has no alpha and Alpha8 only alpha.
-        private Color Store(Color c)
+        // 256 levels per channel.
+        private static Color Store(Color c)
         {
-            switch (m_Format)
-            {
-                case TextureFormat.RGBAFloat: return c;
-                case TextureFormat.RGB24: return new Color(Quantize(c.r), Quantize(c.g), Quantize(c.b), 1f);
-                case TextureFormat.Alpha8: return new Color(1f, 1f, 1f, Quantize(c.a));
-                default: return new Color(Quantize(c.r), Quantize(c.g), Quantize(c.b), Quantize(c.a));
-            }
+            return new Color(Quantize(c.r), Quantize(c.g), Quantize(c.b), Quantize(c.a));
         }
 
         private static float Quantize(float v)
@@ -129,25 +107,12 @@ namespace UnityEngine
         {
         }
 
-        // New size; the old pixels are dropped, as in Unity.
-        public bool Resize(int width, int height)
-        {
-            Allocate(width, height);
-            return true;
-        }
-
-        // Copies a block of the active RenderTexture (blank when none) to (destX, destY).
+        // Nothing renders into a RenderTexture here: the block read is blank.
         public void ReadPixels(Rect source, int destX, int destY)
         {
-            RenderTexture active = RenderTexture.active;
-            int sx = (int)source.x, sy = (int)source.y, w = (int)source.width, h = (int)source.height;
-            for (int row = 0; row < h; row++)
+            for (int row = 0; row < (int)source.height; row++)
             {
-                for (int col = 0; col < w; col++)
-                {
-                    Color c = active != null ? active.GetPixel(sx + col, sy + row) : Color.clear;
-                    SetPixel(destX + col, destY + row, c);
-                }
+                for (int col = 0; col < (int)source.width; col++) SetPixel(destX + col, destY + row, Color.clear);
             }
         }
 

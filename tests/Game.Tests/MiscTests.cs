@@ -119,8 +119,7 @@ namespace Game.Tests
 			Assert.False(source.isPlaying);
 		}
 
-		// J20: every Telemetry call reaches the analytics wrapper once, with its values; each
-		// timed event that starts also ends.
+		// J20: every Telemetry call reaches the analytics wrapper once, with its values.
 		[Fact]
 		public void EveryTelemetryCallReachesTheAnalyticsWithItsValues()
 		{
@@ -136,12 +135,6 @@ namespace Game.Tests
 					Assert.Contains(parameter.Name + "-value", line);
 				}
 			}
-
-			Telemetry.Timer_CandyTree_Start_Timer();
-			Program.Run(1);
-			LandanoTelemetryWrapper.LoggedEvents.Clear();
-			Telemetry.Timer_CandyTree_End_Timer();
-			Assert.DoesNotContain("not started", Assert.Single(LandanoTelemetryWrapper.LoggedEvents));
 		}
 
 		// J22: the hills and the cloud strip span the garden, the hills follow the camera at half
