@@ -42,10 +42,6 @@ public class AudioManager : SingletonComponent<AudioManager>, IPausable
 	/// Seconds over which one music layer fades into the next.
 	/// </summary>
 	protected const float CROSS_FADE_TIME = 1.5f;
-	/// <summary>
-	/// Share of the music volume kept while a jingle plays over it.
-	/// </summary>
-	protected const float JINGLE_MUSIC_DUCKING = 0.3f;
 
 	[SerializeField]
 	protected float m_MusicVolume = 1.0f;
@@ -73,64 +69,19 @@ public class AudioManager : SingletonComponent<AudioManager>, IPausable
 	protected bool m_IsVOEnabled = true;
 
 	#region Properties
-	/// <summary>
-	/// Muting stops the music; unmuting leaves it to the caller to start a layer again.
-	/// </summary>
 	public bool IsMusicMuted
 	{
 		get { return m_IsMusicMuted; }
-		set
-		{
-			m_IsMusicMuted = value;
-			PlayerPrefs.SetInt(MUSIC_MUTED_KEY, value ? 1 : 0);
-			if (value)
-			{
-				StopMusic();
-				m_JingleSource.Stop();
-			}
-		}
 	}
 
-	/// <summary>
-	/// Muting silences the effects that play, and new ones are not started.
-	/// </summary>
 	public bool IsSFXMuted
 	{
 		get { return m_IsSFXMuted; }
-		set
-		{
-			m_IsSFXMuted = value;
-			PlayerPrefs.SetInt(SFX_MUTED_KEY, value ? 1 : 0);
-			foreach (AudioSource source in m_SFXSources)
-			{
-				source.mute = value;
-			}
-			if (value)
-			{
-				m_DelayedSFX.Clear();
-				foreach (WorldMapAudioPlayer player in new List<WorldMapAudioPlayer>(m_WorldMapAudioPlayers))
-				{
-					player.StopSFX(true);
-				}
-			}
-		}
 	}
 
-	/// <summary>
-	/// Turning voice-over off stops the line that plays.
-	/// </summary>
 	public bool IsVOEnabled
 	{
 		get { return m_IsVOEnabled; }
-		set
-		{
-			m_IsVOEnabled = value;
-			PlayerPrefs.SetInt(VO_ENABLED_KEY, value ? 1 : 0);
-			if (!value && !VOController.IsInstanceNull)
-			{
-				VOController.Instance.StopVO();
-			}
-		}
 	}
 
 	public bool IsPlayingMusic
@@ -264,7 +215,7 @@ public class AudioManager : SingletonComponent<AudioManager>, IPausable
 	}
 
 	/// <summary>
-	/// Plays a jingle once over the music, which is turned down until the jingle ends.
+	/// Plays a jingle once over the music.
 	/// </summary>
 	public void PlayJingle(string jingleName)
 	{
@@ -283,15 +234,6 @@ public class AudioManager : SingletonComponent<AudioManager>, IPausable
 		m_JingleSource.clip = clip;
 		m_JingleSource.volume = m_MusicVolume;
 		m_JingleSource.Play();
-		UpdateMusicVolume();
-	}
-
-	protected void StopMusic()
-	{
-		m_MusicSource.Stop();
-		m_FadingMusicSource.Stop();
-		m_CurrentMusicName = null;
-		m_CrossFadeRatio = 1.0f;
 	}
 
 	protected void UpdateMusicVolume()
@@ -305,9 +247,8 @@ public class AudioManager : SingletonComponent<AudioManager>, IPausable
 			}
 		}
 
-		float volume = m_MusicVolume * (m_JingleSource.isPlaying ? JINGLE_MUSIC_DUCKING : 1.0f);
-		m_MusicSource.volume = volume * m_CrossFadeRatio;
-		m_FadingMusicSource.volume = volume * (1.0f - m_CrossFadeRatio);
+		m_MusicSource.volume = m_MusicVolume * m_CrossFadeRatio;
+		m_FadingMusicSource.volume = m_MusicVolume * (1.0f - m_CrossFadeRatio);
 	}
 	#endregion
 

@@ -45,11 +45,6 @@ public class Gizmo
 		get { return m_ExpireTime >= 0.0f && Time.time >= m_ExpireTime; }
 	}
 
-	public bool IsVisible
-	{
-		get { return !IsExpired && Time.time >= m_HiddenUntil; }
-	}
-
 	/// <summary>
 	/// Hides the gizmo for the given seconds; it shows again afterwards.
 	/// </summary>

@@ -23,18 +23,6 @@ public class GizmoManager
 		}
 	}
 
-	/// <summary>
-	/// The gizmos not yet destroyed or expired.
-	/// </summary>
-	public List<Gizmo> Gizmos
-	{
-		get
-		{
-			m_Gizmos.RemoveAll(x => x.IsExpired);
-			return m_Gizmos;
-		}
-	}
-
 	public Gizmo DrawGizmoDot(Vector3 position, Color color, float size, bool isTemporary = false, float lifeTime = 1.0f)
 	{
 		return AddGizmo(new List<Vector3> { position }, color, size, isTemporary, lifeTime);

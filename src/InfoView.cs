@@ -15,13 +15,6 @@ public class InfoView : View
 	[SerializeField]
 	protected eTabType m_DefaultTab = eTabType.SETTINGS_TAB;
 
-	protected eTabType m_SelectedTab;
-
-	public eTabType SelectedTab
-	{
-		get { return m_SelectedTab; }
-	}
-
 	public override void OnViewLoaded(Dictionary<string, object> parameters)
 	{
 		base.OnViewLoaded(parameters);
@@ -54,7 +47,6 @@ public class InfoView : View
 	/// </summary>
 	protected virtual void ToggleTabButtons(eTabType selectedTab)
 	{
-		m_SelectedTab = selectedTab;
 		int selected = (int)selectedTab;
 
 		if (m_TabContents != null)

@@ -130,11 +130,6 @@ public class ScrollItemController : BaseItemController
 		get { return m_TouchPriority; }
 	}
 
-	public float ScrollOffset
-	{
-		get { return m_ScrollOffset; }
-	}
-
 	/// <summary>
 	/// The way the list runs in this object's space: right, or down when vertical.
 	/// </summary>

@@ -68,10 +68,6 @@ public class VOController : SingletonComponent<VOController>
 	/// Per list: the lines still to come in the current shuffled round.
 	/// </summary>
 	protected Dictionary<List<sVOInfo>, List<sVOInfo>> m_ShuffledRounds = new Dictionary<List<sVOInfo>, List<sVOInfo>>();
-	/// <summary>
-	/// Per list: the line picked last, so a new round never starts with it.
-	/// </summary>
-	protected Dictionary<List<sVOInfo>, sVOInfo> m_LastShuffledVO = new Dictionary<List<sVOInfo>, sVOInfo>();
 
 	public bool IsPlaying
 	{
@@ -132,7 +128,7 @@ public class VOController : SingletonComponent<VOController>
 
 	/// <summary>
 	/// Plays one line of the list, going through the list in a shuffled order: every line is
-	/// heard once before any repeats, and a new round never starts with the line heard last.
+	/// heard once before any repeats.
 	/// </summary>
 	public void PlayShuffledVO(List<sVOInfo> voList)
 	{
@@ -153,19 +149,11 @@ public class VOController : SingletonComponent<VOController>
 				round[i] = round[j];
 				round[j] = swap;
 			}
-
-			sVOInfo last;
-			if (round.Count > 1 && m_LastShuffledVO.TryGetValue(voList, out last) && round[0].Equals(last))
-			{
-				round.RemoveAt(0);
-				round.Add(last);
-			}
 			m_ShuffledRounds[voList] = round;
 		}
 
 		sVOInfo vo = round[0];
 		round.RemoveAt(0);
-		m_LastShuffledVO[voList] = vo;
 
 		PlayVO(vo);
 	}

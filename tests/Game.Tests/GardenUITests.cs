@@ -163,9 +163,10 @@ namespace Game.Tests
 			Tap(GardenUI.INFO_BUTTON);
 			Program.Run(0.5f);
 			InfoView info = FlowManager.Instance.CurrentView as InfoView;
-			Assert.Equal(eTabType.SETTINGS_TAB, info.SelectedTab);
+			Assert.True(info.transform.Find(eTabType.SETTINGS_TAB.ToString()).gameObject.activeSelf);
 			Tap(GardenUI.INFO_TABS[(int)eTabType.FAQ_TAB]);
-			Assert.Equal(eTabType.FAQ_TAB, info.SelectedTab);
+			Assert.True(info.transform.Find(eTabType.FAQ_TAB.ToString()).gameObject.activeSelf);
+			Assert.False(info.transform.Find(eTabType.SETTINGS_TAB.ToString()).gameObject.activeSelf);
 			Tap(GardenUI.INFO_TABS[(int)eTabType.SETTINGS_TAB]);
 
 			Tap(GardenUI.SETTINGS_RATE);

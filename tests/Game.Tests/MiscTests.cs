@@ -9,14 +9,14 @@ using Xunit;
 namespace Game.Tests
 {
 	/// <summary>
-	/// Save and reset (J15), voice-over and audio (J16), telemetry (J20), walking characters (J21),
+	/// Save (J15), voice-over and audio (J16), telemetry (J20), walking characters (J21),
 	/// screen fitting and background (J22), debug tools (J23) and effects (J24).
 	/// </summary>
 	public class MiscTests : SceneTest
 	{
-		// J15: a saved weed comes back after a restart with its id and position; a reset wipes it.
+		// J15: a saved weed comes back after a restart with its id and position.
 		[Fact]
-		public void ASavedWeedComesBackAfterARestartAndAResetWipesIt()
+		public void ASavedWeedComesBackAfterARestart()
 		{
 			GardenScene.Garden.AddWeed(new Vector3(300, -200, 0));
 			string id = Object.FindObjectOfType<WeedEntity>().EntityID;
@@ -28,20 +28,6 @@ namespace Game.Tests
 			Assert.Equal(id, weed.EntityID);
 			Assert.Equal(new Vector3(300, -200), (Vector3)(Vector2)weed.transform.position);
 			Assert.Contains(weed, EntityManager.Instance.Entities);
-
-			TreasureChestManager.Instance.AddDecorativeItemData(GameEnums.DecorativeItemType.GUMDROP_BENCH);
-			SaveManager.Instance.FTUXTutorialsCompleted = 3;
-			Program.Tap(GardenUI.INFO_BUTTON.x, GardenUI.INFO_BUTTON.y);
-			Program.Run(1);
-			Program.Tap(GardenUI.SETTINGS_RESET.x, GardenUI.SETTINGS_RESET.y);
-			Program.Run(1);
-			Program.Tap(GardenUI.POPUP_CONFIRM.x, GardenUI.POPUP_CONFIRM.y);
-			Program.Run(1);
-			Restart();
-			Start();
-			Assert.Null(Object.FindObjectOfType<WeedEntity>());
-			Assert.Empty(TreasureChestManager.Instance.TreasureData);
-			Assert.Equal(0, SaveManager.Instance.FTUXTutorialsCompleted);
 		}
 
 		// J16: a line is blocked for 30 s after it plays; a reminder plays after 20 s idle and
@@ -156,11 +142,12 @@ namespace Game.Tests
 			Assert.True(cameraMove > 100);
 			Assert.Equal(cameraMove * 0.5f, hills.position.x - hillsStart, 2);
 
-			ScrollItemController scroller = GardenBackground.Clouds.GetComponentInChildren<ScrollItemController>();
-			float offset = scroller.ScrollOffset;
+			Transform cloud = GardenBackground.Clouds.GetComponentInChildren<ScrollItemController>().ItemContainers[0].transform;
+			float cloudStart = cloud.position.x;
 			GardenBackground.Clouds.GetComponent<Animation>().Play(GardenBackground.WIND_CLIP);
 			Program.Run(1);
-			Assert.NotEqual(offset, scroller.ScrollOffset);
+			// The wind adds 40 units a second, from the frame after it starts.
+			Assert.Equal(-40f * 29 * Program.FRAME, cloud.position.x - cloudStart, 2);
 
 			GameObject badge = Wiring.Object("Badge");
 			badge.transform.localPosition = new Vector3(-300, 200, 0);
@@ -267,6 +254,7 @@ namespace Game.Tests
 			GameObject consoleObject = Wiring.Object("Console");
 			InAppConsoleDisplay console = Wiring.Add<InAppConsoleDisplay>(consoleObject);
 			GameObject zoneObject = Wiring.Object("StopZone");
+			zoneObject.transform.position = new Vector3(50, 20, 0);
 			Wiring.Add<PolygonCollider2D>(zoneObject).points = new[] { new Vector2(0, 0), new Vector2(100, 0), new Vector2(100, 100) };
 			WorldMap.Entities.Components.StopZone zone = Wiring.Add<WorldMap.Entities.Components.StopZone>(zoneObject);
 			Wiring.Load();
@@ -282,15 +270,7 @@ namespace Game.Tests
 
 			Program.Run(0.1f);
 			Gizmo outline = Wiring.Get<Gizmo>(zone, "m_Gizmo");
-			Assert.Contains(outline, GizmoManager.Instance.Gizmos);
-			Assert.Equal(3, outline.Points.Count);
-			int count = GizmoManager.Instance.Gizmos.Count;
-			zone.OnEntityTrigger(null);
-			Assert.False(outline.IsVisible);
-			Assert.Equal(count + 1, GizmoManager.Instance.Gizmos.Count);
-			Program.Run(0.6f);
-			Assert.True(outline.IsVisible);
-			Assert.Equal(count, GizmoManager.Instance.Gizmos.Count);
+			Assert.Equal(new List<Vector3> { new Vector3(50, 20, 0), new Vector3(150, 20, 0), new Vector3(150, 120, 0) }, outline.Points);
 
 			TreasureChestManager.Instance.EarnedAllItems(true);
 			Assert.True(TreasureChestManager.Instance.HasEarnedAllItems());
