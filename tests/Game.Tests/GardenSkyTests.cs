@@ -98,10 +98,6 @@ namespace Game.Tests
 		{
 			Random.seed = 13;
 			ScriptedEventsManager events = GardenSky.ScriptedEvents;
-			if (Get<PlantableColliderEntity>(events, "m_PlantableColliderEntity") == null)
-			{
-				Set(events, ("m_PlantableColliderEntity", GardenCustomization.Soil));
-			}
 			GameObject mole = Get<GameObject>(events, "m_Mole");
 			Animation dandelion = Get<GameObject>(events, "m_Dandelion").GetComponent<Animation>();
 
@@ -231,31 +227,6 @@ namespace Game.Tests
 		private static List<WeedEntity> Weeds()
 		{
 			return EntityManager.Instance.Entities.FindAll(x => x is WeedEntity).ConvertAll(x => (WeedEntity)x);
-		}
-
-		#endregion
-
-		#region Helpers
-
-		private static void Press(Vector3 world)
-		{
-			Vector2 p = GardenScene.MainCamera.WorldToScreenPoint(world);
-			Program.Fingers(TouchPhase.Began, (p.x, p.y));
-		}
-
-		private static void MoveTo(Vector3 from, Vector3 to, int steps = 10)
-		{
-			for (int i = 1; i <= steps; i++)
-			{
-				Vector2 p = GardenScene.MainCamera.WorldToScreenPoint(Vector3.Lerp(from, to, (float)i / steps));
-				Program.Fingers(TouchPhase.Moved, (p.x, p.y));
-			}
-		}
-
-		private static void Release(Vector3 world)
-		{
-			Vector2 p = GardenScene.MainCamera.WorldToScreenPoint(world);
-			Program.Fingers(TouchPhase.Ended, (p.x, p.y));
 		}
 
 		#endregion

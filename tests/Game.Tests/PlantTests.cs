@@ -3,12 +3,22 @@ using Host;
 using UnityEngine;
 using WorldMap.Entities;
 using WorldMap.Grid;
+using WorldMap.Touch;
 using Xunit;
 
 namespace Game.Tests
 {
 	public class PlantTests : SceneTest
 	{
+		public PlantTests()
+		{
+			// Cloud sizes are drawn at random: with this seed a large cloud, whose rain fills a gauge,
+			// is there.
+			Restart();
+			Random.seed = 1;
+			Start();
+		}
+
 		private static SeedData Seed(GameEnums.eFruit fruit, GameEnums.eTreat treat)
 		{
 			return new SeedData { m_SeedType = GameEnums.eSeedType.MIXED, m_Fruit = fruit, m_Treat = treat };
@@ -30,14 +40,34 @@ namespace Game.Tests
 		}
 
 		/// <summary>
-		/// Holds the zone's input (as a sun or cloud over the plant does) for the given time.
+		/// Drags the sun or a cloud over the plant (at 300, -200), holds it there for the given time
+		/// and lets go.
 		/// </summary>
-		private static void Hold(PlantEntity plant, string zone, float seconds)
+		private static void Hold(DraggableSkyObject sky, float seconds)
 		{
-			InteractiveEntityComponent component = plant.transform.Find(zone).GetComponent<InteractiveEntityComponent>();
-			component.StartInput();
+			Vector3 start = sky.transform.position;
+			Vector3 over = new Vector3(300, sky is Sun ? 0 : 150, start.z);
+			Press(start);
+			MoveTo(start, over);
 			Program.Run(seconds);
-			component.StopInput();
+			Release(over);
+		}
+
+		private static DraggableSkyObject Sun
+		{
+			get { return GardenManager.Instance.Sun; }
+		}
+
+		/// <summary>
+		/// A large cloud ready to be dragged, else any ready cloud.
+		/// </summary>
+		private static DraggableSkyObject Cloud
+		{
+			get
+			{
+				List<Cloud> ready = GardenSky.Clouds.FindAll(x => x.CurrentState == DraggableSkyObject.eSkyObjectState.IDLE);
+				return ready.Find(x => x.CloudSize == WorldMap.Touch.Cloud.eCloudSize.LARGE) ?? ready[0];
+			}
 		}
 
 		private static string StateOf(PlantEntity plant)
@@ -56,28 +86,29 @@ namespace Game.Tests
 			Program.Run(5f);
 			Assert.Equal("SEED_STATE", StateOf(plant));
 
-			Hold(plant, "WaterZone", 3.2f);
+			Hold(Cloud, 3.2f);
 			Program.Run(1.5f);
 			Assert.Equal("BABY_STATE", StateOf(plant));
 			Assert.Equal("BABY_STATE", SavedState(plant));
 
 			Program.Run(5.2f);
 			Assert.Equal("NEED_WATER_STATE", StateOf(plant));
-			Hold(plant, "SunZone", 3.2f);
+			Hold(Sun, 3.2f);
+			Program.Run(1.5f);
 			Assert.Equal("NEED_WATER_STATE", StateOf(plant));
-			Hold(plant, "WaterZone", 3.2f);
+			Hold(Cloud, 3.2f);
 			Program.Run(1.5f);
 			Assert.Equal("NEED_SUN_DELAY_STATE", StateOf(plant));
 			Assert.Equal("NEED_SUN_DELAY_STATE", SavedState(plant));
 
 			Program.Run(20.2f);
 			Assert.Equal("NEED_SUN_STATE", StateOf(plant));
-			Hold(plant, "SunZone", 3.2f);
+			Hold(Sun, 3.2f);
 			Program.Run(1.5f);
 			Assert.Equal("NEED_WATER_2_DELAY_STATE", SavedState(plant));
 
 			Program.Run(20.2f);
-			Hold(plant, "WaterZone", 3.2f);
+			Hold(Cloud, 3.2f);
 			Program.Run(1.5f);
 			Assert.Equal("HARVEST_STATE", StateOf(plant));
 			Assert.Equal("HARVEST_STATE", SavedState(plant));
@@ -138,7 +169,7 @@ namespace Game.Tests
 			// The garden's plant ends its harvest (it moves on once the view has gone).
 			Assert.True(plant.PlantContext.CurrentState.IsDone);
 			Assert.False(AchievementManager.Instance.IsOnWishList(wished));
-			Assert.NotNull(AchievementManager.Instance.LastCompletedWish);
+			Assert.Equal(wished, AchievementManager.Instance.LastCompletedWish.m_SeedData);
 		}
 
 		[Fact]
@@ -146,8 +177,9 @@ namespace Game.Tests
 		{
 			AchievementManager.Instance.ResetWishes();
 			SeedData wished = Seed(GameEnums.eFruit.LEMON, GameEnums.eTreat.LOLLYPOP);
-			Assert.NotNull(AchievementManager.Instance.AddHarvestedSeed(wished));
-			Assert.NotNull(AchievementManager.Instance.LastCompletedWish);
+			Wish wish = AchievementManager.Instance.AddHarvestedSeed(wished);
+			Assert.Equal(wished, wish.m_SeedData);
+			Assert.Same(wish, AchievementManager.Instance.LastCompletedWish);
 
 			Assert.True(FlowManager.Instance.TriggerAction("GO_TO_GIFT_PAYOFF_POPUP"));
 			Program.Run(5f);
@@ -162,10 +194,10 @@ namespace Game.Tests
 		public void ARestartRestoresAPlantWithItsStateAndTimer()
 		{
 			PlantEntity plant = Plant(Seed(GameEnums.eFruit.CHERRY, GameEnums.eTreat.JELLY_BEAN));
-			Hold(plant, "WaterZone", 3.2f);
+			Hold(Cloud, 3.2f);
 			Program.Run(6.7f);
 			Assert.Equal("NEED_WATER_STATE", StateOf(plant));
-			Hold(plant, "WaterZone", 1.5f);
+			Hold(Cloud, 1.5f);
 			string id = plant.EntityID;
 			GardenManager.Instance.SaveGarden();
 
@@ -184,7 +216,7 @@ namespace Game.Tests
 			Assert.True(restored.transform.Find("NeedWaterState").gameObject.activeSelf);
 
 			// The rest of the water finishes the stage.
-			Hold(restored, "WaterZone", 1.7f);
+			Hold(Cloud, 1.7f);
 			Program.Run(1.5f);
 			Assert.Equal("NEED_SUN_DELAY_STATE", StateOf(restored));
 		}

@@ -8,42 +8,6 @@ namespace Game.Tests
 {
 	public class PlantingTests : SceneTest
 	{
-		public PlantingTests()
-		{
-			// The pause manager outlives the engine reset; a view left open by another test pauses it.
-			PauseManager.Instance.Resume();
-			EnsureFlowAndHints();
-		}
-
-		/// <summary>
-		/// The flow and the hints come with the garden's interface; until it has them the test makes
-		/// them itself.
-		/// </summary>
-		private static void EnsureFlowAndHints()
-		{
-			if (FlowManager.IsInstanceNull)
-			{
-				new GameObject("FlowManager").AddComponent<FlowManager>();
-			}
-			if (HintController.IsInstanceNull)
-			{
-				GameObject hints = new GameObject("Hints");
-				hints.SetActive(false);
-				GameObject swipe = new GameObject("SwipeHint");
-				swipe.transform.SetParent(hints.transform, false);
-				GameObject hand = new GameObject("Hand");
-				hand.transform.SetParent(swipe.transform, false);
-				Wiring.Add<SwipeHint>(swipe, ("m_Hand", hand.transform));
-				GameObject detector = new GameObject("TouchDetector");
-				detector.transform.SetParent(hints.transform, false);
-				UIButton button = Wiring.Add<UIButton>(detector, ("m_SwallowTouches", false));
-				Wiring.Add<HintController>(hints, ("m_SwipeHint", swipe.GetComponent<SwipeHint>()), ("m_TouchDetector", button),
-					("m_CameraTransform", GardenScene.GUICamera.transform));
-				hints.SetActive(true);
-			}
-			Program.Run(0.1f);
-		}
-
 		private static Vector2 ScreenOf(Vector3 world)
 		{
 			return GardenScene.MainCamera.WorldToScreenPoint(world);

@@ -51,6 +51,27 @@ namespace Game.Tests
 			}
 		}
 
+		protected static void Press(Vector3 world)
+		{
+			Vector2 p = GardenScene.MainCamera.WorldToScreenPoint(world);
+			Program.Fingers(TouchPhase.Began, (p.x, p.y));
+		}
+
+		protected static void MoveTo(Vector3 from, Vector3 to, int steps = 10)
+		{
+			for (int i = 1; i <= steps; i++)
+			{
+				Vector2 p = GardenScene.MainCamera.WorldToScreenPoint(Vector3.Lerp(from, to, (float)i / steps));
+				Program.Fingers(TouchPhase.Moved, (p.x, p.y));
+			}
+		}
+
+		protected static void Release(Vector3 world)
+		{
+			Vector2 p = GardenScene.MainCamera.WorldToScreenPoint(world);
+			Program.Fingers(TouchPhase.Ended, (p.x, p.y));
+		}
+
 		public void Dispose()
 		{
 			// The pause is the game's own state, not the engine's: a view left open keeps it.

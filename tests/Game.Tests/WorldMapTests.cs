@@ -118,7 +118,9 @@ namespace Game.Tests
 			GameObject target = GameObject.Find("Draggable");
 			CameraManager.Instance.FollowObject(target);
 			Program.Run(3f);
-			Assert.InRange(GardenCamera.transform.position.x, 250, target.transform.position.x);
+			// Each frame the look-at closes 3 x deltaTime of its gap to the target (at x 300), measured
+			// with the depth, so after 3 s from x 100 the camera is here.
+			Assert.Equal(283.8f, GardenCamera.transform.position.x, 1);
 		}
 
 		[Fact]
