@@ -27,6 +27,8 @@ namespace Host
 
 		public static void Build()
 		{
+			// The save is loaded once, as the splash scene before the garden would.
+			PersistentData.DataManager.Instance.Initialize();
 			Screen.width = 1024;
 			Screen.height = 768;
 			BuildCameras();

@@ -195,13 +195,6 @@ public class CustomCameraContext : CameraContext
 		CameraManager.Instance.Camera.orthographicSize = m_TargetOrthographicSize;
 	}
 
-	public override void SetCameraZoomRatio(float zoomRatio, bool activateDelegate = true)
-	{
-		base.SetCameraZoomRatio(zoomRatio, activateDelegate);
-		// The snapped size becomes the target that ZoomCamera keeps applying.
-		m_TargetOrthographicSize = CameraManager.Instance.Camera.orthographicSize;
-	}
-
 	override protected void DoZoomCallbacks()
 	{
 	}

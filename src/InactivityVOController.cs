@@ -51,7 +51,7 @@ public class InactivityVOController : SingletonComponent<InactivityVOController>
             // The inactivity timer is keyed on GARDEN_DIG_WITH_HOLES, but the line that plays
             // depends on whether a plantable spot exists when the timer fires.
             if (GardenManager.Instance.DoAnyPlantableLocationEntitiesExist)
-                VOController.Instance.PlayShuffledVO(VOData.GARDEN_DIG_WITH_HOLES);
+                this.PlayVO(VOData.GARDEN_DIG_WITH_HOLES);
             else
                 this.PlayVO(VOData.GARDEN_DIG_WITHOUT_HOLES);
         });
@@ -189,12 +189,8 @@ public class InactivityVOController : SingletonComponent<InactivityVOController>
 		{
 			if (!m_DoNotPlayTimers[voList[0]].IsStarted)
 			{
-				// As for a single VO: a list with an inactivity timer waits for it; otherwise the
-				// whole list is played shuffled. Only the first VO's cooldown is started.
-				if (m_InactivityTimers.ContainsKey(voList[0]))
-					m_InactivityTimers[voList[0]].Start();
-				else
-					VOController.Instance.PlayShuffledVO(voList);
+				// The whole list is played shuffled, but only the first VO's cooldown is started.
+				VOController.Instance.PlayShuffledVO(voList);
 				m_DoNotPlayTimers[voList[0]].Start();
 			}
 		}

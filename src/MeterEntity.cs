@@ -55,12 +55,11 @@ public class MeterEntity : WorldMap.Entities.Entity
             m_OnMeterStepDone = onMeterStepDoneCallBack;
         }
         m_CurrentVictoryProgression++;
-        OnMeterStepDone();
     }
 
     /// <summary>
-    /// The meter's step, run as each victory is added; it runs the most recent callback given to
-    /// OnNewVictory.
+    /// Meant to be triggered once the meter's step finishes; it runs the most recent callback given
+    /// to OnNewVictory.
     /// </summary>
     public virtual void OnMeterStepDone()
     {

@@ -52,12 +52,6 @@ public class SkyEventManager : MonoBehaviour
 
     protected void Update()
     {
-        // A finished event has no next state, so it is ended here; its OnEnd re-arms the timer.
-        if (m_SkyContext.CurrentState != null && m_SkyContext.CurrentState.IsDone)
-        {
-            m_SkyContext.SetCurrentState(null);
-        }
-
         m_EventTimer.Update();
     }
     #endregion

@@ -13,7 +13,7 @@ namespace PersistentData
     {
         #region Attributes/Properties
         /// <summary>
-        /// Created on first access, and filled then from the save on disk.
+        /// Created on first access, so the store is empty until Initialize loads it.
         /// </summary>
         public static DataManager Instance
         {
@@ -22,7 +22,6 @@ namespace PersistentData
                 if (m_Instance == null)
                 {
                     m_Instance = new DataManager();
-                    m_Instance.Initialize();
                 }
 
                 return m_Instance;

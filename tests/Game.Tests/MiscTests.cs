@@ -44,8 +44,8 @@ namespace Game.Tests
 			Assert.Equal(0, SaveManager.Instance.FTUXTutorialsCompleted);
 		}
 
-		// J16: a line is blocked for 30 s after it plays; a reminder plays after 20 s idle and
-		// repeats until stopped; the dig reminder (a list) picks the lines for a garden without holes.
+		// J16: a line is blocked for 30 s after it plays; a list plays at once; a reminder plays
+		// after 20 s idle and repeats until stopped.
 		[Fact]
 		public void VoiceOverIsBlockedAfterPlayingAndRemindersRepeatUntilStopped()
 		{
@@ -65,10 +65,9 @@ namespace Game.Tests
 			Program.Run(3);
 			vo.PlayVO(VOData.GARDEN_DIG_WITH_HOLES);
 			Program.Run(2);
-			Assert.Empty(played);
+			Assert.Contains(Assert.Single(played), new[] { "SSCCG_Garden_Dig_Inactivity_03", "SSCCG_Garden_Dig_Inactivity_04" });
 			Program.Run(20);
 			Assert.Contains("SSCCG_Planting_Drag_01", played);
-			Assert.Contains(played, name => name == "SSCCG_Garden_Dig_01" || name == "SSCCG_Garden_Dig_Inactivity_02");
 			Program.Run(17);
 			Assert.Equal(2, played.FindAll(name => name == "SSCCG_Planting_Drag_01").Count);
 			vo.StopInactivityTimers();

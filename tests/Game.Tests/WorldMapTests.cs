@@ -49,6 +49,11 @@ namespace Game.Tests
 			}
 			MeterEntity meter = Wiring.Set(entity.AddComponent<MeterEntity>(), ("m_EntityID", "Meter"));
 			Wiring.Set(entity.GetComponent<ProgressionMeter>(), ("m_MeterEntity", meter));
+			// The heart and the meter's step are animations whose events call the hooks.
+			AnimationClip heart = new AnimationClip("Heart", 1f);
+			heart.AddEvent(new AnimationEvent { time = 0.5f, functionName = "OnHeartAnimationCompleted" });
+			heart.AddEvent(new AnimationEvent { time = 1f, functionName = "OnMeterStepDone" });
+			entity.AddComponent<Animation>().AddClip(heart, "Heart");
 			entity.SetActive(true);
 			EntityManager.Instance.AddEntity(meter);
 
@@ -56,7 +61,12 @@ namespace Game.Tests
 			payoff.MiniGameId = WorldMap.eMiniGameId.NONE;
 			GardenScene.GameFlow.Context.SetCurrentState(WorldMap.GameFlow.eStateId.PAYOFF_STATE);
 			Program.Run(0.2f);
+			Assert.Equal("PAYOFF_STATE", GardenScene.GameFlow.Context.CurrentState.StateId);
+			entity.GetComponent<Animation>().Play("Heart");
+			Program.Run(0.7f);
 			Assert.Equal(1, meter.CurrentVictoryProgression);
+			Assert.Equal("PAYOFF_STATE", GardenScene.GameFlow.Context.CurrentState.StateId);
+			Program.Run(0.5f);
 			Assert.Equal("RUNNING_STATE", GardenScene.GameFlow.Context.CurrentState.StateId);
 			Assert.Equal("SELECTION_STATE", TouchState);
 		}
@@ -86,17 +96,21 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void TwoCloseFingersPinchTheZoomWhichStays()
+		public void CustomizationZoomsInAndBackOutAndAPinchLeavesTheGardenZoom()
 		{
-			float size = GardenCamera.orthographicSize;
+			GardenScene.CameraContext.ZoomTo(new Vector3(200, -200, 0), null, 62);
+			Program.Run(1.2f);
+			Assert.Equal(62, GardenCamera.orthographicSize, 1);
+			GardenScene.CameraContext.ZoomOut();
+			Program.Run(1.2f);
+			Assert.Equal(384, GardenCamera.orthographicSize, 1);
+
+			// In the garden only the zoom tween sets the size: two close fingers change nothing.
+			float y = GardenCamera.transform.position.y;
 			Program.Pinch(400, 384, 624, 384, -100);
 			Program.Run(1f);
-			Assert.True(GardenCamera.orthographicSize > size + 50);
-
-			// Fingers far apart are two drags, not a pinch.
-			float zoomed = GardenCamera.orthographicSize;
-			Program.Pinch(20, 384, 1000, 384, -100);
-			Assert.Equal(zoomed, GardenCamera.orthographicSize);
+			Assert.Equal(384, GardenCamera.orthographicSize, 1);
+			Assert.Equal(y, GardenCamera.transform.position.y, 1);
 		}
 
 		[Fact]

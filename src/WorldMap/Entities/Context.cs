@@ -41,7 +41,8 @@ namespace WorldMap.Entities
 		}
 
 		/// <summary>
-		/// A done state moves on before the update, so a finished state gets no extra update.
+		/// A done state moves on before the update, so a finished state gets no extra update; an
+		/// empty next id ends the machine.
 		/// </summary>
 		protected virtual void Update()
 		{
@@ -52,11 +53,7 @@ namespace WorldMap.Entities
 
 			if (m_CurrentState.IsDone)
 			{
-				string nextStateId = m_CurrentState.GetNextStateId();
-				if (!string.IsNullOrEmpty(nextStateId))
-				{
-					SetCurrentState(nextStateId);
-				}
+				SetCurrentState(m_CurrentState.GetNextStateId());
 			}
 
 			if (m_CurrentState != null)

@@ -386,7 +386,7 @@ namespace WorldMap.Grid
 
         /// <summary>
         /// Only one entity can await destruction at a time: a second call before the timer fires
-        /// replaces the first, and the first is never destroyed.
+        /// destroys the first at once.
         /// </summary>
         protected void PuffPuffDestroy(Entities.Entity entityToRemove)
         {
@@ -394,7 +394,6 @@ namespace WorldMap.Grid
             // hardcoded positions and not relative ones (i.e. Vector3.zero)
             iTween.Stop(entityToRemove.gameObject);
 
-            // An entity still waiting for its puff to end goes now, so each removal is carried out.
             DestroyEntity();
             m_EntityToDestroy = entityToRemove;
             Animation puff = GetAvailablePuffAnimation();

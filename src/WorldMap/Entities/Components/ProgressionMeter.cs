@@ -26,7 +26,6 @@ namespace WorldMap.Entities.Components
         public override void PlayProgressionSequence()
         {
             base.PlayProgressionSequence();
-            OnHeartAnimationCompleted();
         }
         /// <summary>
         /// The name says this follows a heart animation, which adds a victory and waits for the
