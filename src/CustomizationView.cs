@@ -662,11 +662,11 @@ public class CustomizationView : View
                 , null
                 , HintController.Instance.WishIconTransform
                 , true
-                , preDelay: FIRST_INACTIVITY_TIMEOUT);
+                , preDelay: FIRST_INACTIVITY_TIMEOUT, isHandlingPauseManager: false);
         }
         else if (null != m_PlantContext && m_SmallPlantEntity != null && m_SmallPlantEntity.IsInHarvestState && null != m_StickerTray)
         {
-            hintTimer = () => HintController.Instance.ShowHint(HintController.eHintType.DRAG, m_StickerTray.TrayPanel.transform, WISH_COMPLETION_HINT_POSITION_OFFSET, null, m_PlantContext.PlantEntity.transform, preDelay: FIRST_INACTIVITY_TIMEOUT);
+            hintTimer = () => HintController.Instance.ShowHint(HintController.eHintType.DRAG, m_StickerTray.TrayPanel.transform, WISH_COMPLETION_HINT_POSITION_OFFSET, null, m_PlantContext.PlantEntity.transform, preDelay: FIRST_INACTIVITY_TIMEOUT, isHandlingPauseManager: false);
         }
 
         if(hintTimer != null)

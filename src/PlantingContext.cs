@@ -165,7 +165,8 @@ public class PlantingContext : Context
                                                                  m_DragHintTarget,
                                                                  HINT_OFFSET,
                                                                  GameEnums.eHintDirection.UP,
-                                                                 preDelay: TAP_HINT_TIMER);
+                                                                 preDelay: TAP_HINT_TIMER,
+                                                                 isHandlingPauseManager: false);
         }
     }
 
@@ -179,7 +180,8 @@ public class PlantingContext : Context
                                                                  m_DragHintTarget,
                                                                  HINT_OFFSET,
                                                                  GameEnums.eHintDirection.UP,
-                                                                 preDelay: TAP_HINT_TIMER);
+                                                                 preDelay: TAP_HINT_TIMER,
+                                                                 isHandlingPauseManager: false);
         }
 
     }

@@ -111,6 +111,10 @@ namespace Game.Tests
 			PlantingContext planting = OpenPlanting();
 			Assert.Equal("PLANT_TREAT_STATE", planting.CurrentState.StateId);
 			Assert.Equal(SeedTrayController.eState.OPENED, planting.m_TreatSeedTray.CurrentState);
+			// On a first planting the tray's drag hint shows, though the garden behind holds the pause.
+			Program.Run(3f);
+			Assert.True(PauseManager.Instance.IsPaused);
+			Assert.True(Wiring.Get<Transform>(Object.FindObjectOfType<SwipeHint>(), "m_Hand").gameObject.activeSelf);
 
 			// Released at the hole's edge, the treat flies in from where it was let go.
 			DragBag(planting.m_TreatSeedTray, "DonutTreat", planting, 60);
