@@ -31,6 +31,9 @@ public class CustomSettingsTabView : SettingsTabView
          //Reset the garden extensions to 2.
          SaveManager.Instance.Save("NumberGardenExtensions", 2);
 
+         //Remove the garden's plants, decorations and weeds, or the next save writes them back.
+         WorldMap.Entities.EntityManager.Instance.Entities.FindAll(x => x is WorldMap.Entities.PlantEntity || x is DecorativeItemEntity || x is WeedEntity).ForEach(WorldMap.Grid.GardenManager.Instance.RemoveGardenItem);
+
          //Reset the treasure chest items
          TreasureChestManager.ResetTreasureChestData();
 

@@ -159,6 +159,9 @@ namespace Game.Tests
 		public void TheInfoMenuSwitchesTabsRatesThroughTheAgeGateAndResetsTheGame()
 		{
 			Chest.AddDecorativeItemData(DecorativeItemType.GUMDROP_BENCH);
+			GardenScene.Garden.AddPlant(new Vector3(300, -200, 0), new SeedData { m_SeedType = eSeedType.MIXED, m_Fruit = eFruit.CHERRY, m_Treat = eTreat.DONUT });
+			GardenScene.Garden.AddDecorativeItem(DecorativeItemBuilder.Instance.AddDecorationItem("Bench", "GumdropBench"));
+			GardenScene.Garden.AddWeed(new Vector3(-300, -200, 0));
 			SaveManager.Instance.FTUXTutorialsCompleted = 2;
 			Tap(GardenUI.INFO_BUTTON);
 			Program.Run(0.5f);
@@ -190,6 +193,18 @@ namespace Game.Tests
 			Program.Run(0.5f);
 			Assert.Same(GardenUI.View, FlowManager.Instance.CurrentView);
 			Assert.False(PauseManager.Instance.IsPaused);
+
+			// The garden shown and saved (the info menu saves it as it opens) is the reset one.
+			System.Predicate<Entity> gardenItem = x => x is PlantEntity || x is DecorativeItemEntity || x is WeedEntity;
+			Assert.DoesNotContain(EntityManager.Instance.Entities, gardenItem);
+			Tap(GardenUI.INFO_BUTTON);
+			Program.Run(0.5f);
+			Tap(GardenUI.INFO_CLOSE);
+			Program.Run(0.5f);
+			Restart();
+			Start();
+			Assert.DoesNotContain(EntityManager.Instance.Entities, gardenItem);
+			Assert.Empty(Chest.TreasureData);
 		}
 
 		[Fact]
