@@ -27,8 +27,6 @@ namespace Host
 
 		public static void Build()
 		{
-			// The save is loaded once, as the splash scene before the garden would.
-			PersistentData.DataManager.Instance.Initialize();
 			Screen.width = 1024;
 			Screen.height = 768;
 			BuildCameras();
@@ -89,7 +87,9 @@ namespace Host
 			GUICamera.depth = 1;
 
 			GameObject manager = Object("CameraManager");
+			// The garden's camera zooms in, not out: its other size is the customization's close-up.
 			CustomCameraContext context = CameraContext = Add<CustomCameraContext>(manager,
+				("m_ZoomedOutOrthographicSize", 62f),
 				("m_ParallaxLayers", new List<ParallaxLayer>()),
 				("m_ItemsToReposition", new List<WorldMap.Input.WorldMapRepositioner>()));
 			Add<CustomCameraManager>(manager, ("m_Context", (Context)context), ("m_Camera", MainCamera), ("m_GUICamera", GUICamera), ("m_MainCamera", AppCamera));

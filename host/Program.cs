@@ -22,8 +22,7 @@ namespace Host
 		public static void Main()
 		{
 			AudioSource.Started = clip => Console.WriteLine("plays " + clip.name);
-			GardenScene.Build();
-			Run(0.5f);
+			Start();
 			Started();
 			Report();
 			string line;
@@ -53,6 +52,17 @@ namespace Host
 			}
 			// Leaving the app, as a phone does: it goes to the background first.
 			Engine.SetApplicationPaused(true);
+		}
+
+		/// <summary>
+		/// The app's start: the save is loaded once, as the splash scene before the garden would,
+		/// then the garden scene is built and runs for half a second.
+		/// </summary>
+		public static void Start()
+		{
+			PersistentData.DataManager.Instance.Initialize();
+			GardenScene.Build();
+			Run(0.5f);
 		}
 
 		public static void Run(float seconds)

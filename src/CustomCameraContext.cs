@@ -242,6 +242,5 @@ public class CustomCameraContext : CameraContext
 		m_OrthographicSize = GameConstants.IPAD_RESOLUTION.x * 0.5f / aspect;
 		CameraManager.Instance.Camera.orthographicSize = m_OrthographicSize;
 		m_TargetOrthographicSize = m_OrthographicSize;
-		m_ZoomRatio = OrthographicSizeToZoomRatio(m_OrthographicSize);
 	}
 }

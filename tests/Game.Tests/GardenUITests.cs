@@ -203,7 +203,7 @@ namespace Game.Tests
 			Tap(GardenUI.INFO_CLOSE);
 			Program.Run(0.5f);
 			Restart();
-			Start();
+			Program.Start();
 			Assert.DoesNotContain(EntityManager.Instance.Entities, gardenItem);
 			Assert.Empty(Chest.TreasureData);
 		}

@@ -23,7 +23,7 @@ namespace Game.Tests
 			GardenScene.Garden.SaveGarden();
 
 			Restart();
-			Start();
+			Program.Start();
 			WeedEntity weed = Object.FindObjectOfType<WeedEntity>();
 			Assert.Equal(id, weed.EntityID);
 			Assert.Equal(new Vector3(300, -200), (Vector3)(Vector2)weed.transform.position);

@@ -16,7 +16,7 @@ namespace Game.Tests
 			// is there.
 			Restart();
 			Random.seed = 1;
-			Start();
+			Program.Start();
 		}
 
 		private static SeedData Seed(GameEnums.eFruit fruit, GameEnums.eTreat treat)
@@ -213,12 +213,8 @@ namespace Game.Tests
 			GardenManager.Instance.SaveGarden();
 
 			// A new run of the program on the same save folder.
-			string saveFolder = Application.persistentDataPath;
-			Engine.Reset();
-			Application.persistentDataPath = saveFolder;
-			typeof(PersistentData.DataManager).GetField("m_Instance", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, null);
-			GardenScene.Build();
-			Program.Run(0.5f);
+			Restart();
+			Program.Start();
 
 			PlantEntity restored = (PlantEntity)EntityManager.Instance.GetEntityById(id);
 			Assert.Equal("NEED_WATER_STATE", StateOf(restored));

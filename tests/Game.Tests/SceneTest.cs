@@ -20,16 +20,7 @@ namespace Game.Tests
 			Application.persistentDataPath = Path.Combine(Path.GetTempPath(), "garden-tests", Guid.NewGuid().ToString("N"));
 			Restart();
 			PlayerPrefs.DeleteAll();
-			Start();
-		}
-
-		/// <summary>
-		/// The garden scene as the host builds it, after half a second.
-		/// </summary>
-		protected static void Start()
-		{
-			GardenScene.Build();
-			Program.Run(0.5f);
+			Program.Start();
 		}
 
 		/// <summary>

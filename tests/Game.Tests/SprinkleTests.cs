@@ -66,7 +66,7 @@ namespace Game.Tests
 
 			// After a restart the garden plant shows the photo and the canvas gets its drawing back.
 			Restart();
-			Start();
+			Program.Start();
 			plant = (PlantEntity)EntityManager.Instance.GetEntityById(id);
 			Assert.True(((HarvestState)plant.PlantContext.CurrentState).m_HasSprinkles);
 			canvas = OpenSprinkles(plant).Canvases.Single();
