@@ -12,8 +12,6 @@ namespace Host
 	/// </summary>
 	public static class GardenScene
 	{
-		public const string INTRO_CLIP = "Intro";
-
 		public const int GUI_LAYER = 8, DRAGGABLE_ITEM_LAYER = 9, SPRINKLE_LAYER = 10, UI_LAYER = 5;
 
 		/// <summary>
@@ -23,7 +21,6 @@ namespace Host
 		public static UnityEngine.Camera MainCamera, GUICamera, AppCamera;
 		public static GardenManager Garden;
 		public static CustomCameraContext CameraContext;
-		public static WorldMap.GameFlow.GameFlowManager GameFlow;
 
 		public static void Build()
 		{
@@ -32,7 +29,6 @@ namespace Host
 			BuildCameras();
 			BuildTouch();
 			BuildWorldMap();
-			BuildGameFlow();
 			BuildGarden();
 			GardenSky.Build();
 			GardenBackground.Build();
@@ -74,10 +70,6 @@ namespace Host
 			MainCamera.orthographicSize = 384;
 			MainCamera.cullingMask = ~uiLayers;
 			Add<AudioListener>(cameraObject).enabled = false;
-			// The intro clip the flow's intro state plays on the camera.
-			Animation intro = Add<Animation>(cameraObject);
-			intro.AddClip(new AnimationClip(INTRO_CLIP, 1f), INTRO_CLIP);
-			intro.playAutomatically = false;
 
 			GameObject guiObject = Object("GUI Camera");
 			guiObject.transform.position = new Vector3(0, 0, -1000);
@@ -126,30 +118,6 @@ namespace Host
 		{
 			Add<WorldMap.WorldMapManager>(Object("WorldMapManager"), ("m_WorldMapSize", new Rect(0, 0, 1024 * 8, 768 * 2)));
 			Add<EntityManager>(Object("EntityManager"));
-
-			// One entity that takes taps and one that can be dragged about the garden.
-			GameObject tappable = Object("Tappable");
-			tappable.transform.position = new Vector3(-300, -200, 0);
-			Add<BoxCollider2D>(tappable).size = new Vector2(100, 100);
-			Add<WorldMap.Entities.Components.Touchable>(tappable).OnFired += (sender, args) => Debug.Log("Tappable was tapped");
-			Add<Entity>(tappable);
-			GameObject draggable = Object("Draggable");
-			draggable.transform.position = new Vector3(300, -200, 0);
-			Add<BoxCollider2D>(draggable).size = new Vector2(100, 100);
-			Add<WorldMap.Entities.Components.Touchable>(draggable);
-			Add<DraggableEntity>(draggable, ("m_IsPlacedOnGarden", true));
-		}
-
-		private static void BuildGameFlow()
-		{
-			GameObject manager = Object("GameFlowManager");
-			WorldMap.GameFlow.GameFlowContext context = Add<WorldMap.GameFlow.GameFlowContext>(manager);
-			GameFlow = Add<WorldMap.GameFlow.GameFlowManager>(manager, ("m_Context", (Context)context));
-			State<WorldMap.GameFlow.LoadingState>(manager, "m_GameFlowStateId", "LOADING_STATE");
-			State<WorldMap.GameFlow.IntroState>(manager, "m_GameFlowStateId", "INTRO_STATE");
-			Set(manager.GetComponentInChildren<WorldMap.GameFlow.IntroState>(true), ("m_IntroClipName", INTRO_CLIP));
-			State<WorldMap.GameFlow.RunningState>(manager, "m_GameFlowStateId", "RUNNING_STATE");
-			State<WorldMap.GameFlow.PayoffState>(manager, "m_GameFlowStateId", "PAYOFF_STATE");
 		}
 
 		private static void BuildGarden()
@@ -175,7 +143,7 @@ namespace Host
 		/// <summary>
 		/// A state on its own child of the context, with the id field its class reads.
 		/// </summary>
-		private static T State<T>(GameObject context, string idField, string id) where T : Component
+		public static T State<T>(GameObject context, string idField, string id) where T : Component
 		{
 			return Add<T>(Object(id, context.transform), (idField, id));
 		}

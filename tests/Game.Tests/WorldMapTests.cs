@@ -21,20 +21,42 @@ namespace Game.Tests
 			return GardenCamera.WorldToScreenPoint(go.transform.position);
 		}
 
+		private const string INTRO_CLIP = "Intro";
+
+		/// <summary>
+		/// The world map's game flow, which nothing in the garden starts, built as a caller of that
+		/// framework would: the manager, its states and the intro clip it plays on the camera.
+		/// </summary>
+		private static WorldMap.GameFlow.GameFlowManager GameFlow()
+		{
+			Animation intro = GardenCamera.gameObject.AddComponent<Animation>();
+			intro.AddClip(new AnimationClip(INTRO_CLIP, 1f), INTRO_CLIP);
+			GameObject manager = Wiring.Object("GameFlowManager");
+			var flow = Wiring.Add<WorldMap.GameFlow.GameFlowManager>(manager, ("m_Context", (Context)Wiring.Add<WorldMap.GameFlow.GameFlowContext>(manager)));
+			GardenScene.State<WorldMap.GameFlow.LoadingState>(manager, "m_GameFlowStateId", "LOADING_STATE");
+			Wiring.Set(GardenScene.State<WorldMap.GameFlow.IntroState>(manager, "m_GameFlowStateId", "INTRO_STATE"), ("m_IntroClipName", INTRO_CLIP));
+			GardenScene.State<WorldMap.GameFlow.RunningState>(manager, "m_GameFlowStateId", "RUNNING_STATE");
+			GardenScene.State<WorldMap.GameFlow.PayoffState>(manager, "m_GameFlowStateId", "PAYOFF_STATE");
+			Wiring.Load();
+			Program.Run(0.1f);
+			return flow;
+		}
+
 		[Fact]
 		public void TheFlowLoadsPlaysTheIntroClipAndRuns()
 		{
-			GardenScene.GameFlow.Initialize();
-			Assert.Equal("LOADING_STATE", GardenScene.GameFlow.Context.CurrentState.StateId);
+			WorldMap.GameFlow.GameFlowManager flow = GameFlow();
+			flow.Initialize();
+			Assert.Equal("LOADING_STATE", flow.Context.CurrentState.StateId);
 			Assert.Equal("BLOCK_STATE", TouchState);
 
 			Engine.Step(Program.FRAME);
-			Assert.Equal("INTRO_STATE", GardenScene.GameFlow.Context.CurrentState.StateId);
+			Assert.Equal("INTRO_STATE", flow.Context.CurrentState.StateId);
 			Assert.Equal("ANIMATION_STATE", CameraManager.Instance.Context.CurrentState.StateId);
-			Assert.True(GardenCamera.GetComponent<Animation>().IsPlaying(GardenScene.INTRO_CLIP));
+			Assert.True(GardenCamera.GetComponent<Animation>().IsPlaying(INTRO_CLIP));
 
 			Program.Run(1.2f);
-			Assert.Equal("RUNNING_STATE", GardenScene.GameFlow.Context.CurrentState.StateId);
+			Assert.Equal("RUNNING_STATE", flow.Context.CurrentState.StateId);
 			Assert.Equal("SELECTION_STATE", TouchState);
 		}
 
@@ -57,17 +79,18 @@ namespace Game.Tests
 			entity.SetActive(true);
 			EntityManager.Instance.AddEntity(meter);
 
-			var payoff = (WorldMap.GameFlow.PayoffState)GardenScene.GameFlow.Context.GetState(WorldMap.GameFlow.eStateId.PAYOFF_STATE);
+			WorldMap.GameFlow.GameFlowManager flow = GameFlow();
+			var payoff = (WorldMap.GameFlow.PayoffState)flow.Context.GetState(WorldMap.GameFlow.eStateId.PAYOFF_STATE);
 			payoff.MiniGameId = WorldMap.eMiniGameId.NONE;
-			GardenScene.GameFlow.Context.SetCurrentState(WorldMap.GameFlow.eStateId.PAYOFF_STATE);
+			flow.Context.SetCurrentState(WorldMap.GameFlow.eStateId.PAYOFF_STATE);
 			Program.Run(0.2f);
-			Assert.Equal("PAYOFF_STATE", GardenScene.GameFlow.Context.CurrentState.StateId);
+			Assert.Equal("PAYOFF_STATE", flow.Context.CurrentState.StateId);
 			entity.GetComponent<Animation>().Play("Heart");
 			Program.Run(0.7f);
 			Assert.Equal(1, meter.CurrentVictoryProgression);
-			Assert.Equal("PAYOFF_STATE", GardenScene.GameFlow.Context.CurrentState.StateId);
+			Assert.Equal("PAYOFF_STATE", flow.Context.CurrentState.StateId);
 			Program.Run(0.5f);
-			Assert.Equal("RUNNING_STATE", GardenScene.GameFlow.Context.CurrentState.StateId);
+			Assert.Equal("RUNNING_STATE", flow.Context.CurrentState.StateId);
 			Assert.Equal("SELECTION_STATE", TouchState);
 		}
 
@@ -129,43 +152,49 @@ namespace Game.Tests
 			Engine.Step(Program.FRAME);
 			Assert.Equal(100, GardenCamera.transform.position.x, 1);
 
-			GameObject target = GameObject.Find("Draggable");
+			// A fence piece at x 316.
+			GameObject target = GameObject.Find("FencePiece13");
 			CameraManager.Instance.FollowObject(target);
 			Program.Run(3f);
-			// Each frame the look-at closes 3 x deltaTime of its gap to the target (at x 300), measured
-			// with the depth, so after 3 s from x 100 the camera is here.
-			Assert.Equal(283.8f, GardenCamera.transform.position.x, 1);
+			// Each frame the look-at closes 3 x deltaTime of its gap to the target, measured with the
+			// depth, so after 3 s from x 100 the camera is here.
+			Assert.Equal(286.0f, GardenCamera.transform.position.x, 1);
 		}
 
 		[Fact]
-		public void ATapReachesTheTouchedEntityAndNoOther()
+		public void ATapReachesTheTouchedPlantAndNoOther()
 		{
-			GameObject tappable = GameObject.Find("Tappable");
-			int taps = 0;
-			tappable.GetComponent<Touchable>().OnFired += (sender, args) => taps++;
-			Vector3 at = ScreenOf(tappable);
+			PlantEntity plant = GardenScene.Garden.AddPlant(new Vector3(300, -200, 0), new SeedData { m_SeedType = GameEnums.eSeedType.MIXED, m_Fruit = GameEnums.eFruit.LEMON, m_Treat = GameEnums.eTreat.DONUT });
+			Program.Run(0.1f);
+			Vector3 at = GardenCamera.WorldToScreenPoint(plant.GetComponent<Collider2D>().bounds.center);
+			LandanoTelemetryWrapper.LoggedEvents.Clear();
 			Program.Tap(at.x, at.y);
-			Assert.Equal(1, taps);
 			Program.Tap(at.x + 200, at.y);
-			Assert.Equal(1, taps);
+			Assert.Single(LandanoTelemetryWrapper.LoggedEvents, e => e == "LogEvent CandyTree.Tapped");
 		}
 
 		[Fact]
-		public void ADraggableEntityFollowsTheFingerAndIsPlacedOnRelease()
+		public void APlacedDecorationFollowsTheFingerAndIsPlacedOnRelease()
 		{
-			GameObject draggable = GameObject.Find("Draggable");
-			Vector3 at = ScreenOf(draggable);
+			TreasureChestManager.Instance.AddDecorativeItemData(GameEnums.DecorativeItemType.GUMDROP_BENCH);
+			Program.Tap(GardenUI.CHEST_BUTTON.x, GardenUI.CHEST_BUTTON.y);
+			Program.Run(0.5f);
+			Program.Drag(GardenUI.TRAY_FIRST_ITEM.x, GardenUI.TRAY_FIRST_ITEM.y, 300, 250);
+			Program.Run(1f);
+			DecorativeItemEntity bench = EntityManager.Instance.GetEntitiesOfType<DecorativeItemEntity>()[0];
+
+			Vector3 at = ScreenOf(bench.gameObject);
 			Program.Fingers(TouchPhase.Began, (at.x, at.y));
 			Assert.Equal("ENTITYDRAG_STATE", TouchState);
-			Program.Fingers(TouchPhase.Moved, (at.x - 100, at.y + 50));
-			Program.Fingers(TouchPhase.Moved, (at.x - 200, at.y + 100));
-			Vector3 finger = GardenCamera.ScreenToWorldPoint(new Vector3(at.x - 200, at.y + 100));
-			Assert.Equal(finger.x, draggable.transform.position.x, 1);
-			Program.Fingers(TouchPhase.Ended, (at.x - 200, at.y + 100));
+			Program.Fingers(TouchPhase.Moved, (at.x + 100, at.y - 50));
+			Program.Fingers(TouchPhase.Moved, (at.x + 200, 110));
+			Vector3 finger = GardenCamera.ScreenToWorldPoint(new Vector3(at.x + 200, 110));
+			Assert.Equal(finger.x, bench.transform.position.x, 1);
+			Program.Fingers(TouchPhase.Ended, (at.x + 200, 110));
 			Program.Run(1f);
 			Assert.Equal("SELECTION_STATE", TouchState);
-			Assert.True(draggable.GetComponent<DraggableEntity>().IsPlacedOnGarden);
-			Assert.Equal(finger.x, draggable.transform.position.x, 1);
+			Assert.True(bench.IsPlacedOnGarden);
+			Assert.Equal(finger.x, bench.transform.position.x, 1);
 		}
 	}
 }
