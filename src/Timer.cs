@@ -109,10 +109,12 @@ public class Timer
 	}
 
 	/// <summary>
-	/// Stops without calling m_OnDone; the time left is kept.
+	/// Stops without calling m_OnDone; no time counts as spent until it starts again (a cloud
+	/// reads TimeSpent after each touch, whether or not that touch started the timer).
 	/// </summary>
 	public void Stop()
 	{
+		m_TimeLeft = m_StartTime;
 		m_IsStarted = false;
 		m_IsPaused = false;
 	}

@@ -50,6 +50,16 @@ namespace Game.Tests
 			Assert.Equal(DraggableSkyObject.eSkyObjectState.IDLE, cloud.CurrentState);
 			Assert.True(Vector3.Distance(cloudStart, cloud.transform.position) < 10f);
 
+			// The new cloud, held where nothing wants water, is not used up: it goes back.
+			Vector3 sky = new Vector3(-300, 300, cloudStart.z);
+			Press(cloudStart);
+			MoveTo(cloudStart, sky);
+			Program.Run(1.5f);
+			Release(sky);
+			Program.Run(3f);
+			Assert.True(cloud.gameObject.activeSelf);
+			Assert.Equal(DraggableSkyObject.eSkyObjectState.IDLE, cloud.CurrentState);
+
 			// A plant wanting sun takes it while the sun is over it; released, the sun goes back.
 			plant.PlantContext.SetCurrentState(eEntityStateId.NEED_SUN_STATE);
 			GaugeState needSun = (GaugeState)plant.PlantContext.CurrentState;
