@@ -372,7 +372,8 @@ namespace Host
 		private static void BuildView()
 		{
 			GameObject view = Prefab(VIEW_PREFAB);
-			GardenUI.Backdrop(view);
+			// The treats of the plant it shows take their touches at the garden's priority.
+			GardenUI.Backdrop(view, TouchHandler.Priority.Medium);
 			ResourceAssetLoader.Loader loader = Add<ResourceAssetLoader.Loader>(view, ("m_AssetPathList", new List<ResourceAssetLoader.AssetPath>
 			{
 				new ResourceAssetLoader.AssetPath("PlantingContext", PLANTING_CONTEXT_PREFAB),

@@ -465,6 +465,7 @@ namespace Host
 			Add<GiftPayoffPopupView>(root,
 				("m_GiftPayoffController", controller), ("m_NoItemsTappableZone", tappableZone), ("m_Overlay", overlay), ("m_InfoButtonPanel", panel));
 			SetLayer(root.transform, GardenScene.UI_LAYER);
+			root.transform.position = new Vector3(0, 0, GardenUI.VIEW_DEPTH);
 		}
 
 		#endregion

@@ -48,6 +48,11 @@ namespace Host
 
 		private const float TRAY_ITEM_SIZE = 110, TRAY_PADDING = 10;
 		private const string VIEWS_PATH = "Prefabs/Views/";
+		/// <summary>
+		/// How far in front of the garden's interface the views stand: the info menu, eating and the
+		/// gift payoff open over the garden, the popups over those, the age gate over the rate popup.
+		/// </summary>
+		public const float VIEW_DEPTH = -100, POPUP_DEPTH = -200, AGE_GATE_DEPTH = -300;
 
 		/// <summary>
 		/// Items a purchase grants at once: they have no wish to earn them by.
@@ -288,6 +293,7 @@ namespace Host
 			foreach (GameObject view in new[] { reset, ageGate, messageBox, storeBanner, rate, eating })
 			{
 				SetLayer(view, GardenScene.UI_LAYER);
+				view.transform.position = new Vector3(0, 0, view == eating ? VIEW_DEPTH : view == ageGate ? AGE_GATE_DEPTH : POPUP_DEPTH);
 			}
 		}
 
@@ -311,6 +317,7 @@ namespace Host
 			Add<CustomSettingsTabView>(tabContents[0], ("m_RateThisAppButton", rateButton), ("m_ResetGame", resetButton));
 			Add<CustomInfoMenuView>(info, ("m_TabButtons", tabButtons), ("m_TabContents", tabContents));
 			SetLayer(info, GardenScene.UI_LAYER);
+			info.transform.position = new Vector3(0, 0, VIEW_DEPTH);
 		}
 
 		/// <summary>
@@ -326,16 +333,17 @@ namespace Host
 
 		/// <summary>
 		/// What a view or popup prefab holds so that only the open view is touched: a full-screen
-		/// backdrop behind its own buttons and canvases, that swallows the touches they don't take
-		/// before they reach the garden.
+		/// backdrop behind its own buttons and canvases, that swallows the touches they don't take.
+		/// Each view stands in front of the views it opens over (VIEW_DEPTH and after), so its
+		/// backdrop also covers their buttons.
 		/// </summary>
-		public static void Backdrop(GameObject view)
+		public static void Backdrop(GameObject view, TouchHandler.Priority priority = TouchHandler.Priority.Interface6)
 		{
 			GameObject backdrop = Object("Backdrop", view.transform);
 			backdrop.layer = view.layer;
 			backdrop.transform.localPosition = new Vector3(0, 0, 1);
 			Add<BoxCollider>(backdrop).size = new Vector3(1024, 768, 1);
-			Add<UIButton>(backdrop, ("m_TouchPriority", TouchHandler.Priority.Medium));
+			Add<UIButton>(backdrop, ("m_TouchPriority", priority));
 		}
 		#endregion
 

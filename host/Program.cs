@@ -206,9 +206,11 @@ namespace Host
 					colliders.Add((collider.gameObject, collider.bounds));
 				}
 			}
-			// An open view's backdrop takes every touch that would reach the garden.
-			UnityEngine.Camera[] cameras = GameObject.Find("Backdrop") != null ? new[] { GardenScene.GUICamera } : new[] { GardenScene.MainCamera, GardenScene.GUICamera };
-			foreach (var (go, bounds) in colliders.Where(c => TakesTouches(c.go)))
+			// The open view's backdrop takes every touch that would reach what lies behind it: the
+			// garden and the views it opened over.
+			float front = colliders.Where(c => c.go.name == "Backdrop").Select(c => c.bounds.max.z).DefaultIfEmpty(float.MaxValue).Min();
+			UnityEngine.Camera[] cameras = front < float.MaxValue ? new[] { GardenScene.GUICamera } : new[] { GardenScene.MainCamera, GardenScene.GUICamera };
+			foreach (var (go, bounds) in colliders.Where(c => TakesTouches(c.go) && c.bounds.min.z <= front))
 			{
 				foreach (UnityEngine.Camera camera in cameras)
 				{
