@@ -184,6 +184,13 @@ namespace Game.Tests
 			Tap(GardenUI.SETTINGS_RESET);
 			Program.Run(0.5f);
 			Assert.Equal("RESET_POPUP", FlowManager.Instance.CurrentView.ViewKey);
+			// The popup's backdrop takes the touches beside its buttons: the menu below and the
+			// garden get none.
+			Tap(GardenUI.SETTINGS_RATE);
+			Tap(new Vector2(512, 75));
+			Program.Run(0.5f);
+			Assert.Equal("RESET_POPUP", FlowManager.Instance.CurrentView.ViewKey);
+			Assert.Empty(Object.FindObjectsOfType<PlantableLocationEntity>());
 			Tap(GardenUI.POPUP_CONFIRM);
 			Program.Run(0.5f);
 			Assert.Equal("MESSAGE_BOX_POPUP", FlowManager.Instance.CurrentView.ViewKey);
