@@ -153,6 +153,10 @@ namespace Game.Tests
 			Assert.NotNull(basket);
 			HarvestableObject[] items = view.GetComponentsInChildren<HarvestableObject>();
 			Assert.Equal(3, items.Length);
+			// The treats and the shake button are on the screen, where a finger reaches them.
+			Rect screen = new Rect(0, 0, Screen.width, Screen.height);
+			Assert.All(items, x => Assert.True(screen.Contains(GardenScene.GUICamera.WorldToScreenPoint(x.transform.position))));
+			Assert.True(screen.Contains(GardenScene.GUICamera.WorldToScreenPoint(FindChild(view.transform, "ShakeButton").position)));
 
 			// One treat tapped, one dragged into the basket, one shaken off.
 			TapWorld(GardenScene.GUICamera, items[0].transform.position);
