@@ -17,6 +17,8 @@ namespace Game.Tests
 			Assert.False(GardenUI.View.TreasureChestPanel.IsHidden);
 			Assert.False(GardenScene.AppCamera.gameObject.activeSelf);
 			Assert.Equal("SELECTION_STATE", WorldMap.Touch.TouchManager.Instance.Context.CurrentState.StateId);
+			// The app launched: the garden came after the native intro movie.
+			Assert.Contains("StartTimedEvent Timer.AppLaunchToHome", LandanoTelemetryWrapper.LoggedEvents);
 		}
 
 		[Fact]
