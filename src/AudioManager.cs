@@ -34,10 +34,6 @@ public class AudioManager : SingletonComponent<AudioManager>, IPausable
 	protected const string SFX_PATH = "Audio/SFX/";
 	protected const string MUSIC_PATH = "Audio/Music/";
 
-	protected const string MUSIC_MUTED_KEY = "AudioManager_MusicMuted";
-	protected const string SFX_MUTED_KEY = "AudioManager_SFXMuted";
-	protected const string VO_ENABLED_KEY = "AudioManager_VOEnabled";
-
 	/// <summary>
 	/// Seconds over which one music layer fades into the next.
 	/// </summary>
@@ -94,10 +90,6 @@ public class AudioManager : SingletonComponent<AudioManager>, IPausable
 	protected override void Awake()
 	{
 		base.Awake();
-
-		m_IsMusicMuted = PlayerPrefs.GetInt(MUSIC_MUTED_KEY, 0) == 1;
-		m_IsSFXMuted = PlayerPrefs.GetInt(SFX_MUTED_KEY, 0) == 1;
-		m_IsVOEnabled = PlayerPrefs.GetInt(VO_ENABLED_KEY, 1) == 1;
 
 		m_MusicSource = CreateSource(true);
 		m_FadingMusicSource = CreateSource(true);
