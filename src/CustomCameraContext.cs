@@ -199,6 +199,11 @@ public class CustomCameraContext : CameraContext
 	{
 	}
 
+	public override void SetCameraZoomRatio( float zoomRatio, bool activateDelegate = true )
+	{
+		// As in ZoomCamera, only DoZoom sets the garden camera's zoom ratio.
+	}
+
 
 	/// <summary>
 	/// This is modified from CameraContext.ClampCamera()

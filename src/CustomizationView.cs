@@ -941,11 +941,11 @@ public class CustomizationView : View
         // canvas, it points right from it. At least one canvas must exist.
         if(m_Canvas.Length > 1)
         {
-            HintController.Instance.ShowHint(HintController.eHintType.DRAG, m_Canvas[0].transform, new Vector3(0.0f, 0.0f, -10.0f), null, m_Canvas[1].transform, true, true);
+            HintController.Instance.ShowHint(HintController.eHintType.DRAG, m_Canvas[0].transform, new Vector3(0.0f, 0.0f, -10.0f), null, m_Canvas[1].transform, true, true, isHandlingPauseManager: false);
         }
         else
         {
-            HintController.Instance.ShowHint(HintController.eHintType.DRAG, m_Canvas[0].transform, new Vector3(0.0f, 0.0f, -10.0f), GameEnums.eHintDirection.RIGHT, null, true, true);
+            HintController.Instance.ShowHint(HintController.eHintType.DRAG, m_Canvas[0].transform, new Vector3(0.0f, 0.0f, -10.0f), GameEnums.eHintDirection.RIGHT, null, true, true, isHandlingPauseManager: false);
         }
 
         m_SprinklesHintTimer.Start();

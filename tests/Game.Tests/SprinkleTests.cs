@@ -39,6 +39,8 @@ namespace Game.Tests
 			HarvestState harvest = OpenSprinkles(plant);
 			SprinklesCanvas canvas = harvest.Canvases.Single();
 			Assert.False(FlowManager.Instance.CurrentView.GetComponentInChildren<SprinkleTrayController>().IsTrayClosed);
+			// A plant off the wish list shows the drag hint over its canvas.
+			Assert.True(Object.FindObjectOfType<SwipeHint>().IsShowing);
 
 			// Blue is picked in the tray.
 			Vector3 swatch = ScreenOf(FlowManager.Instance.CurrentView.GetComponentsInChildren<ItemContainer>().Single(x => x.m_ItemId == "BlueSprinkles").transform);

@@ -121,19 +121,22 @@ namespace Game.Tests
 		[Fact]
 		public void CustomizationZoomsInAndBackOutAndAPinchLeavesTheGardenZoom()
 		{
-			GardenScene.CameraContext.ZoomTo(new Vector3(200, -200, 0), null, 62);
+			// In the garden only the zoom tween sets the size: a strong pinch changes nothing.
+			float y = GardenCamera.transform.position.y;
+			Program.Pinch(300, 384, 724, 384, -200);
+			Program.Run(1f);
+			Assert.Equal(384, GardenCamera.orthographicSize, 1);
+			Assert.Equal(y, GardenCamera.transform.position.y, 1);
+
+			// Nor does it keep the next zoom in from completing.
+			bool zoomedIn = false;
+			GardenScene.CameraContext.ZoomTo(new Vector3(200, -200, 0), () => zoomedIn = true, 62);
 			Program.Run(1.2f);
+			Assert.True(zoomedIn);
 			Assert.Equal(62, GardenCamera.orthographicSize, 1);
 			GardenScene.CameraContext.ZoomOut();
 			Program.Run(1.2f);
 			Assert.Equal(384, GardenCamera.orthographicSize, 1);
-
-			// In the garden only the zoom tween sets the size: two close fingers change nothing.
-			float y = GardenCamera.transform.position.y;
-			Program.Pinch(400, 384, 624, 384, -100);
-			Program.Run(1f);
-			Assert.Equal(384, GardenCamera.orthographicSize, 1);
-			Assert.Equal(y, GardenCamera.transform.position.y, 1);
 		}
 
 		[Fact]
