@@ -10,13 +10,10 @@ namespace Game.Tests
 {
 	public class PlantTests : SceneTest
 	{
-		public PlantTests()
+		// Cloud sizes are drawn at random: with this seed a large cloud, whose rain fills a gauge, is
+		// there.
+		public PlantTests() : base(seed: 1)
 		{
-			// Cloud sizes are drawn at random: with this seed a large cloud, whose rain fills a gauge,
-			// is there.
-			Restart();
-			Random.seed = 1;
-			Program.Start();
 		}
 
 		private static SeedData Seed(GameEnums.eFruit fruit, GameEnums.eTreat treat)

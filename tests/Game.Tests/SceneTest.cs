@@ -15,11 +15,16 @@ namespace Game.Tests
 	/// </summary>
 	public abstract class SceneTest : IDisposable
 	{
-		protected SceneTest()
+		/// <param name="seed">The random seed the scene is built with, where a test needs one.</param>
+		protected SceneTest(int? seed = null)
 		{
 			Application.persistentDataPath = Path.Combine(Path.GetTempPath(), "garden-tests", Guid.NewGuid().ToString("N"));
 			Restart();
 			PlayerPrefs.DeleteAll();
+			if (seed.HasValue)
+			{
+				UnityEngine.Random.seed = seed.Value;
+			}
 			Program.Start();
 		}
 
