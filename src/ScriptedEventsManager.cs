@@ -223,10 +223,17 @@ public class ScriptedEventsManager : MonoBehaviour
 			}
 			case eScriptedEventType.Mole:
 			{
+				Vector3? molePosition = GetRandomSpawnablePosition();
+				// With no free spot the event is skipped and the check repeats later.
+				if (molePosition == null)
+				{
+					m_ScriptedEventTimer.Start(Random.Range(m_MinScriptedEventInterval, m_MaxScriptedEventInterval));
+					break;
+				}
 				m_MoleIsShowing = true;
 				
 				AnimalObject.SetActive(true);
-				AnimalObject.transform.position = GetRandomSpawnablePosition();
+				AnimalObject.transform.position = molePosition.Value;
 				// Depth is recomputed after the move so the animal sorts correctly against garden
 				// items at its new height.
 				AnimalObject.GetComponent<CustomStaticAutoDepth>().Reposition();
@@ -254,7 +261,14 @@ public class ScriptedEventsManager : MonoBehaviour
 			}
 			case eScriptedEventType.Weed:
 			{
-				GardenManager.Instance.AddWeed(GetRandomSpawnablePosition());
+				Vector3? weedPosition = GetRandomSpawnablePosition();
+				// With no free spot the event is skipped and the check repeats later.
+				if (weedPosition == null)
+				{
+					m_ScriptedEventTimer.Start(Random.Range(m_MinScriptedEventInterval, m_MaxScriptedEventInterval));
+					break;
+				}
+				GardenManager.Instance.AddWeed(weedPosition.Value);
 				m_ScriptedEventTimer.Start(Random.Range(m_MinScriptedEventInterval, m_MaxScriptedEventInterval));
 				
 				SingletonComponent<InactivityVOController>.Instance.PlayVO(VOData.GARDEN_WEED_UPROOT_01);
@@ -298,9 +312,10 @@ public class ScriptedEventsManager : MonoBehaviour
 	
 	/// <summary>
 	/// Samples a 50 unit grid inside the available rect, one step in from every edge, above the
-	/// anchor height, inside the plantable collider and outside every other touchable collider.
+	/// anchor height, inside the plantable collider and outside every other touchable collider;
+	/// null when no point is free.
 	/// </summary>
-	public Vector3 GetRandomSpawnablePosition()
+	public Vector3? GetRandomSpawnablePosition()
 	{
 		Rect rect = GenericFunctions.GetAvaiableRectSize();
 		float minHeight = GenericFunctions.GetWorldMapPosition(m_MinWeedHeightAnchor.position).y; 
@@ -346,8 +361,11 @@ public class ScriptedEventsManager : MonoBehaviour
 			}
 		}
 		
-		// Random.Range with integers excludes the upper bound, so any index is valid; an empty
-		// list throws here.
+		if (validHoles.Count == 0)
+		{
+			return null;
+		}
+		// Random.Range with integers excludes the upper bound, so any index is valid.
 		return validHoles[Random.Range(0, validHoles.Count)];
 	}
 	
