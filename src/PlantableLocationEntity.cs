@@ -156,7 +156,7 @@ public class PlantableLocationEntity : TappableEntity, IThoughtBubbleHandler
     {
         if(m_ThoughtBubble != null)
         {
-            m_ThoughtBubble.Show(false);
+            m_ThoughtBubble.Show(immediate);
         }
     }
 
@@ -171,12 +171,18 @@ public class PlantableLocationEntity : TappableEntity, IThoughtBubbleHandler
 
     public void TurnOffHole()
     {
-        m_HoleAnimation.gameObject.SetActive(false);
+        if (m_HoleAnimation != null)
+        {
+            m_HoleAnimation.gameObject.SetActive(false);
+        }
     }
 
     public void TurnOnHole()
     {
-        m_HoleAnimation.gameObject.SetActive(true);
+        if (m_HoleAnimation != null)
+        {
+            m_HoleAnimation.gameObject.SetActive(true);
+        }
     }
 
     private void OnHoleAppearAnimationFinish()
@@ -194,7 +200,10 @@ public class PlantableLocationEntity : TappableEntity, IThoughtBubbleHandler
     {
         // The hole fades over 1 second while the appear timer is reused with the same length, so
         // the object is destroyed when the fade ends.
-        iTween.FadeTo(m_HoleAnimation.gameObject, 0.0f, 1.0f);
+        if (m_HoleAnimation != null)
+        {
+            iTween.FadeTo(m_HoleAnimation.gameObject, 0.0f, 1.0f);
+        }
 
         // The done handler is replaced rather than added to, so the ready-to-plant callback does
         // not fire a second time.
