@@ -68,9 +68,7 @@ public class TreasureChestManager : SingletonComponent<TreasureChestManager>
       {
          if(m_DragHintTarget == null)
          {
-            // Instantiate clones a fresh GameObject, so two objects end up in the scene and only
-            // the clone is kept as the target.
-            m_DragHintTarget = Instantiate(new GameObject()).transform;
+            m_DragHintTarget = new GameObject().transform;
             // Parented to the manager at its origin so the fallback target follows the manager's
             // position.
             m_DragHintTarget.transform.parent = transform;
@@ -121,8 +119,7 @@ public class TreasureChestManager : SingletonComponent<TreasureChestManager>
       LoadTreasureChestData();
       if (InAppStore.Instance != null)
       {
-         // Subscribed here but never removed in OnDestroy, so the store keeps a reference to this
-         // instance after it is destroyed.
+         // Removed again in OnDestroy, so the store keeps no reference to a destroyed instance.
          InAppStore.Instance.m_PurchaseSucceeded += OnPurchaseSuccess;
       }
       // Only the sub panel's completion clears m_IsMoving, so its animation decides when the tray
@@ -136,6 +133,11 @@ public class TreasureChestManager : SingletonComponent<TreasureChestManager>
       // Assigning null drops every listener on these panels, including any added by other classes.
       m_TreasureChestUIPanel.PanelAnimationComplete = null;
       m_TreasureChestSubUIPanel.PanelAnimationComplete = null;
+      // The store can be destroyed first during teardown, so it is checked before unsubscribing.
+      if (!InAppStore.IsInstanceNull)
+      {
+         InAppStore.Instance.m_PurchaseSucceeded -= OnPurchaseSuccess;
+      }
       base.OnDestroy();
    }
 
