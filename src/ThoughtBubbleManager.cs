@@ -149,6 +149,11 @@ public class ThoughtBubbleManager : SingletonComponent<ThoughtBubbleManager>
 			{
 				m_PlantsWithThoughtBubbleInScreen.Remove(tempEntity);
 			}
+			else
+			{
+				// Off screen it was not removed, so it is not added back below.
+				tempEntity = new sEntity();
+			}
 		}
 
 		if(m_PlantsWithThoughtBubbleInScreen.Count > 0)
