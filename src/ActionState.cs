@@ -12,14 +12,25 @@ public class ActionState : GrowableState
     protected bool m_IsTouched;
     
     /// <summary>
-    /// New lambdas are added every time the state begins and can never be removed, so they pile up
-    /// on m_Touch.
+    /// The handlers are removed before they are added, so each begin leaves one of each on m_Touch.
     /// </summary>
     public override void OnBegin()
     {
         base.OnBegin();
-        m_Touch.m_OnTouchBegan += (TouchEvent evt) => { m_IsTouched = true; };
-        m_Touch.m_OnTouchEnded += (TouchEvent evt) => { m_IsTouched = false; };
+        m_Touch.m_OnTouchBegan -= OnActionTouchBegan;
+        m_Touch.m_OnTouchBegan += OnActionTouchBegan;
+        m_Touch.m_OnTouchEnded -= OnActionTouchEnded;
+        m_Touch.m_OnTouchEnded += OnActionTouchEnded;
+    }
+
+    private void OnActionTouchBegan(TouchEvent evt)
+    {
+        m_IsTouched = true;
+    }
+
+    private void OnActionTouchEnded(TouchEvent evt)
+    {
+        m_IsTouched = false;
     }
     
     public override void UpdateState()

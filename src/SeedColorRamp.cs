@@ -19,9 +19,9 @@ public class SeedColorRamp : MonoBehaviour
 
         foreach(Renderer r in m_ColorRampObjects)
         {
-            // Renderers are matched to ramp textures by GameObject name; any without an entry keep
-            // their material.
-            if(colorRampDict.ContainsKey(r.name))
+            // Renderers are matched to ramp textures by GameObject name; any without an entry, and
+            // any missing renderer, keep their material.
+            if(r != null && colorRampDict.ContainsKey(r.name))
             {
                 Texture tex = Resources.Load(colorRampDict[r.name]) as Texture;
                 if(r != null && tex != null)

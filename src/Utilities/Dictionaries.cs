@@ -22,8 +22,14 @@ namespace Utilities
                 else
                 {
                     // Duplicate or empty keys get the list index appended, e.g. a second "a" at
-                    // index 3 becomes "a3", so entries are kept instead of dropped.
-                    Add(m_KeyValuePairList[i].Key + i, m_KeyValuePairList[i].Value);
+                    // index 3 becomes "a3", so entries are kept instead of dropped; the index is
+                    // appended again while that key is already taken.
+                    string key = m_KeyValuePairList[i].Key + i;
+                    while (ContainsKey(key))
+                    {
+                        key += i;
+                    }
+                    Add(key, m_KeyValuePairList[i].Value);
                 }
             }
         }
