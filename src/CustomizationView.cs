@@ -364,7 +364,12 @@ public class CustomizationView : View
     {
         if(null != m_SmallPlantEntity && m_SmallPlantEntity.IsInHarvestState)
         {
-            SaveSprinkleTextures();
+            // The wish-list flow (the one with a basket) holds blank canvases, which must not
+            // replace the drawings saved on disk.
+            if(null == m_Basket)
+            {
+                SaveSprinkleTextures();
+            }
 
             if(null != (m_PlantContext.CurrentState as HarvestState).CanvasGroup)
             {
@@ -821,6 +826,7 @@ public class CustomizationView : View
         string Name = m_PlantContext.PlantEntity.EntityID + "_ZoomIn";
 
         ImageManager.SaveTextureToDisk(GameConstants.SPRINKLES_IMAGES_PATH, Name, photoTexture);
+        Destroy(photoTexture);
 
         m_SmallPlantEntity.SetSprinkleSmallPlantRenderer();
 

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.IO;
 using Host;
 using UnityEngine;
 using WorldMap.Entities;
@@ -141,6 +142,10 @@ namespace Game.Tests
 			plant.PlantContext.UpdateAssets("HARVEST_STATE");
 			plant.PlantContext.SetCurrentState("HARVEST_STATE");
 			Program.Run(0.5f);
+			// A drawing saved when the treat was decorated before its seed was wished.
+			string drawing = Path.Combine(GameConstants.SPRINKLES_IMAGES_PATH, plant.EntityID + "_0");
+			ImageManager.SaveTextureToDisk(GameConstants.SPRINKLES_IMAGES_PATH, plant.EntityID + "_0", new Texture2D(8, 8));
+			byte[] drawn = File.ReadAllBytes(drawing);
 
 			TapWorld(GardenScene.MainCamera, plant.transform.position + new Vector3(0, 150, 0));
 			Program.Run(3f);
@@ -176,6 +181,8 @@ namespace Game.Tests
 			// the completed wish's gift payoff.
 			Program.Run(3f);
 			Assert.Equal("EATING", FlowManager.Instance.CurrentView.ViewKey);
+			// The basket's blank canvases did not replace it.
+			Assert.Equal(drawn, File.ReadAllBytes(drawing));
 			Program.Tap(GardenUI.POPUP_CLOSE.x, GardenUI.POPUP_CLOSE.y);
 			Program.Run(1f);
 			Assert.True(plant == null);
