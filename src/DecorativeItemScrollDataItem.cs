@@ -168,7 +168,9 @@ public class DecorativeItemScrollDataItem : DraggableScrollDataItem
             else
             {
                 m_GiftBox.gameObject.SetActive(true);
+                m_GiftBox.GetComponent<AlriLix>().Alpha = 1.0f;
                 m_GiftBow.gameObject.SetActive(true);
+                m_GiftBow.GetComponent<AlriLix>().Alpha = 1.0f;
                 // Unlike the earned branch, this does not check m_Sprite for null.
                 m_Sprite.gameObject.SetActive(false);
             }

@@ -33,9 +33,10 @@ public class GUIHelper : MonoBehaviour
     {
         if (m_Instance != null)
         {
-            // Only the first instance survives; later copies destroy their GameObject but still
-            // run the rest of Awake.
+            // Only the first instance survives; later copies destroy their GameObject and stop
+            // here.
             Destroy(gameObject);
+            return;
         }
         else
         {

@@ -44,6 +44,8 @@ public class HarvestBasket : SubjectObserver
 
     protected Vector3 m_InitialScale;
 
+    protected Vector3 m_InitialOutlineScale;
+
     protected int m_SequenceCount;
 
     /** ReadOnly property returns a float containing the depth of the planting / dragging zone. */
@@ -72,6 +74,7 @@ public class HarvestBasket : SubjectObserver
         m_Button.ButtonFiredResponse += OnBasketButtonFired;
         // Captured before any tween runs so Hide can scale the visual back to its authored size.
         m_InitialScale = m_MainVisual.transform.localScale;
+        m_InitialOutlineScale = m_WhiteOutline.transform.localScale;
     }
 
     #endregion
@@ -184,8 +187,9 @@ public class HarvestBasket : SubjectObserver
             m_ChildPanel.PanelAnimationComplete = callback;
             ++sequenceCount;
             m_ChildPanel.Hide(true, true);
-            // Restores the scale captured in Awake, undoing the scale-to-one set in ShowAll.
+            // Restores the scales captured in Awake, undoing the scales set in ShowAll.
             iTween.ScaleTo(m_MainVisual, m_InitialScale, m_ChildPanel.m_AnimationDuration);
+            iTween.ScaleTo(m_WhiteOutline, m_InitialOutlineScale, m_ChildPanel.m_AnimationDuration);
         }
 
         return sequenceCount;

@@ -28,8 +28,7 @@ public class SeedDraggableScrollDataItem : DraggableScrollDataItem
 
 	#region Properties
 	/// <summary>
-	/// IsEnabled and IsUnlocked each set the alpha on their own, so whichever was set last decides
-	/// how faded the entry looks.
+	/// The entry shows at full alpha only while it is both enabled and unlocked, else faded.
 	/// </summary>
 	public bool IsEnabled
 	{
@@ -37,7 +36,7 @@ public class SeedDraggableScrollDataItem : DraggableScrollDataItem
 		set 
 		{
 			m_IsEnabled = value;
-			SetAlpha(m_IsEnabled);
+			SetAlpha(m_IsEnabled && m_IsUnlocked);
 		}
 	}
 
@@ -52,7 +51,7 @@ public class SeedDraggableScrollDataItem : DraggableScrollDataItem
         set 
         { 
             m_IsUnlocked = value;
-            SetAlpha(m_IsUnlocked);
+            SetAlpha(m_IsEnabled && m_IsUnlocked);
         }
     }
 	#endregion

@@ -49,6 +49,11 @@ public class SprinkleCanvasRenderer : MonoBehaviour
         }
     }
 
+    private void OnDestroy()
+    {
+        CleanCurrentTexture();
+    }
+
     #endregion
 
     #region Public methods
