@@ -377,7 +377,8 @@ public class CustomizationView : View
             }
         }
 
-        HintController.Instance.StopHint();
+        // The hint's replay callback points at this view's tray and plant, so it is cleared too.
+        HintController.Instance.StopHint(true);
 
         // m_SequenceCount counts the closing steps still running. Each hide animation and the
         // zoom-out adds one, and every completion calls UIPanelCallback(true) to take one away.

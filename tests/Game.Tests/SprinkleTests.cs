@@ -65,6 +65,9 @@ namespace Game.Tests
 			Assert.IsNotType<CustomizationView>(FlowManager.Instance.CurrentView);
 			Assert.True(File.Exists(Path.Combine(GameConstants.SPRINKLES_IMAGES_PATH, id + "_0")));
 			Assert.True(File.Exists(Path.Combine(GameConstants.SPRINKLES_IMAGES_PATH, id + "_ZoomIn")));
+			// The view's drag hint does not come back in the garden.
+			Program.Run(12f);
+			Assert.False(Object.FindObjectOfType<SwipeHint>().IsShowing);
 
 			// After a restart the garden plant shows the photo and the canvas gets its drawing back.
 			Restart();
