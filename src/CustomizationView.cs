@@ -364,7 +364,12 @@ public class CustomizationView : View
     {
         if(null != m_SmallPlantEntity && m_SmallPlantEntity.IsInHarvestState)
         {
-            SaveSprinkleTextures();
+            // The wish-list flow (the one with a basket) holds blank canvases, which must not
+            // replace the drawings saved on disk.
+            if(null == m_Basket)
+            {
+                SaveSprinkleTextures();
+            }
 
             if(null != (m_PlantContext.CurrentState as HarvestState).CanvasGroup)
             {
@@ -372,7 +377,8 @@ public class CustomizationView : View
             }
         }
 
-        HintController.Instance.StopHint();
+        // The hint's replay callback points at this view's tray and plant, so it is cleared too.
+        HintController.Instance.StopHint(true);
 
         // m_SequenceCount counts the closing steps still running. Each hide animation and the
         // zoom-out adds one, and every completion calls UIPanelCallback(true) to take one away.
@@ -821,6 +827,7 @@ public class CustomizationView : View
         string Name = m_PlantContext.PlantEntity.EntityID + "_ZoomIn";
 
         ImageManager.SaveTextureToDisk(GameConstants.SPRINKLES_IMAGES_PATH, Name, photoTexture);
+        Destroy(photoTexture);
 
         m_SmallPlantEntity.SetSprinkleSmallPlantRenderer();
 
