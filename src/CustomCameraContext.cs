@@ -110,8 +110,8 @@ public class CustomCameraContext : CameraContext
 		DoZoom( 1.0f, ZOOM_TIME );
 
 
-		// The callback is stored after the tweens start. OnZoomComplete fires it only when the
-		// zoom ratio actually went up.
+		// The callback is stored after the tweens start. OnZoomComplete fires it when the zoom
+		// ratio went up, or was already fully zoomed in.
 		m_OnZoomInDone = callback;
 	}
 
@@ -133,8 +133,9 @@ public class CustomCameraContext : CameraContext
 		float currentZoomRatio = m_ZoomRatio;
 		m_ZoomRatio = Mathf.Clamp( zoomRatio, 0.0f, 1.0f );
 
-		// If the ratio does not change, zoomIn is false and the zoom-out callback fires instead.
-		bool zoomIn = m_ZoomRatio > currentZoomRatio;
+		// A zoom to ratio 1 counts as zooming in even when the ratio was 1 already; any other
+		// unchanged ratio counts as zooming out.
+		bool zoomIn = m_ZoomRatio > currentZoomRatio || m_ZoomRatio == 1.0f;
 		float targetOrthographicSize = Mathf.Lerp( m_OrthographicSize, m_ZoomedOutOrthographicSize, m_ZoomRatio );
 
 		// With a zero time the size is applied at once, and the completion runs synchronously.

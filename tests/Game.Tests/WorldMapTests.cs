@@ -134,6 +134,11 @@ namespace Game.Tests
 			Program.Run(1.2f);
 			Assert.True(zoomedIn);
 			Assert.Equal(62, GardenCamera.orthographicSize, 1);
+			// A zoom in while fully zoomed in completes too.
+			zoomedIn = false;
+			GardenScene.CameraContext.ZoomTo(new Vector3(200, -200, 0), () => zoomedIn = true, 62);
+			Program.Run(1.2f);
+			Assert.True(zoomedIn);
 			GardenScene.CameraContext.ZoomOut();
 			Program.Run(1.2f);
 			Assert.Equal(384, GardenCamera.orthographicSize, 1);
@@ -159,9 +164,23 @@ namespace Game.Tests
 			GameObject target = GameObject.Find("FencePiece13");
 			CameraManager.Instance.FollowObject(target);
 			Program.Run(3f);
-			// Each frame the look-at closes 3 x deltaTime of its gap to the target, measured with the
-			// depth, so after 3 s from x 100 the camera is here.
-			Assert.Equal(286.0f, GardenCamera.transform.position.x, 1);
+			// Each frame the look-at closes 3 x deltaTime of its XY gap to the target, whatever the
+			// depths, so after 3 s from x 100 the camera is on it.
+			Assert.Equal(316.0f, GardenCamera.transform.position.x, 1);
+
+			// A path left before the camera stops, then followed again, completes once.
+			var mover = GardenCamera.gameObject.AddComponent<WorldMap.Entities.Components.MoveToPoint>();
+			mover.TargetEntity = GardenCamera.gameObject.AddComponent<Entity>();
+			var followPath = (WorldMap.Camera.FollowPathState)CameraManager.Instance.Context.GetState(WorldMap.Camera.eStateId.FOLLOWPATH_STATE);
+			int completed = 0;
+			followPath.OnPathCompleted += (s, e) => completed++;
+			foreach (var state in new[] { WorldMap.Camera.eStateId.FOLLOWPATH_STATE, WorldMap.Camera.eStateId.SNAPTOPOSITION_STATE, WorldMap.Camera.eStateId.FOLLOWPATH_STATE })
+			{
+				CameraManager.Instance.Context.SetCurrentState(state);
+			}
+			// The path is empty, so the camera stops at once.
+			mover.WaitForPoints = false;
+			Assert.Equal(1, completed);
 		}
 
 		[Fact]

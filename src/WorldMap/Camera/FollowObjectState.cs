@@ -41,8 +41,8 @@ namespace WorldMap.Camera
                 // Each step covers 3 × deltaTime of the remaining XY distance, about 5% per frame
                 // at 60 fps, so the camera slows as it nears the target.
                 float distance = Vector2.Distance(lookAtPosition, m_Target.transform.position);
-                var direction = (lookAtPosition - m_Target.transform.position).normalized;
-                (CameraManager.Instance.Context as CameraContext).m_WorldLookAtPosition -= (direction * distance * CAMERA_SPEED_MODIFIER * Time.deltaTime);
+                var direction = ((Vector2)(lookAtPosition - m_Target.transform.position)).normalized;
+                (CameraManager.Instance.Context as CameraContext).m_WorldLookAtPosition -= (Vector3)(direction * distance * CAMERA_SPEED_MODIFIER * Time.deltaTime);
             }
             else
             {

@@ -28,13 +28,14 @@ namespace WorldMap.Camera
             // Needs a MoveToPoint on the camera. Only the path's first point is given to it.
             m_MoveToPoint = CameraManager.Instance.Camera.GetComponent<MoveToPoint>();
             m_MoveToPoint.TargetPoint = m_PathToFollow.FirstPoint;
-            // Added on each OnBegin and removed only when the camera stops.
+            // Added on each OnBegin and removed when the camera stops or the state ends.
             m_MoveToPoint.OnEntityStop += new EntityCallback(OnCameraStop);
         }
 
         public override void OnEnd()
         {
             base.OnEnd();
+            m_MoveToPoint.OnEntityStop -= new EntityCallback(OnCameraStop);
         }
 
         public override void UpdateState()
