@@ -338,6 +338,9 @@ namespace Game.Tests
 			}
 
 			Assert.True(Vector2.Distance(character.transform.position, new Vector2(400, -200)) < 30);
+			// Each walked footprint went back to the pool once.
+			List<Transform> pool = Wiring.Get<List<Transform>>(pathState, "m_FootStepPool");
+			Assert.Equal(pool.Count, new HashSet<Transform>(pool).Count);
 			// Round the rock (a smoothed corner may graze its edge), never through its middle.
 			Assert.Contains(walked, p => p.y < -250);
 			Assert.DoesNotContain(walked, p => Mathf.Abs(p.x - 200) < 25 && Mathf.Abs(p.y + 200) < 25);

@@ -353,11 +353,16 @@ namespace WorldMap.Touch
 			}
 			
 			m_FootSteps.Clear();
+			// Spacing starts afresh: the last footprint was recycled above.
+			m_LastFootStepObject = null;
 			
 			for ( int i = startIndex; i < m_CurrentPath.Points.Count; i++ )
 			{
 				if ( m_CurrentPath.Points[i] != null )
 				{
+					// Its old footprint was recycled above, so a point that gets none now keeps
+					// no handler that would recycle another point's footprint.
+					m_CurrentPath.Points[i].ResetOnCleanUp();
 					AddFootstep ( m_CurrentPath.Points[i] );
 				}
 			}
