@@ -68,9 +68,12 @@ public class SkyEventManager : MonoBehaviour
         //Find Targets
         GetFenceTargets();
 
-        // Expects at least one active fence target, since a count of 0 makes the index below fail.
+        // As in ChooseNextEvent, with no active fence target the butterfly flies straight off.
         BirdButterflyEvent butterflyEvent = (BirdButterflyEvent)m_SkyContext.GetState(eSkyEventStateId.BUTTERFLY_EVENT);
-        butterflyEvent.FenceTarget = m_FenceTargets[UnityEngine.Random.Range(0, m_FenceTargets.Count)].transform;
+        if (m_FenceTargets.Count > 0)
+        {
+            butterflyEvent.FenceTarget = m_FenceTargets[UnityEngine.Random.Range(0, m_FenceTargets.Count)].transform;
+        }
         
         m_SkyContext.SetCurrentState(eSkyEventStateId.BUTTERFLY_EVENT);
     }

@@ -30,7 +30,7 @@ public class SkyInteractiveElement : Subject
 
   protected bool m_IsOverlapingCollider;
 
-  protected virtual void Awake()
+  protected virtual void OnEnable()
   {
     if (m_TouchableCollider != null)
     {

@@ -292,9 +292,9 @@ namespace WorldMap.Touch
 
 		protected virtual void OnDestroyUpdate( float value)
 		{
-			// Scaling starts from the minimum size, so the cloud shrinks from its drained size
-			// toward zero while the mini clouds grow in.
-			m_CloudContainer.transform.localScale = m_MinScale * value;
+			// Scaling starts from the size the rain left, so the cloud shrinks from there toward
+			// zero while the mini clouds grow in.
+			m_CloudContainer.transform.localScale = (m_MinScale + (m_InitialScale - m_MinScale) * m_CloudFullRatio) * value;
 			m_MiniClouds.localScale = Vector3.one * (1.0f - value);
 			UpdateCloudAlpha( value);
 		}

@@ -113,8 +113,8 @@ namespace WorldMap.Touch
       m_TouchableCollider.m_OnTouchMoved -= OnTouchMoved;
       m_TouchableCollider.m_OnTouchEnded -= OnTouchEnded;
 
-      // Stops by name, which matches any tween with this name, not only the one on this object.
-      iTween.StopByName(TWEEN_DRAG_NAME);
+      // Stops only this object's return tween, not those of other sky objects.
+      iTween.Stop(m_TouchableCollider.gameObject);
     }
     #endregion
 
