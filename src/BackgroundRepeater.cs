@@ -49,24 +49,21 @@ public class BackgroundRepeater : Initializer
             startPos.x = m_StartWidth / 2.0f - GameConstants.IPAD_RESOLUTION.x / 2.0f;
             m_StartPiece.transform.position = startPos;
             
-            if (null != m_EndPiece)
+            // If start plus end already reach the target, the repeat piece is hidden rather than
+            // placed between them; with no end piece it always follows the start piece.
+            if (null != m_EndPiece && (usedWidth + (m_EndWidth * scale)) > numberExpandSpot)
             {
-                // If start plus end already reach the target, the repeat piece is hidden rather
-                // than placed between them.
-                if ((usedWidth + (m_EndWidth * scale)) > numberExpandSpot)
-                {
-                    m_RepeatPiece.SetActive(false);
-                }
-                else
-                {
-                    Vector3 newRepeatPos = m_RepeatPiece.transform.position;
-                    newRepeatPos.x = lastAddedPiece.transform.position.x + (lastAddedPieceWidth / 2.0f) + (m_RepeatWidth / 2.0f);
-                    m_RepeatPiece.transform.position = newRepeatPos;
-                    
-                    usedWidth += (m_RepeatWidth * scale);
-                    lastAddedPiece = m_RepeatPiece;
-                    lastAddedPieceWidth = m_RepeatWidth;
-                }
+                m_RepeatPiece.SetActive(false);
+            }
+            else
+            {
+                Vector3 newRepeatPos = m_RepeatPiece.transform.position;
+                newRepeatPos.x = lastAddedPiece.transform.position.x + (lastAddedPieceWidth / 2.0f) + (m_RepeatWidth / 2.0f);
+                m_RepeatPiece.transform.position = newRepeatPos;
+                
+                usedWidth += (m_RepeatWidth * scale);
+                lastAddedPiece = m_RepeatPiece;
+                lastAddedPieceWidth = m_RepeatWidth;
             }
         }
         else

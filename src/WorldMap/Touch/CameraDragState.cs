@@ -136,6 +136,7 @@ namespace WorldMap.Touch
             if (m_MomentumEnabled && Vector2.Distance(m_LastCameraPosition, m_CurrentCameraPosition) > SWIPE_THRESHOLD)
             {
                 m_MomentumActive = true;
+                m_CurrentVelocity = Mathf.Min(m_CurrentVelocity, m_MaxMomentumVelocity);
             }
             else
             {

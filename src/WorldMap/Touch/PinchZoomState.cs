@@ -10,7 +10,9 @@ namespace WorldMap.Touch
 	{
 		#region Statics
 		protected const float FINGER_DRAG_THRESHOLD = 0.025f;
-		protected const float PINCH_ZOOM_SPEED = 100.0f;
+		// Zoom ratio per viewport unit of change in the fingers' distance: what the per-frame
+		// factor of 100 gave at 30 frames a second, the device default.
+		protected const float PINCH_ZOOM_SPEED = 100.0f / 30.0f;
 		#endregion
 
 		#region Properties
@@ -89,8 +91,9 @@ namespace WorldMap.Touch
 
 			float ratio = (WorldMap.Camera.CameraManager.Instance.Context as Camera.CameraContext).ZoomRatio;
 			// The change in distance is taken since the last move event, not since the pinch
-			// began, because m_InitialDistance is updated below.
-			ratio = Mathf.Clamp01(ratio - (dist - m_InitialDistance) * Time.deltaTime * PINCH_ZOOM_SPEED);
+			// began, because m_InitialDistance is updated below. That change already grows with
+			// the time between events, so it is not scaled by the frame time again.
+			ratio = Mathf.Clamp01(ratio - (dist - m_InitialDistance) * PINCH_ZOOM_SPEED);
 			(WorldMap.Camera.CameraManager.Instance.Context as Camera.CameraContext).SetCameraZoomRatio(ratio, false);
 
 			m_InitialDistance = dist;
@@ -100,8 +103,8 @@ namespace WorldMap.Touch
 		{
 			base.OnTouchEnded (touchEvent);
 
-			// The pinch ends only when the finger with id 0 or 1 lifts.
-			if ( touchEvent.fingerId <= 1 )
+			// The pinch ends when one of its own two fingers lifts.
+			if ( touchEvent.fingerId == m_FirstFinger.fingerId || touchEvent.fingerId == m_SecondFinger.fingerId )
 			{
 				m_IsDone = true;
 			}

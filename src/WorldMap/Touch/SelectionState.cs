@@ -28,7 +28,7 @@ namespace WorldMap.Touch
 			base.UpdateState ();
 
 			//move the camera to the character if necessary
-			if ( ShouldCameraFollowEntity ( m_TargetEntity ) ^ ( m_TargetEntity != null && m_ShouldMoveCameraToCharacter ) )
+			if ( ShouldCameraFollowEntity ( m_TargetEntity ) || ( m_TargetEntity != null && m_ShouldMoveCameraToCharacter ) )
 			{
 				Vector3 camPos = (WorldMap.Camera.CameraManager.Instance.Context as WorldMap.Camera.CameraContext).m_WorldLookAtPosition;
 				float distance = Vector2.Distance ( camPos, m_TargetEntity.transform.position);

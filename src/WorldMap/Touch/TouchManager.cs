@@ -107,10 +107,11 @@ namespace WorldMap.Touch
 
 
 		/// <summary>
-		/// The accessor is cleared even if another instance set it after this one.
+		/// The accessor is cleared only if it still points at this instance.
 		/// </summary>
 		protected virtual void OnDestroy() {
-			m_Instance = null;
+			if(m_Instance == this)
+				m_Instance = null;
 
 			if(m_TouchableCollider != null)
 			{
