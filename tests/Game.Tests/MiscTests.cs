@@ -320,6 +320,10 @@ namespace Game.Tests
 
 			WorldMap.Grid.GridPath around = grid.FindPath(grid.FindClosestNode(new Vector2(0, -200)), grid.FindClosestNode(new Vector2(400, -200)));
 			Assert.NotNull(around);
+			// The shortest way past the rock's corner: four straight steps and three diagonals.
+			Assert.Equal(200 + 150 * Mathf.Sqrt(2), grid.FindPath(grid.FindClosestNode(new Vector2(0, -350)), grid.FindClosestNode(new Vector2(300, -150))).BuildPath(false).GetPathLength(), 1);
+			// A long path is rebuilt to its end: a point each 5 units, then the end point.
+			Assert.Equal(202, WorldMap.Path.PathBuilder.BuildPath(new[] { new Vector3(-500, -300, 0), new Vector3(500, -300, 0) }, false).RebuildPath(5).Points.Count);
 			List<string> states = new List<string>();
 			character.DynamicEntityContext.OnStateChanged += (from, to) => states.Add(to.StateId);
 			List<Vector3> walked = new List<Vector3>();

@@ -206,9 +206,8 @@ namespace WorldMap.Grid
             NodeRecord currentRecord = null;
             while(m_OpenedNodeList.Count > 0)
             {
-                // The open list is kept sorted by heuristic only (see AddToOpenedList), not by
-                // estimated total cost. Index 0 is the node closest to the goal in a straight
-                // line, so the search is greedy and its result may not be the cheapest route.
+                // The open list is kept sorted by estimated total cost (see AddToOpenedList), so
+                // index 0 is the record with the lowest cost so far plus straight-line distance.
                 currentRecord = FindLessCostRecord();
                 // Matches FindLessCostRecord, which always returns index 0.
                 m_OpenedNodeList.RemoveAt(0);
@@ -237,10 +236,10 @@ namespace WorldMap.Grid
                             continue;
                         }
 
-                        // The record's m_PreviousRecord is not updated here or in the opened
-                        // branch. The path walk below follows the parent recorded when the node
-                        // was first reached, even if its cost was lowered later.
+                        // The cheaper route becomes the record's parent, here and in the opened
+                        // branch, so the path walk below follows it.
                         RemoveFromClosedList(nodeRecord.m_CurrentNode);
+                        nodeRecord.m_PreviousRecord = currentRecord;
                         nodeRecord.m_CostSoFar = connectionCost;
                         nodeRecord.m_EstimatedTotalCost = nodeRecord.m_CostSoFar + nodeRecord.m_Heuristic;
                         AddToOpenedList(nodeRecord);
@@ -252,10 +251,12 @@ namespace WorldMap.Grid
                         {
                             continue;
                         }
-                        // The record keeps its place in the open list, because ordering uses only
-                        // the heuristic, which does not change.
+                        // The lower cost moves the record up the open list.
+                        m_OpenedNodeList.Remove(nodeRecord);
+                        nodeRecord.m_PreviousRecord = currentRecord;
                         nodeRecord.m_CostSoFar = connectionCost;
                         nodeRecord.m_EstimatedTotalCost = nodeRecord.m_CostSoFar + nodeRecord.m_Heuristic;
+                        AddToOpenedList(nodeRecord);
                     }
                     else 
                     {
@@ -537,8 +538,8 @@ namespace WorldMap.Grid
 
             for(int i = 0; i < m_OpenedNodeList.Count; i++)
             {
-                // Ordered by straight-line distance to the goal. Ties go before existing entries.
-                if(newNodeRecord.m_Heuristic <= m_OpenedNodeList[i].m_Heuristic)
+                // Ordered by estimated total cost. Ties go before existing entries.
+                if(newNodeRecord.m_EstimatedTotalCost <= m_OpenedNodeList[i].m_EstimatedTotalCost)
                 {
                     m_OpenedNodeList.Insert(i, newNodeRecord);
                     return;

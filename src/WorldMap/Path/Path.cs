@@ -112,8 +112,8 @@ namespace WorldMap.Path
         }
 
         /// <summary>
-        /// Recycles every point but leaves the path object alive; m_Gizmo keeps its reference, so a
-        /// later CleanUp calls DestroyGizmo on it again.
+        /// Recycles every point and the path's dot but leaves the path object alive, so a reused
+        /// path draws a new dot for its first point.
         /// </summary>
         public void CleanUp()
         {
@@ -125,6 +125,7 @@ namespace WorldMap.Path
             if (m_Gizmo != null)
             {
                 m_Gizmo.DestroyGizmo();
+                m_Gizmo = null;
             }
 
             m_Points.Clear();
@@ -230,14 +231,12 @@ namespace WorldMap.Path
             Point searchPoint = FirstPoint;
             float pointToFind;
             float totalPathLength = GetPathLength();
-            float totalTime = 0f;
+            System.DateTime startTime = System.DateTime.Now;
 
             do
             {
-                // Guard against an endless loop. Time.deltaTime is constant during one frame, so
-                // this trips after a fixed number of iterations, not after wall-clock time.
-                totalTime += Time.deltaTime;
-                if (totalTime > 2f)
+                // Guard against an endless loop, measured in real time.
+                if ((System.DateTime.Now - startTime).TotalSeconds > 2f)
                 {
                     Debug.LogWarning("Rebuild Loop time exceeded 2 seconds!");
                     break;

@@ -58,8 +58,8 @@ namespace WorldMap.Path
 
         /// <summary>
         /// Steps from start toward end in EntityDragThreshold increments. If any step is blocked it
-        /// returns early and leaves path unchanged, discarding the partial temp path without
-        /// recycling it. Only a fully walkable segment is appended.
+        /// returns 0 early and leaves path unchanged, recycling the partial temp path. Only a fully
+        /// walkable segment is appended.
         /// </summary>
         public static int FillSpaceWithPoints(Vector3 startPosition, Vector3 endPosition, ref Path path, TryAddPointHandler OnTryAddPoint = null)
         {
@@ -83,7 +83,8 @@ namespace WorldMap.Path
                 }
                 else
                 {
-                    return pointsAdded;
+                    FactoryManager.Instance.Recycle<Path>(tempPath);
+                    return 0;
                 }
             }
             // Final point lands exactly on endPosition, even if it is closer than one step.

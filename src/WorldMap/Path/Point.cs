@@ -101,11 +101,13 @@ namespace WorldMap.Path
             if (m_Gizmo != null)
             {
                 m_Gizmo.DestroyGizmo();
+                m_Gizmo = null;
             }
 
             if (m_GizmoLine != null)
             {
                 m_GizmoLine.DestroyGizmo();
+                m_GizmoLine = null;
             }
         }
 
