@@ -128,6 +128,12 @@ namespace Game.Tests
 			Assert.Equal(384, GardenCamera.orthographicSize, 1);
 			Assert.Equal(y, GardenCamera.transform.position.y, 1);
 
+			// An interface entity once destroyed is told of no more zooms.
+			UIEntity ui = new GameObject("UI").AddComponent<UIEntity>();
+			Object.Destroy(ui.gameObject);
+			Engine.Step(Program.FRAME);
+			Assert.DoesNotContain(GardenScene.CameraContext.m_OnZoomStart.GetInvocationList(), d => d.Target == (object)ui);
+
 			// Nor does it keep the next zoom in from completing.
 			bool zoomedIn = false;
 			GardenScene.CameraContext.ZoomTo(new Vector3(200, -200, 0), () => zoomedIn = true, 62);

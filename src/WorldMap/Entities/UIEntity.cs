@@ -21,6 +21,15 @@ namespace WorldMap.Entities
 			base.Initialize();
             (CameraManager.Instance.Context as CameraContext).m_OnZoomStart += OnCameraZoom;
 		}
+
+		protected override void OnDestroy()
+		{
+			base.OnDestroy();
+			if (!CameraManager.IsInstanceNull)
+			{
+				(CameraManager.Instance.Context as CameraContext).m_OnZoomStart -= OnCameraZoom;
+			}
+		}
 		#endregion
 	}
 }
