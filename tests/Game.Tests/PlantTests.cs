@@ -111,6 +111,11 @@ namespace Game.Tests
 			Assert.Equal("HARVEST_STATE", SavedState(plant));
 			Assert.False(plant.transform.Find("NeedWater2State").gameObject.activeSelf);
 			Assert.Equal("DonutHarvestCandy", plant.transform.Find("HarvestState/Candy").GetComponent<AlriLix>().SpriteName);
+
+			// A plant before its first frame has no state: hiding its thought bubble still calls back.
+			bool hidden = false;
+			GardenManager.Instance.AddPlant(new Vector3(-300, -200, 0), Seed(GameEnums.eFruit.LEMON, GameEnums.eTreat.DONUT)).HideThoughtBubble(() => hidden = true);
+			Assert.True(hidden);
 		}
 
 		private static Transform FindChild(Transform parent, string name)

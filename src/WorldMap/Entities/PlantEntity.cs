@@ -211,12 +211,17 @@ namespace WorldMap.Entities
 		public override void HideThoughtBubble(Action callback = null)
 		{
 			// The base bubble is hidden at once without the callback, and the callback is passed
-			// only to the current state, so it can fire once at most.
+			// only to the current state, or called at once when there is none, so it fires once at
+			// most.
 			base.HideThoughtBubble(null);
 
 			if(m_PlantContext.CurrentState != null)
 			{
 				(m_PlantContext.CurrentState as PlantState).HideThoughtBubble(callback);
+			}
+			else if(callback != null)
+			{
+				callback();
 			}
 		}
 
