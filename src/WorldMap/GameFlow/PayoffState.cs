@@ -31,8 +31,7 @@ namespace WorldMap.GameFlow
 			base.OnBegin();
 
 			TouchManager.Instance.Context.SetCurrentState(WorldMap.Touch.eStateId.BLOCK_STATE);
-			// The sequence list is not cleared first, so leftover entries from an earlier run that
-			// did not finish stay at the front.
+			// A run that finished, or stopped at an unmet step, left the list empty.
 			InitProgressionSequence();
 			PlayNextProgressionSequence();
 		}
@@ -86,10 +85,12 @@ namespace WorldMap.GameFlow
 
 		protected virtual void PlayNextProgressionSequence()
 		{
-			// The state finishes at the first step whose requirement is unmet, even if later steps
-			// remain in the list.
+			// The state finishes at the first step whose requirement is unmet; the steps left are
+			// dropped and unsubscribed.
 			if (m_ProgressionSequence.Count == 0 || m_ProgressionSequence[0].HasRequirementBeenFilled() == false)
 			{
+				m_ProgressionSequence.ForEach(x => x.OnProgressionCompleted -= OnProgressionCompleted);
+				m_ProgressionSequence.Clear();
 				m_IsDone = true;
 			}
 			else
