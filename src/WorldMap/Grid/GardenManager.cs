@@ -165,7 +165,7 @@ namespace WorldMap.Grid
                 if (m_TapHintTarget == null)
                 {
                     // Creates a target under this manager at its origin when none is assigned.
-                    m_TapHintTarget = (Instantiate(new GameObject()) as GameObject).transform;
+                    m_TapHintTarget = new GameObject().transform;
                     m_TapHintTarget.transform.parent = transform;
                     m_TapHintTarget.transform.localPosition = Vector3.zero;
                 }

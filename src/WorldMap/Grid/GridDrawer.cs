@@ -56,13 +56,13 @@ namespace WorldMap.Grid
 		#region MonoBehaviour API
 		protected virtual void Awake()
 		{
-			// The first instance to wake is kept. Later ones only log an error and are not
-			// destroyed.
+			// The first instance to wake, or to be looked up, is kept. Later ones only log an error
+			// and are not destroyed.
 			if (null == m_Instance)
 			{
 				m_Instance = this;
 			}
-			else
+			else if (m_Instance != this)
 			{
 				Debug.LogError("You should only have one instance of GridDrawer!", gameObject);
 			}
