@@ -1,5 +1,6 @@
 using System;
 using System.Collections;
+using System.Globalization;
 using UnityEngine;
 using PersistentData;
 using WorldMap.Entities;
@@ -45,11 +46,11 @@ public class EntityData : PersistentData.ObjectData
 		// Add throws if a base or earlier write already used the same key.
 		base.SaveAttributes (ref attributeHashtable);
 
-		// Values are written with the current culture's float formatting and read back the same
-		// way, so saves move between cultures only if formats agree.
-		attributeHashtable.Add(ENTITY_POSITION_KEY_X, EntityPosition.x.ToString());
-		attributeHashtable.Add(ENTITY_POSITION_KEY_Y, EntityPosition.y.ToString());
-		attributeHashtable.Add(ENTITY_POSITION_KEY_Z, EntityPosition.z.ToString());
+		// Values are written and read in the invariant culture, so a save reads back the same
+		// whatever the device's culture is at the time.
+		attributeHashtable.Add(ENTITY_POSITION_KEY_X, EntityPosition.x.ToString(CultureInfo.InvariantCulture));
+		attributeHashtable.Add(ENTITY_POSITION_KEY_Y, EntityPosition.y.ToString(CultureInfo.InvariantCulture));
+		attributeHashtable.Add(ENTITY_POSITION_KEY_Z, EntityPosition.z.ToString(CultureInfo.InvariantCulture));
 	}
 
 	protected override void LoadAttributes(Hashtable attributeHashtable)
@@ -60,17 +61,17 @@ public class EntityData : PersistentData.ObjectData
 		if (attributeHashtable.ContainsKey(ENTITY_POSITION_KEY_X))
 		{
 			// Throws on text that does not parse as a float.
-			m_Position.x = float.Parse((string)attributeHashtable[ENTITY_POSITION_KEY_X]);
+			m_Position.x = float.Parse((string)attributeHashtable[ENTITY_POSITION_KEY_X], CultureInfo.InvariantCulture);
 		}
 
 		if (attributeHashtable.ContainsKey(ENTITY_POSITION_KEY_Y))
 		{
-			m_Position.y = float.Parse((string)attributeHashtable[ENTITY_POSITION_KEY_Y]);
+			m_Position.y = float.Parse((string)attributeHashtable[ENTITY_POSITION_KEY_Y], CultureInfo.InvariantCulture);
 		}
 
 		if (attributeHashtable.ContainsKey(ENTITY_POSITION_KEY_Z))
 		{
-			m_Position.z = float.Parse((string)attributeHashtable[ENTITY_POSITION_KEY_Z]);
+			m_Position.z = float.Parse((string)attributeHashtable[ENTITY_POSITION_KEY_Z], CultureInfo.InvariantCulture);
 		}
 	}
 

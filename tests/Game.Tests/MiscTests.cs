@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Globalization;
 using System.Reflection;
 using Host;
 using UnityEngine;
@@ -28,6 +29,17 @@ namespace Game.Tests
 			Assert.Equal(id, weed.EntityID);
 			Assert.Equal(new Vector3(300, -200), (Vector3)(Vector2)weed.transform.position);
 			Assert.Contains(weed, EntityManager.Instance.Entities);
+
+			// Saved under a culture with a decimal comma, the position reads back the same under another.
+			CultureInfo culture = CultureInfo.CurrentCulture;
+			CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+			weed.transform.position = new Vector3(300.5f, -200, 0);
+			GardenScene.Garden.SaveGarden();
+			CultureInfo.CurrentCulture = new CultureInfo("en-US");
+			Restart();
+			Program.Start();
+			CultureInfo.CurrentCulture = culture;
+			Assert.Equal(300.5f, Object.FindObjectOfType<WeedEntity>().transform.position.x);
 		}
 
 		// J16: a line is blocked for 30 s after it plays; a list plays at once; a reminder plays
