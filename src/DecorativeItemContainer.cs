@@ -46,7 +46,7 @@ public class DecorativeItemContainer : GardenDraggableItemContainer
         Entity gardenItem = null;
         if (this.ScrollDataItem != null)
         {
-            Vector3 worldPosition = this.transform.TransformPoint(this.transform.position);
+            Vector3 worldPosition = this.transform.position;
             // z is forced to 0 so the new decoration sits on the garden plane.
             worldPosition.z = 0;
 

@@ -53,7 +53,10 @@ public abstract class GardenDraggableItemContainer : DraggableItemContainer
             // The depth is forced to a fixed value so the dragged entity draws in front of the
             // garden wherever the camera sits.
             worldPosition.z = -980.0f;
-            m_CurrentDraggableEntity.OnTouchMove(worldPosition);
+            if (m_CurrentDraggableEntity != null)
+            {
+                m_CurrentDraggableEntity.OnTouchMove(worldPosition);
+            }
         }
     }
 

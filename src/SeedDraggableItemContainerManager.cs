@@ -21,11 +21,11 @@ public class SeedDraggableItemContainerManager : DraggableItemContainerManager
 		//explicitly set the seedtray if we need to
 		if(m_CurrentDraggableItemContainer != null)
 		{
-			// Assumes the container has a GardenDraggableItemContainer component. A non-seed
-			// entity becomes null through "as" and then throws on the assignment.
+			// Assumes the container has a GardenDraggableItemContainer component. Only a seed
+			// entity takes the tray; a mixer entity has none.
 			DraggableEntity entity = m_CurrentDraggableItemContainer.GetComponent<GardenDraggableItemContainer>().CurrentDraggableEntity;
 
-			if(entity != null)
+			if(entity is SeedDraggableEntity)
 			{
 				(entity as SeedDraggableEntity).SeedTray = m_SeedTray;
 			}
