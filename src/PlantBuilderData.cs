@@ -108,9 +108,10 @@ public class PlantBuilderData
 
 		string plantType = string.Empty;
 
-		// A lookup key is built only when both the fruit and the treat are set. Any other seed
-		// looks up the empty key, which normally finds nothing and returns an empty dictionary.
-		if (seedData.m_Fruit != GameEnums.eFruit.NORMAL && seedData.m_Treat != GameEnums.eTreat.NORMAL)
+		// The key is the treat type for a treat seed, the fruit type for a fruit seed, and both
+		// for a mixed seed; NONE and NORMAL mean unset. A seed with neither looks up the empty
+		// key, which normally finds nothing and returns an empty dictionary.
+		if (seedData.m_Treat != GameEnums.eTreat.NONE && seedData.m_Treat != GameEnums.eTreat.NORMAL)
 		{
 			string treatTypeKey = string.Empty;
 
@@ -129,9 +130,14 @@ public class PlantBuilderData
 				treatTypeKey = EnumExtensions.EnumToAssetName(seedData.m_Treat.ToString());
 			}
 
+			plantType = treatTypeKey;
+		}
+
+		if (seedData.m_Fruit != GameEnums.eFruit.NONE && seedData.m_Fruit != GameEnums.eFruit.NORMAL)
+		{
 			// The fruit name comes first and the treat key second, matching the fruitType +
 			// plantType keys that LoadAllTreats adds for mixed treats.
-			plantType = EnumExtensions.EnumToAssetName(seedData.m_Fruit.ToString()) + treatTypeKey;
+			plantType = EnumExtensions.EnumToAssetName(seedData.m_Fruit.ToString()) + plantType;
 		}
 
 		if (m_AllPlantsData.ContainsKey(plantType))

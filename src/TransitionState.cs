@@ -107,10 +107,10 @@ public class TransitionState : PlantState
 
 			if(((PlantContext)m_CurrentContext).IsBig == true)
 			{
-				// On a big plant, the inverse of the lossy scale cancels the parents' scaling, so
-				// the animation plays at world size 1; e.g. a lossy scale of 2 gives a local scale
-				// of 0.5.
-				Vector3 transitionScale = new Vector3 (1.0f / m_Animation.transform.lossyScale.x, 1.0f / m_Animation.transform.lossyScale.y, 1.0f / m_Animation.transform.lossyScale.z);
+				// On a big plant, the local scale over the lossy scale is the inverse of the parents'
+				// scaling, which it cancels, so the animation plays at world size 1 on every
+				// transition; e.g. parents scaled by 2 give a local scale of 0.5.
+				Vector3 transitionScale = new Vector3 (m_Animation.transform.localScale.x / m_Animation.transform.lossyScale.x, m_Animation.transform.localScale.y / m_Animation.transform.lossyScale.y, m_Animation.transform.localScale.z / m_Animation.transform.lossyScale.z);
 				m_Animation.transform.localScale = transitionScale;
 			}
 
