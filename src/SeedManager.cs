@@ -245,8 +245,11 @@ public class SeedManager : SingletonComponent<SeedManager>
 
 		unlockedSeedDatas.AddRange(GetUnlockedSeeds(seedTypes));
 
-		// Throws when no matching seed is unlocked, because Range(0, 0) returns 0 on an empty
-		// list.
+		// No seed when none of the requested types is unlocked.
+		if (unlockedSeedDatas.Count == 0) {
+			return null;
+		}
+
 		return unlockedSeedDatas[Random.Range(0, unlockedSeedDatas.Count)];
 	}
 

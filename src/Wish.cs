@@ -47,7 +47,11 @@ public class Wish
     Hashtable jsonTable = new Hashtable();
     jsonTable.Add(KEY_CHARACTER, m_Character.ToString());
     // The SEED_DATA key is a literal string, not a constant; Deserialize must use the same string.
-    jsonTable.Add("SEED_DATA", m_SeedData.Serialize());
+    // A wish from an older save has no seed data, and is written without it as it was read.
+    if (m_SeedData != null)
+    {
+      jsonTable.Add("SEED_DATA", m_SeedData.Serialize());
+    }
     jsonTable.Add(KEY_COMPLETION_STATE, m_IsComplete);
 
     return MiniJSON.jsonEncode(jsonTable);
@@ -98,8 +102,8 @@ public class Wish
   /// </summary>
   public void AddHarvestedSeed(SeedData seedData)
   {
-    // Throws if m_SeedData is null; a seed that does not match only logs an error.
-    if (m_SeedData.Equals(seedData))
+    // A seed that does not match, or a wish without seed data, only logs an error.
+    if (m_SeedData != null && m_SeedData.Equals(seedData))
     {
       m_IsComplete = true;
     }
