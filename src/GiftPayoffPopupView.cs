@@ -29,6 +29,7 @@ public class GiftPayoffPopupView : View
 
 	// State.
 	protected bool m_IsShowingGiftPayoff = true;
+	protected bool m_IsPayoffComplete;
 
 	protected override void OnViewOpened()
 	{
@@ -112,15 +113,14 @@ public class GiftPayoffPopupView : View
 			// Stop timer.
 			m_InfoButtonTimer.Stop();
 
+			// CLOSE follows once the info button has slid back.
 			OnPayoffComplete();
-
-			FlowManager.Instance.TriggerAction("CLOSE", null, null);
 		}
 	}
 
 	protected override void StartClosingSequence()
 	{
-		// Without a gift, the payoff is only completed here or by the timer or tap.
+		// Without a gift, the payoff is completed here unless the timer or a tap already did.
 		if (!m_IsShowingGiftPayoff)
 		{
 			OnPayoffComplete();
@@ -134,10 +134,17 @@ public class GiftPayoffPopupView : View
 
 	/// <summary>
 	/// Grants the reward, tells AchievementManager the wish payoff is done, then triggers CLOSE to
-	/// move on to any next payoff.
+	/// move on to any next payoff. Only the first call counts, so closing after the timer or a tap
+	/// completes nothing again.
 	/// </summary>
 	protected void OnPayoffComplete()
 	{
+		if (m_IsPayoffComplete)
+		{
+			return;
+		}
+		m_IsPayoffComplete = true;
+
 		if (m_GiftPayoffController.DecorativeRewardItemType.HasValue)
 		{
 			RewardPayoffTelemetryEvents(m_GiftPayoffController.DecorativeRewardItemType.Value.ToString().EnumToAssetName());
