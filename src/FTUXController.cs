@@ -158,6 +158,11 @@ public class FTUXController : SingletonComponent<FTUXController>
 
 				m_TeacherPanel.Show(true, true);
 			}
+			else
+			{
+				// Already shown on this side: nothing to animate, so the callback runs at once.
+				TeacherPanelCallback(callback);
+			}
 		}
 		else if(false == m_TeacherPanel.IsHidden)
 		{
@@ -211,6 +216,11 @@ public class FTUXController : SingletonComponent<FTUXController>
 					};
 
 				m_TeacherPanel.Show(true, true);
+			}
+			else
+			{
+				// Already shown on this side: nothing to animate, so the callback runs at once.
+				TeacherPanelCallback(callback);
 			}
 		}
 		else if(false == m_TeacherPanel.IsHidden)

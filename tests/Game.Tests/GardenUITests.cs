@@ -147,6 +147,10 @@ namespace Game.Tests
 			Program.Run(1f);
 			Assert.Same(anchors[2], teacher.transform.parent);
 			Assert.Equal(anchors[2].position, teacher.transform.position);
+			// Already shown on the right: the callback runs at once.
+			isShown = false;
+			controller.ShowTeacherOnRight(() => isShown = true);
+			Assert.True(isShown);
 
 			controller.OnTutorialComplete();
 			Program.Run(0.5f);
