@@ -119,6 +119,14 @@ public class BlurEffectConeTap : MonoBehaviour
             return;
         }
 
+        // A zero or negative time skips the timer and finishes the blur in this same call.
+        if (time <= 0.0f)
+        {
+            Blur();
+            OnBlurDone();
+            return;
+        }
+
         m_Timer.StartTime = time;
         m_Timer.Start();
 

@@ -44,6 +44,7 @@ public class HotSpot : MonoBehaviour
     #region Public
     public virtual void FadeIn()
     {
+        SetMeshEnabled(true);
         Fade(true);
     }
     public virtual void FadeOut()
@@ -127,6 +128,7 @@ public class HotSpot : MonoBehaviour
     {
         m_IsVisible = !m_IsVisible;
         m_IsFading = false;
+        bool isPulseFade = m_PulseCount > 0;
 
         // number of full pulses
         m_PulseCount--;
@@ -145,7 +147,11 @@ public class HotSpot : MonoBehaviour
         }
         else if (m_IsVisible)
         {
-            FadeOut();
+            // a FadeIn outside a pulse stays visible until FadeOut
+            if (isPulseFade)
+            {
+                FadeOut();
+            }
         }
         // fully faded out
         else
@@ -187,11 +193,11 @@ public class HotSpot : MonoBehaviour
     /// </summary>
     private void Fade(bool directionIn)
     {
-        float duration = FADE_TIME;
-        float targetAlpha = directionIn ? MAX_ALPHA : 0.0f;
+        float duration = m_FadeTime;
+        float targetAlpha = directionIn ? m_MaxAlpha : 0.0f;
 
         // Example: alpha 0.3 toward 0.6 gives factor 0.5, so duration 0.4 s.
-        float factor = (Mathf.Abs(m_CurrentAlpha - targetAlpha)) / MAX_ALPHA;
+        float factor = (Mathf.Abs(m_CurrentAlpha - targetAlpha)) / m_MaxAlpha;
         if (factor <= 1)
         {
             duration *= factor;

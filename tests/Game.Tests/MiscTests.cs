@@ -173,6 +173,9 @@ namespace Game.Tests
 			blur.Blur(1);
 			Program.Run(1.2f);
 			Assert.Equal(new[] { "unblurred", "blurred" }, done);
+			blur.UnBlur(0);
+			blur.Blur(0);
+			Assert.Equal(new[] { "unblurred", "blurred", "unblurred", "blurred" }, done);
 		}
 
 		// J24: confetti falls and tells when the last piece is gone; puppet angles, colours and
@@ -228,6 +231,15 @@ namespace Game.Tests
 			Program.Run(0.5f);
 			Assert.True(spot.GetComponent<MeshRenderer>().enabled && spot.GetComponent<MeshRenderer>().material.color.a > 0);
 			Program.Run(2);
+			Assert.False(spot.GetComponent<MeshRenderer>().enabled);
+			// A FadeIn shows the spot up to its set alpha, over its set time, until a FadeOut.
+			Wiring.Set(hotSpot, ("m_FadeTime", 0.2f), ("m_MaxAlpha", 0.3f));
+			hotSpot.FadeIn();
+			Program.Run(1);
+			Assert.True(spot.GetComponent<MeshRenderer>().enabled);
+			Assert.Equal(0.3f, spot.GetComponent<MeshRenderer>().material.color.a, 3);
+			hotSpot.FadeOut();
+			Program.Run(0.3f);
 			Assert.False(spot.GetComponent<MeshRenderer>().enabled);
 
 			Program.Drag(300, 400, 700, 400);
