@@ -21,8 +21,12 @@ public class BouncyUIPanel : UIPanel
         // The bounce target overshoots the displayed position by m_BounceDistance, away from the
         // hidden side.
         Vector3 stopPosition = m_DisplayedPosition - m_HiddenPositionDiff.normalized * m_BounceDistance;
-        // The caller's completion delegate is parked until the second leg finishes.
-        m_OnBounceComplete = m_PanelAnimationCompleteDelegate;
+        // The caller's completion delegate is parked until the second leg finishes; a bounce
+        // still in its first leg has parked it already.
+        if (m_PanelAnimationCompleteDelegate != OnPreBounceAnimationComplete)
+        {
+            m_OnBounceComplete = m_PanelAnimationCompleteDelegate;
+        }
         m_PanelAnimationCompleteDelegate = OnPreBounceAnimationComplete;
         Animate(stopPosition, m_AnimationDuration, canPause);
     }
@@ -45,7 +49,10 @@ public class BouncyUIPanel : UIPanel
             m_IsHidden = true;
             m_HideDuration = duration;
             Vector3 stopPosition = m_DisplayedPosition - m_HiddenPositionDiff.normalized * m_BounceDistance;
-            m_OnBounceComplete = m_PanelAnimationCompleteDelegate;
+            if (m_PanelAnimationCompleteDelegate != OnPreBounceAnimationComplete)
+            {
+                m_OnBounceComplete = m_PanelAnimationCompleteDelegate;
+            }
             m_PanelAnimationCompleteDelegate = OnPreBounceAnimationComplete;
             // The first leg can never take longer than the whole requested hide duration.
             Animate(stopPosition, Mathf.Min(m_BounceDuration, m_HideDuration), true);

@@ -63,6 +63,7 @@ public class GiftBox : MonoBehaviour
             m_InteriorSprite.SwitchSprite(string.Format(INTERIOR_SPRITE_NAME, (boxType == eBoxType.BOX_1) ? "01" : "02") );
             m_TopClosedSprite.SwitchSprite(string.Format(TOP_CLOSED_SPRITE, (boxType == eBoxType.BOX_1) ? "01" : "02") );
             m_TopOpenedSprite.SwitchSprite(string.Format(TOP_OPENED_SPRITE, (boxType == eBoxType.BOX_1) ? "01" : "02") );
+            m_BoxType = boxType;
             m_IsOpen = isOpen;
             m_TopClosedSprite.gameObject.SetActive(!m_IsOpen);
             m_TopOpenedSprite.gameObject.SetActive(m_IsOpen);

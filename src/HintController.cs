@@ -100,15 +100,11 @@ public class HintController : SingletonComponent<HintController>, IObserver
         switch (hintType)
 		{
 		    case eHintType.TAP:
-		        if (hintDirection.HasValue)
-                {   
-                    // With no direction given, a TAP hint leaves the previous m_OnDone in place,
-                    // so an old hint callback can fire instead.
-                    m_HintTimer.m_OnDone = delegate 
-                    {
-                        m_SwipeHint.ShowTapHint(target.position);
-                    };
-                }
+                // A tap hint needs no direction; it replaces any earlier hint callback.
+                m_HintTimer.m_OnDone = delegate 
+                {
+                    m_SwipeHint.ShowTapHint(target.position);
+                };
 		    	break;
 			
 			case eHintType.DRAG:
