@@ -105,16 +105,16 @@ public class WorldMapGridData : SingletonComponent<WorldMapGridData>
 		m_WalkableNodes.Clear();
 		m_PlantableNodes.Clear();
 
-		List<BlockData> plantableHordes = LoadNodesLocations(root, PLANTABLE_NODES_TAG);
-		foreach (BlockData horde in plantableHordes)
+		List<BlockData> plantableBlocks = LoadNodesLocations(root, PLANTABLE_NODES_TAG);
+		foreach (BlockData block in plantableBlocks)
 		{
-			CreatePlantableNodeLocation( horde.startRow, horde.endRow, horde.startColumn, horde.endColumn );
+			CreatePlantableNodeLocation( block.startRow, block.endRow, block.startColumn, block.endColumn );
 		}
 
-		List<BlockData> walkableHordes = LoadNodesLocations(root, WALKABLE_NODES_TAG);
-		foreach (BlockData horde in walkableHordes)
+		List<BlockData> walkableBlocks = LoadNodesLocations(root, WALKABLE_NODES_TAG);
+		foreach (BlockData block in walkableBlocks)
 		{
-			CreateWalkableNodeLocation(horde.startRow, horde.endRow, horde.startColumn, horde.endColumn);
+			CreateWalkableNodeLocation(block.startRow, block.endRow, block.startColumn, block.endColumn);
 		}
 
 		return true;
