@@ -6,6 +6,6 @@ public class PlantableNodeLocation
 {
 	public int i;
 	public int j;
-	public bool m_IsClikable;
+	public bool m_IsClickable;
 	public GameEnums.ePlantableLocation m_Location;
 }

@@ -207,9 +207,9 @@ public class WorldMapGridData : SingletonComponent<WorldMapGridData>
 					hasValidCol = ( i%2 == 0 );
 				}
 
-				data.m_IsClikable = ( hasValidRow && hasValidCol );
+				data.m_IsClickable = ( hasValidRow && hasValidCol );
 
-				if(data.m_IsClikable)
+				if(data.m_IsClickable)
 				{
 					// The first clickable column is LEFT and the last one is RIGHT. In a block 2
 					// wide its single clickable column is LEFT.
