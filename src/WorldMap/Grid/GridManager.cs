@@ -471,7 +471,7 @@ namespace WorldMap.Grid
         /// </summary>
         public virtual List<GridNode> DisconnectNodesForSolidObject(SolidObject entity)
         {   
-            List<GridNode> list = RetreiveTouchedNodes(entity.GetComponent<Collider2D>());
+            List<GridNode> list = RetrieveTouchedNodes(entity.GetComponent<Collider2D>());
             foreach(var node in list)
             {                
                 node.IsNodeAvailable = false;
@@ -480,7 +480,7 @@ namespace WorldMap.Grid
             
             return list;
         }
-        public List<GridNode> RetreiveTouchedNodes(Collider2D collider)
+        public List<GridNode> RetrieveTouchedNodes(Collider2D collider)
         {
             List<GridNode> nodes = new List<GridNode>();
             float size = m_GridDist;
