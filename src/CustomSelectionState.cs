@@ -110,7 +110,7 @@ public class CustomSelectionState : SelectionState
 
 	private bool IsTouchOverDraggableEntity(Vector3 worldPosition)
 	{
-		var touchable = EntityManager.Instance.GetOverlapingComponentByType<Touchable>(worldPosition);
+		var touchable = EntityManager.Instance.GetOverlappingComponentByType<Touchable>(worldPosition);
 		// This is false whenever nothing is currently touched.
 		return (m_TouchContext.CurrentTouchable != null && m_TouchContext.CurrentTouchable == touchable);
 	}

@@ -123,7 +123,7 @@ namespace WorldMap.Entities
 		/// always beats a static one. Within the same kind, the collider closest to the point wins,
 		/// and ties go to the later one. Returns null when nothing overlaps.
 		/// </summary>
-		public virtual T GetOverlapingComponentByType<T>(Vector3 position) where T : EntityComponent
+		public virtual T GetOverlappingComponentByType<T>(Vector3 position) where T : EntityComponent
 		{
 			List<EntityComponent>	components = GetEntitiesComponentsByType<T>();
 			List<EntityComponent>	colComponents = new List<EntityComponent>();
@@ -166,7 +166,7 @@ namespace WorldMap.Entities
 		/// Uses an axis-aligned bounds intersection, not an exact shape overlap. Distance is
 		/// measured between transform positions, with no dynamic priority.
 		/// </summary>
-		public virtual T GetOverlapingComponentByType<T>(Collider2D collider) where T : EntityComponent
+		public virtual T GetOverlappingComponentByType<T>(Collider2D collider) where T : EntityComponent
 		{
 			List<EntityComponent>	components = GetEntitiesComponentsByType<T>();
 			List<EntityComponent>	colComponents = new List<EntityComponent>();

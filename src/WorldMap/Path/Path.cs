@@ -331,7 +331,7 @@ namespace WorldMap.Path
         /*Checks that no solid object overlaps the given position and that the position lies inside the map.*/
         protected bool IsPositionWalkable(Vector3 position)
         {
-            return EntityManager.Instance.GetOverlapingComponentByType<SolidObject>(position) == null && WorldMapManager.Instance.IsPositionInMap(position);
+            return EntityManager.Instance.GetOverlappingComponentByType<SolidObject>(position) == null && WorldMapManager.Instance.IsPositionInMap(position);
         }
 
         /// <summary>

@@ -115,7 +115,7 @@ namespace WorldMap.Path
         /// </summary>
         public static bool TryAddPoint(Vector3 position, ref Path currentPath, TryAddPointHandler OnTryAddPoint = null)
         {
-            if (EntityManager.Instance.GetOverlapingComponentByType<SolidObject>(position) != null ||
+            if (EntityManager.Instance.GetOverlappingComponentByType<SolidObject>(position) != null ||
                 !WorldMapManager.Instance.IsPositionInMap(position))
             {
                 if (OnTryAddPoint != null)

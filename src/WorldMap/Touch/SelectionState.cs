@@ -53,7 +53,7 @@ namespace WorldMap.Touch
 			m_TargetEntity = null;
 
 			Vector3 pos = WorldMap.Camera.CameraManager.Instance.Camera.ScreenToWorldPoint ( new Vector3(touchEvent.position.x, touchEvent.position.y) );
-			Entities.Components.Touchable overlappingTap = Entities.EntityManager.Instance.GetOverlapingComponentByType<Entities.Components.Touchable> ( pos );
+			Entities.Components.Touchable overlappingTap = Entities.EntityManager.Instance.GetOverlappingComponentByType<Entities.Components.Touchable> ( pos );
 			
 			m_TouchContext.CurrentTouchable = null;
 			m_TouchContext.SendThresholdEvent = true;
@@ -97,7 +97,7 @@ namespace WorldMap.Touch
 			base.OnTouchEnded (touchEvent);
 
 			Vector3 pos = WorldMap.Camera.CameraManager.Instance.Camera.ScreenToWorldPoint ( new Vector3(touchEvent.position.x, touchEvent.position.y) );
-			Entities.Components.Touchable overlappingTap = Entities.EntityManager.Instance.GetOverlapingComponentByType<Entities.Components.Touchable> ( pos );
+			Entities.Components.Touchable overlappingTap = Entities.EntityManager.Instance.GetOverlappingComponentByType<Entities.Components.Touchable> ( pos );
 			
 			// A tap counts only if it ends on the same touchable it began on.
 			if ( m_TouchContext.CurrentTouchable != null && m_TouchContext.CurrentTouchable == overlappingTap )

@@ -14,7 +14,7 @@ namespace WorldMap.Entities.Components
 		{	
 			// Zone lookup uses the entity's current position, so this must run after the move that
 			// reached the point.
-			MovementZone movementZone = EntityManager.Instance.GetOverlapingComponentByType<MovementZone>(entity.transform.position);
+			MovementZone movementZone = EntityManager.Instance.GetOverlappingComponentByType<MovementZone>(entity.transform.position);
 
 			if(m_CurrentZone == null)
 			{

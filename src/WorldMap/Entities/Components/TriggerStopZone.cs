@@ -8,7 +8,7 @@ namespace WorldMap.Entities.Components
 		{	
 			// Only the zone found at the stop position is triggered; with no overlap nothing
 			// happens.
-			StopZone stopZone = EntityManager.Instance.GetOverlapingComponentByType<StopZone>(entity.transform.position);
+			StopZone stopZone = EntityManager.Instance.GetOverlappingComponentByType<StopZone>(entity.transform.position);
 
 			if(stopZone != null)
 			{
