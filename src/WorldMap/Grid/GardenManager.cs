@@ -533,9 +533,9 @@ namespace WorldMap.Grid
             return puff;
         }
         
-        private void OnPlantUpRooted(UnityEngine.Object entiy)
+        private void OnPlantUpRooted(UnityEngine.Object entity)
         {
-            PuffPuffDestroy((Entities.Entity)entiy);
+            PuffPuffDestroy((Entities.Entity)entity);
         }
         
         private void DestroyEntity()
