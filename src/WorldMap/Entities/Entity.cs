@@ -135,7 +135,7 @@ namespace WorldMap.Entities
 				return m_EntityComponents[key][0] as T;
 			}
 
-			return null as T;
+			return null;
 		}
 		#endregion
 

@@ -281,7 +281,7 @@ namespace WorldMap.Grid
 
         public void AddWeed(string savedID)
         {
-            WeedEntity newWeed = (Instantiate((GameObject)Resources.Load(WEED_PREFAB_PATH)) as GameObject).GetComponent<WeedEntity>();
+            WeedEntity newWeed = Instantiate((GameObject)Resources.Load(WEED_PREFAB_PATH)).GetComponent<WeedEntity>();
             newWeed.EntityID = savedID;
             newWeed.Load();
             newWeed.transform.SetParent(m_PlantContainer);
@@ -290,7 +290,7 @@ namespace WorldMap.Grid
 
         public void AddWeed(Vector3 location)
         {
-            WeedEntity newWeed = (Instantiate((GameObject)Resources.Load(WEED_PREFAB_PATH)) as GameObject).GetComponent<WeedEntity>();
+            WeedEntity newWeed = Instantiate((GameObject)Resources.Load(WEED_PREFAB_PATH)).GetComponent<WeedEntity>();
             newWeed.transform.position = location;
             // New weeds get a fresh id and are saved at once; loaded weeds keep theirs.
             newWeed.EntityID = System.Guid.NewGuid().ToString();
@@ -528,7 +528,7 @@ namespace WorldMap.Grid
         
         private Animation CreateAnimation(string prefabPath)
         {
-            Animation puff = (Instantiate((GameObject)Resources.Load(prefabPath)) as GameObject).GetComponent<Animation>();
+            Animation puff = Instantiate((GameObject)Resources.Load(prefabPath)).GetComponent<Animation>();
             puff.transform.parent = transform;
             return puff;
         }

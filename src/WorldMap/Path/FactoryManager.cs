@@ -41,7 +41,7 @@ namespace WorldMap.Path {
 				// time.
 				T obj = resourcePool[0] as T;
 				resourcePool.RemoveAt(0);
-				return obj as T;
+				return obj;
 			}
 
 			return new T();

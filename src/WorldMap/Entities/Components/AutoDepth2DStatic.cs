@@ -42,7 +42,7 @@ namespace WorldMap.Entities.Components
 				Vector3 newPos = transform.position;
 				// Shifting by half the map height keeps z non-negative for y in the lower half.
 				// Example: height 2304, y -1000 gives z 152.
-				newPos.z = newPos.y + (float)WorldMapManager.Instance.WorldMapSize.height / 2;
+				newPos.z = newPos.y + WorldMapManager.Instance.WorldMapSize.height / 2;
 				transform.position = newPos + m_OffSet;
 			}
 		}
