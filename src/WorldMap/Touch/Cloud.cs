@@ -64,7 +64,7 @@ namespace WorldMap.Touch
 		protected bool m_IsDestroying = false;
 		protected AlriLix[] m_MiniCloudSprites;
 		// private
-		private bool m_IsScalinUp = false;
+		private bool m_IsScalingUp = false;
 
 		// members, complex objects
 		//----------------------
@@ -166,7 +166,7 @@ namespace WorldMap.Touch
 			m_CloudContainer.localScale = Vector3.zero;
 			UpdateCloudAlpha(1.0f);
 			gameObject.SetActive( true);
-            m_IsScalinUp = true;
+            m_IsScalingUp = true;
 
 
 			iTween.ScaleTo( m_CloudContainer.gameObject, iTween.Hash(
@@ -191,7 +191,7 @@ namespace WorldMap.Touch
 		protected override void OnTouchBegan( TouchEvent evt)
 		{
 			// Touches are ignored during the respawn scale-up; OnScaleUpComplete clears this flag.
-			if( m_IsScalinUp == true)
+			if( m_IsScalingUp == true)
 			{
 				return;
 			}
@@ -233,7 +233,7 @@ namespace WorldMap.Touch
 
 		protected override void OnTouchEnded( TouchEvent evt)
 		{
-			if( m_IsScalinUp == true)
+			if( m_IsScalingUp == true)
 			{
 				return;
 			}
@@ -323,7 +323,7 @@ namespace WorldMap.Touch
 		}
 
 		private void OnScaleUpComplete(){
-			m_IsScalinUp = false;
+			m_IsScalingUp = false;
 			ChangeState( eSkyObjectState.IDLE);
 		}
 
