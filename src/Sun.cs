@@ -98,7 +98,7 @@ public class Sun : WorldMap.Touch.DraggableSkyObject
 
     protected Timer m_SleepTimer;
 
-    private TouchEvent m_CurrentEventPosition;
+    private TouchEvent m_CurrentTouchEvent;
 
     #endregion
 
@@ -197,7 +197,7 @@ public class Sun : WorldMap.Touch.DraggableSkyObject
     public void SendSunBack ()
     {
         m_TouchableCollider.TouchableComponent.getTouchHandler ().CancelAllTouches ();
-        OnTouchEnded (m_CurrentEventPosition);
+        OnTouchEnded (m_CurrentTouchEvent);
     }
 
     #endregion
@@ -247,7 +247,7 @@ public class Sun : WorldMap.Touch.DraggableSkyObject
     protected override void OnTouchBegan(TouchEvent evt)
     {
         base.OnTouchBegan(evt);
-        m_CurrentEventPosition = evt;
+        m_CurrentTouchEvent = evt;
         if (CurrentState == WorldMap.Touch.DraggableSkyObject.eSkyObjectState.DRAGGING)
         {
             Telemetry.CandyTree_DragSun ();
