@@ -29,10 +29,10 @@ public class BackgroundRepeater : Initializer
             }
         }
         
-        float numberExpandSpot = GameConstants.IPAD_RESOLUTION.x;
+        float targetWidth = GameConstants.IPAD_RESOLUTION.x;
         // Target width is one screen plus four screens scaled by parallax; e.g. width W and scale
         // 2 gives W + 8W = 9W.
-        numberExpandSpot += GameConstants.IPAD_RESOLUTION.x * 4.0f * scale;
+        targetWidth += GameConstants.IPAD_RESOLUTION.x * 4.0f * scale;
         
         float usedWidth = 0.0f;
         GameObject lastAddedPiece = null;
@@ -51,7 +51,7 @@ public class BackgroundRepeater : Initializer
             
             // If start plus end already reach the target, the repeat piece is hidden rather than
             // placed between them; with no end piece it always follows the start piece.
-            if (null != m_EndPiece && (usedWidth + (m_EndWidth * scale)) > numberExpandSpot)
+            if (null != m_EndPiece && (usedWidth + (m_EndWidth * scale)) > targetWidth)
             {
                 m_RepeatPiece.SetActive(false);
             }
@@ -85,7 +85,7 @@ public class BackgroundRepeater : Initializer
 		
         // Rounds up so the strip never falls short; zero or a negative count adds nothing. A zero
         // m_RepeatWidth makes this divide by zero.
-        int numToAdd = Mathf.CeilToInt((numberExpandSpot - usedWidth) / (m_RepeatWidth * scale));
+        int numToAdd = Mathf.CeilToInt((targetWidth - usedWidth) / (m_RepeatWidth * scale));
         for (int i = numToAdd; i > 0; --i)
         {
             GameObject pieceToAdd = Instantiate(m_RepeatPiece) as GameObject;

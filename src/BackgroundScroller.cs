@@ -106,9 +106,9 @@ public class BackgroundScroller : Initializer, IPausable {
 
         // Width to cover is one screen per garden extension, scaled by parallax; e.g. 2 extensions
         // and scale 1 give two screen widths.
-        float numberExpandSpot = GameConstants.IPAD_RESOLUTION.x * GardenManager.Instance.NumberGardenExtensions * scale;
+        float targetWidth = GameConstants.IPAD_RESOLUTION.x * GardenManager.Instance.NumberGardenExtensions * scale;
         float scrollWidth = data.m_ComponentList[0].m_ItemCollider.bounds.size.x * scale;
-        int numCopyToAdd = Mathf.CeilToInt (numberExpandSpot/scrollWidth);
+        int numCopyToAdd = Mathf.CeilToInt (targetWidth/scrollWidth);
         
         for (int i=numCopyToAdd; i > 0; --i)
         {
