@@ -41,12 +41,11 @@ public class PhysicsController : MonoBehaviour
 	{
 		//Calculate the total air time
 		float timeToPeak = Mathf.Sqrt(-2f*jumpHeightInMivilinMeters / GRAVITY.y);
-		// This is a height, the peak height plus the drop between start and end, even though its
-		// name says time.
-		float peakToEndTime = Mathf.Abs(ToMivilinMeter(startPosition.y) - ToMivilinMeter(endPosition.y)) + jumpHeightInMivilinMeters;
+		// This is a height, the peak height plus the drop between start and end.
+		float peakToEndHeight = Mathf.Abs(ToMivilinMeter(startPosition.y) - ToMivilinMeter(endPosition.y)) + jumpHeightInMivilinMeters;
 		// After this line timeToPeak holds the total air time, the rise plus the fall from the
 		// peak.
-		timeToPeak += Mathf.Sqrt(-2f*peakToEndTime/ GRAVITY.y);
+		timeToPeak += Mathf.Sqrt(-2f*peakToEndHeight/ GRAVITY.y);
 
 		//Velocity=distance/time
 		Vector3 velocity = new Vector3();
@@ -62,7 +61,7 @@ public class PhysicsController : MonoBehaviour
 		{
 			// When the end is at or above the start, the launch targets the peak-to-end height,
 			// not the requested jump height.
-			velocity.y = GetVelocityForHeight(peakToEndTime);
+			velocity.y = GetVelocityForHeight(peakToEndHeight);
 		}
 
 		return velocity;
