@@ -112,10 +112,10 @@ public class PhysicsController : MonoBehaviour
 	public static Vector3 GetArrowVelocity(Vector3 startPosition, Vector3 targetPosition, float arrowSpeed)
 	{
 		float startDistanceY = ToMivilinMeter(targetPosition.y - startPosition.y);
-		float startHeight = ToMivilinMeter(Vector3.Magnitude(targetPosition - startPosition));
+		float startDistance = ToMivilinMeter(Vector3.Magnitude(targetPosition - startPosition));
 		// The straight-line distance is turned into a flight time at constant speed. A zero
 		// distance or zero speed leads to division by zero.
-		float linearFlightTime = startHeight/arrowSpeed; //time it takes the arrow to reach target given its constant speed.
+		float linearFlightTime = startDistance/arrowSpeed; //time it takes the arrow to reach target given its constant speed.
 
 		//The velocity X and Y needed to hit target in this time.
 		float velocityY = (startDistanceY - GRAVITY.y*0.5f*linearFlightTime*linearFlightTime)/linearFlightTime ;
