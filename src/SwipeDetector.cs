@@ -53,8 +53,8 @@ public class SwipeDetector : Subject, ITouchable {
 
     public void OnTouchEnded(TouchEvent evt)
     {
-        Vector3 dragDistance = Camera.main.ScreenToWorldPoint(evt.position);
-        Vector3 dragDelta = dragDistance - m_TouchStartPosition;
+        Vector3 touchEndPosition = Camera.main.ScreenToWorldPoint(evt.position);
+        Vector3 dragDelta = touchEndPosition - m_TouchStartPosition;
 
         float mag = dragDelta.magnitude;
         float dt = Time.time - m_TouchStartTime;
