@@ -138,12 +138,12 @@ public class SessionPersistentCamera : MonoBehaviour
 		{
             WorldMap.Camera.CameraContext context = WorldMap.Camera.CameraManager.Instance.Context as WorldMap.Camera.CameraContext;
             // Keeps this camera's own z so only x and y come from the stored position.
-            Vector3 entityPosition = new Vector3(worldPosition.Value.x, worldPosition.Value.y, transform.position.z);
+            Vector3 lookAtPosition = new Vector3(worldPosition.Value.x, worldPosition.Value.y, transform.position.z);
 
 			// The look-at position and the snap state's target must both be set before switching
 			// state, or the snap would use a stale target.
-			context.m_WorldLookAtPosition = entityPosition;
-			(context.GetState(WorldMap.Camera.eStateId.SNAPTOPOSITION_STATE) as WorldMap.Camera.SnapToPositionState).TargetPosition = entityPosition;
+			context.m_WorldLookAtPosition = lookAtPosition;
+			(context.GetState(WorldMap.Camera.eStateId.SNAPTOPOSITION_STATE) as WorldMap.Camera.SnapToPositionState).TargetPosition = lookAtPosition;
             context.SetCurrentState(WorldMap.Camera.eStateId.SNAPTOPOSITION_STATE);
 		}
 	}
