@@ -98,33 +98,33 @@ public class ScaleToDeviceType : MonoBehaviour
             renderDelta *= 0.5f;
 
             Vector3 newPos = m_StartingPosition;
-            int result = (int)m_AnchorPosition;
-            int j = result & TOP_ANCHOR;
+            int anchorFlags = (int)m_AnchorPosition;
+            int flag = anchorFlags & TOP_ANCHOR;
             // Top takes priority over bottom, and Mid sets neither, so the object stays centered
             // vertically.
-            if (j == TOP_ANCHOR)
+            if (flag == TOP_ANCHOR)
             {
                 newPos.y += renderDelta.y;
             }
             else
             {
-                j = result & BOT_ANCHOR;
-                if (j == BOT_ANCHOR)
+                flag = anchorFlags & BOT_ANCHOR;
+                if (flag == BOT_ANCHOR)
                 {
                     newPos.y -= renderDelta.y;
                 }
             }
 
-            j = result & RIGHT_ANCHOR;
+            flag = anchorFlags & RIGHT_ANCHOR;
             // Right takes priority over left, and Center sets neither.
-            if (j == RIGHT_ANCHOR)
+            if (flag == RIGHT_ANCHOR)
             {
                 newPos.x += renderDelta.x;
             }
             else
             {
-                j = result & LEFT_ANCHOR;
-                if (j == LEFT_ANCHOR)
+                flag = anchorFlags & LEFT_ANCHOR;
+                if (flag == LEFT_ANCHOR)
                 {
                     newPos.x -= renderDelta.x;
                 }
