@@ -88,7 +88,7 @@ public class BackgroundRepeater : Initializer
         int numToAdd = Mathf.CeilToInt((targetWidth - usedWidth) / (m_RepeatWidth * scale));
         for (int i = numToAdd; i > 0; --i)
         {
-            GameObject pieceToAdd = Instantiate(m_RepeatPiece) as GameObject;
+            GameObject pieceToAdd = Instantiate(m_RepeatPiece);
             pieceToAdd.transform.parent = m_RepeatPiece.transform.parent;
             Vector3 pos = m_RepeatPiece.transform.position;
             // Each copy butts against the previous piece: centre distance is half of each width.

@@ -112,7 +112,7 @@ public class BackgroundScroller : Initializer, IPausable {
         
         for (int i=numCopyToAdd; i > 0; --i)
         {
-            GameObject copy = Instantiate (data.m_ComponentList[0].gameObject) as GameObject;
+            GameObject copy = Instantiate (data.m_ComponentList[0].gameObject);
             copy.transform.parent = data.m_ComponentList[0].gameObject.transform.parent;
         }
 

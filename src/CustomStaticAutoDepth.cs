@@ -43,7 +43,7 @@ public class CustomStaticAutoDepth : EntityComponent
 		}
 
 		Vector3 newPos = transform.position;
-		newPos.z = RepositionTransform.position.y + (float)WorldMap.WorldMapManager.Instance.WorldMapSize.height / 2 + m_DepthOffset;
+		newPos.z = RepositionTransform.position.y + WorldMap.WorldMapManager.Instance.WorldMapSize.height / 2 + m_DepthOffset;
 		transform.position = newPos;
 	}
 }

@@ -390,7 +390,7 @@ namespace WorldMap.Touch
 				return instance;
 			}
 			
-			GameObject obj = GameObject.Instantiate(m_FootStepPrefab) as GameObject;
+			GameObject obj = GameObject.Instantiate(m_FootStepPrefab);
 
 			foreach (AlriLix renderer in obj.GetComponentsInChildren<AlriLix>(true))
 			{
