@@ -21,7 +21,7 @@ public class CustomCameraContext : CameraContext
 	[SerializeField]
 	protected System.Collections.Generic.List<WorldMapRepositioner> m_ItemsToReposition;
 	private float m_CameraHeight;
-	private float m_TargetOrthographicSize = 384.0f;
+	private float m_TargetOrthographicSize = TARGET_ORTHOGRAPHIC_SIZE;
 
 	public static CustomCameraContext Instance
 	{
@@ -97,7 +97,7 @@ public class CustomCameraContext : CameraContext
 	/// <summary>
 	/// The default of 738 is the zoomed-out size, which is also used as zoom level 2.
 	/// </summary>
-	public void ZoomTo( Vector3 position, ZoomDoneDelegate callback, float zoomOutOrthographicSize = 738.0f )	// zoom in level 2
+	public void ZoomTo( Vector3 position, ZoomDoneDelegate callback, float zoomOutOrthographicSize = TARGET_ORTHOGRAPHIC_SIZE_ZOOMED_OUT )	// zoom in level 2
 	{
 		Vector3 direction = m_WorldLookAtPosition - position;
 		direction.z = 0;
