@@ -28,7 +28,7 @@ public class SkyInteractiveElement : Subject
 
   [SerializeField] protected TouchableCollider m_TouchableCollider;
 
-  protected bool m_IsOverlapingCollider;
+  protected bool m_IsOverlappingCollider;
 
   protected virtual void OnEnable()
   {
