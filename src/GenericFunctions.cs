@@ -34,37 +34,37 @@ public class GenericFunctions : MonoBehaviour
     {
         // A caller-supplied dictionary is filled in place, so passing one that already has
         // MESSAGE, TITLE, YES_BUTTON or NO_BUTTON makes Add throw.
-        Dictionary<string, object> paramDico = parameters != null ? parameters : new Dictionary<string, object>();
-        paramDico.Add("MESSAGE", message);
-        paramDico.Add("TITLE", title);
-        paramDico.Add("YES_BUTTON", LocalizationManager.Instance.GetLocalizedString("CONFIRM_BUTTON_MSG"));
-        paramDico.Add("NO_BUTTON", "X");
+        Dictionary<string, object> actionParameters = parameters != null ? parameters : new Dictionary<string, object>();
+        actionParameters.Add("MESSAGE", message);
+        actionParameters.Add("TITLE", title);
+        actionParameters.Add("YES_BUTTON", LocalizationManager.Instance.GetLocalizedString("CONFIRM_BUTTON_MSG"));
+        actionParameters.Add("NO_BUTTON", "X");
 
-        FlowManager.Instance.TriggerAction(actionKey, paramDico);
+        FlowManager.Instance.TriggerAction(actionKey, actionParameters);
     }
 
     public static void ShowPlayMiniGamePopup(string message, string actionKey = "GO_TO_PLAY_MINIGAME_POPUP", Dictionary<string, object> parameters = null)
     {
         // Same rule as ShowMessageBox: a passed dictionary is mutated, and an existing MESSAGE key
         // makes Add throw.
-        Dictionary<string, object> paramDico = parameters != null ? parameters : new Dictionary<string, object>();
-        paramDico.Add("MESSAGE", message);
+        Dictionary<string, object> actionParameters = parameters != null ? parameters : new Dictionary<string, object>();
+        actionParameters.Add("MESSAGE", message);
 
-        FlowManager.Instance.TriggerAction(actionKey, paramDico);
+        FlowManager.Instance.TriggerAction(actionKey, actionParameters);
     }
 
     public static void ShowYesNoMessageBox(string message, string actionKey = "GO_TO_YES_NO_POPUP", Dictionary<string, object> parameters = null)
     {
         // A passed dictionary is mutated, and existing MESSAGE, TITLE, YES_BUTTON or NO_BUTTON
         // keys make Add throw.
-        Dictionary<string, object> paramDico = parameters != null ? parameters : new Dictionary<string, object>();
-        paramDico.Add("MESSAGE", message);
-        paramDico.Add("TITLE", string.Empty);
-        paramDico.Add("YES_BUTTON", LocalizationManager.Instance.GetLocalizedString("RESET_YES"));
-        paramDico.Add("NO_BUTTON", LocalizationManager.Instance.GetLocalizedString("RESET_NO"));
+        Dictionary<string, object> actionParameters = parameters != null ? parameters : new Dictionary<string, object>();
+        actionParameters.Add("MESSAGE", message);
+        actionParameters.Add("TITLE", string.Empty);
+        actionParameters.Add("YES_BUTTON", LocalizationManager.Instance.GetLocalizedString("RESET_YES"));
+        actionParameters.Add("NO_BUTTON", LocalizationManager.Instance.GetLocalizedString("RESET_NO"));
        
 
-        FlowManager.Instance.TriggerAction(actionKey, paramDico);
+        FlowManager.Instance.TriggerAction(actionKey, actionParameters);
     }
 
     public static void ShowNoInternetPopup()
