@@ -272,7 +272,7 @@ public class GenericFunctions : MonoBehaviour
         return false;
     }
 
-    public static Rect GetAvaiableRectSize()
+    public static Rect GetAvailableRectSize()
     {
         // The rectangle is one iPad screen centred on the camera, clamped to the plantable
         // collider bounds. Upward it reaches only a quarter height, not half.
@@ -292,7 +292,7 @@ public class GenericFunctions : MonoBehaviour
 
     public static bool IsObjectWithinCamera(Vector3 position)
     {
-        Rect rect = GetAvaiableRectSize();
+        Rect rect = GetAvailableRectSize();
         // The bounds are strict, so a position exactly on an edge counts as outside.
         if (position.x < rect.xMax && position.x > rect.xMin &&
             position.y < rect.yMax && position.y > rect.yMin)

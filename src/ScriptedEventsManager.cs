@@ -317,7 +317,7 @@ public class ScriptedEventsManager : MonoBehaviour
 	/// </summary>
 	public Vector3? GetRandomSpawnablePosition()
 	{
-		Rect rect = GenericFunctions.GetAvaiableRectSize();
+		Rect rect = GenericFunctions.GetAvailableRectSize();
 		float minHeight = GenericFunctions.GetWorldMapPosition(m_MinWeedHeightAnchor.position).y; 
 		List<Vector2> validHoles = new List<Vector2>();
 		Vector3 holePosition = Vector3.zero;
