@@ -114,8 +114,7 @@ public class GenericFunctions : MonoBehaviour
         // rounds up to screen 2.
         float screenNumberFloat = (position.x - GameConstants.IPAD_RESOLUTION.x / 2f) / GameConstants.IPAD_RESOLUTION.x; 
 
-        int screenIndex = Mathf.CeilToInt(screenNumberFloat + 1);
-        return screenIndex;
+        return Mathf.CeilToInt(screenNumberFloat + 1);
     }
 
     public static void ClearConsole()
@@ -126,8 +125,7 @@ public class GenericFunctions : MonoBehaviour
     {
         // Returns a bit mask rather than a layer index. An unknown name gives NameToLayer -1, and
         // shifting 1 by -1 gives a mask with only the top bit set.
-        int layerUI = 1 << LayerMask.NameToLayer(layerName);
-        return layerUI;
+        return 1 << LayerMask.NameToLayer(layerName);
     }
 
     /// <summary>
