@@ -391,7 +391,7 @@ public class FlowManager : SingletonComponent<FlowManager>
 			return null;
 		}
 
-		GameObject instance = Instantiate(prefab) as GameObject;
+		GameObject instance = Instantiate(prefab);
 		instance.name = prefab.name;
 		instance.transform.SetParent(m_ViewsRoot != null ? m_ViewsRoot : transform, true);
 		instance.SetActive(true);

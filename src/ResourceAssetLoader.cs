@@ -56,7 +56,7 @@ public static class ResourceAssetLoader
 				return null;
 			}
 
-			GameObject instance = Instantiate(prefab) as GameObject;
+			GameObject instance = Instantiate(prefab);
 			instance.transform.SetParent(parent, false);
 			if (resetLocalValues)
 			{
