@@ -272,7 +272,7 @@ namespace PersistentData
 
         void ReloadDecorativeItemsEntities()
         {
-            List<KeyValuePair<string, ObjectData>> decorativeItemEntityValues = GetPersistetnDataKeyValuePair<DecorativeItemEntityData>();
+            List<KeyValuePair<string, ObjectData>> decorativeItemEntityValues = GetPersistentDataKeyValuePair<DecorativeItemEntityData>();
 
             foreach (KeyValuePair<string, ObjectData> decorativeItemEntityValue in decorativeItemEntityValues)
             {
@@ -302,7 +302,7 @@ namespace PersistentData
         }
         #endregion
 
-        private List<KeyValuePair<string, ObjectData>> GetPersistetnDataKeyValuePair<T>() where T : ObjectData
+        private List<KeyValuePair<string, ObjectData>> GetPersistentDataKeyValuePair<T>() where T : ObjectData
         {
             List<KeyValuePair<string, ObjectData>> persistentDataOfTypetList = new List<KeyValuePair<string, ObjectData>>();
 
