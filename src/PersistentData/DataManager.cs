@@ -221,34 +221,34 @@ namespace PersistentData
 
         List<T> GetPersistentDataValuesOfType<T>() where T : ObjectData
         {
-            List<T> persistentDataOfTypetList = new List<T>();
+            List<T> persistentDataOfTypeList = new List<T>();
 
             foreach (ObjectData persistantData in m_PersistentData.Values)
             {
                 // The type must match exactly; subclasses of T are not returned.
                 if (persistantData.GetType() == typeof(T))
                 {
-                    persistentDataOfTypetList.Add(persistantData as T);
+                    persistentDataOfTypeList.Add(persistantData as T);
                 }
             }
 
 
-            return persistentDataOfTypetList;
+            return persistentDataOfTypeList;
         }
 
         List<string> GetPersistentDataKeysOfType<T>() where T : ObjectData
         {
-            List<string> persistentDataOfTypetList = new List<string>();
+            List<string> persistentDataOfTypeList = new List<string>();
 
             foreach (KeyValuePair<string, ObjectData> persistantData in m_PersistentData)
             {
                 if (persistantData.Value.GetType() == typeof(T))
                 {
-                    persistentDataOfTypetList.Add(persistantData.Key);
+                    persistentDataOfTypeList.Add(persistantData.Key);
                 }
             }
 
-            return persistentDataOfTypetList;
+            return persistentDataOfTypeList;
         }
 
         public void LoadSavedEntities()
@@ -304,18 +304,18 @@ namespace PersistentData
 
         private List<KeyValuePair<string, ObjectData>> GetPersistentDataKeyValuePair<T>() where T : ObjectData
         {
-            List<KeyValuePair<string, ObjectData>> persistentDataOfTypetList = new List<KeyValuePair<string, ObjectData>>();
+            List<KeyValuePair<string, ObjectData>> persistentDataOfTypeList = new List<KeyValuePair<string, ObjectData>>();
 
             foreach (KeyValuePair<string, ObjectData> persistantData in m_PersistentData)
             {
                 if (persistantData.Value.GetType() == typeof(T))
                 {
-                    persistentDataOfTypetList.Add(persistantData);
+                    persistentDataOfTypeList.Add(persistantData);
                 }
             }
 
 
-            return persistentDataOfTypetList;
+            return persistentDataOfTypeList;
         }
     }
 }
