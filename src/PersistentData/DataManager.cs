@@ -186,11 +186,11 @@ namespace PersistentData
 
             // Unlike the string overload, this one stores the new entry straight away, filled from
             // the entity, so later calls return the same object.
-            EntityData persistantData = CreatePersistentData<T>(entity.EntityID);
-            persistantData.SaveFromEntity(entity);
-            m_PersistentData.Add(entity.EntityID, persistantData);
+            EntityData persistentData = CreatePersistentData<T>(entity.EntityID);
+            persistentData.SaveFromEntity(entity);
+            m_PersistentData.Add(entity.EntityID, persistentData);
 
-            return persistantData as T;
+            return persistentData as T;
         }
 
         public bool DataExists<T>(WorldMap.Entities.Entity entity) where T : EntityData
@@ -213,9 +213,9 @@ namespace PersistentData
             }
             else
             {
-                EntityData persistantData = CreatePersistentData<T>(id);
-                persistantData.SaveFromEntity(entity);
-                m_PersistentData.Add(id, persistantData);
+                EntityData persistentData = CreatePersistentData<T>(id);
+                persistentData.SaveFromEntity(entity);
+                m_PersistentData.Add(id, persistentData);
             }
         }
 
@@ -223,12 +223,12 @@ namespace PersistentData
         {
             List<T> persistentDataOfTypeList = new List<T>();
 
-            foreach (ObjectData persistantData in m_PersistentData.Values)
+            foreach (ObjectData persistentData in m_PersistentData.Values)
             {
                 // The type must match exactly; subclasses of T are not returned.
-                if (persistantData.GetType() == typeof(T))
+                if (persistentData.GetType() == typeof(T))
                 {
-                    persistentDataOfTypeList.Add(persistantData as T);
+                    persistentDataOfTypeList.Add(persistentData as T);
                 }
             }
 
@@ -240,11 +240,11 @@ namespace PersistentData
         {
             List<string> persistentDataOfTypeList = new List<string>();
 
-            foreach (KeyValuePair<string, ObjectData> persistantData in m_PersistentData)
+            foreach (KeyValuePair<string, ObjectData> persistentData in m_PersistentData)
             {
-                if (persistantData.Value.GetType() == typeof(T))
+                if (persistentData.Value.GetType() == typeof(T))
                 {
-                    persistentDataOfTypeList.Add(persistantData.Key);
+                    persistentDataOfTypeList.Add(persistentData.Key);
                 }
             }
 
@@ -306,11 +306,11 @@ namespace PersistentData
         {
             List<KeyValuePair<string, ObjectData>> persistentDataOfTypeList = new List<KeyValuePair<string, ObjectData>>();
 
-            foreach (KeyValuePair<string, ObjectData> persistantData in m_PersistentData)
+            foreach (KeyValuePair<string, ObjectData> persistentData in m_PersistentData)
             {
-                if (persistantData.Value.GetType() == typeof(T))
+                if (persistentData.Value.GetType() == typeof(T))
                 {
-                    persistentDataOfTypeList.Add(persistantData);
+                    persistentDataOfTypeList.Add(persistentData);
                 }
             }
 
