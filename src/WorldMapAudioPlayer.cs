@@ -172,12 +172,12 @@ public class WorldMapAudioPlayer : MonoBehaviour
     protected virtual float GetVolumeFromDistance(float distance)
     {
         // We check the volume depending on the distance ONLY after the pass through audio filter
-        float referenceZoomFactor7_8Min = ((WorldMap.Camera.CameraContext)WorldMap.Camera.CameraManager.Instance.Context).ZoomedOutOrthographicSize;
-        float referenceZoomFactor7_8Max = ((WorldMap.Camera.CameraContext)WorldMap.Camera.CameraManager.Instance.Context).ZoomedInOrthographicSize; //384
+        float zoomedOutSize = ((WorldMap.Camera.CameraContext)WorldMap.Camera.CameraManager.Instance.Context).ZoomedOutOrthographicSize;
+        float zoomedInSize = ((WorldMap.Camera.CameraContext)WorldMap.Camera.CameraManager.Instance.Context).ZoomedInOrthographicSize; //384
         // Do a normalized lerp of the distance before we change the volume of the audio player
-        float volume = Mathf.InverseLerp(referenceZoomFactor7_8Max * 2.0f * m_RangeMultiplier, referenceZoomFactor7_8Max * m_RangeMultiplier, distance);
+        float volume = Mathf.InverseLerp(zoomedInSize * 2.0f * m_RangeMultiplier, zoomedInSize * m_RangeMultiplier, distance);
         // Normalize the zoom
-        float zoomFactor = m_DamperingZoomFilter + Mathf.InverseLerp(referenceZoomFactor7_8Min, referenceZoomFactor7_8Max, WorldMap.Camera.CameraManager.Instance.Camera.orthographicSize) * (1f - m_DamperingZoomFilter);
+        float zoomFactor = m_DamperingZoomFilter + Mathf.InverseLerp(zoomedOutSize, zoomedInSize, WorldMap.Camera.CameraManager.Instance.Camera.orthographicSize) * (1f - m_DamperingZoomFilter);
         // Damp the value of the distance inverselerp
         return volume * zoomFactor;
     }
