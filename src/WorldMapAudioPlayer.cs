@@ -60,8 +60,7 @@ public class WorldMapAudioPlayer : MonoBehaviour
             var sourcePos = new Vector2(transform.position.x, transform.position.y);
             float distance = Vector2.Distance(cameraPos, sourcePos);
 
-            float originalVolume = GetVolumeFromDistance(distance);
-            m_AudioSource.volume = originalVolume;
+            m_AudioSource.volume = GetVolumeFromDistance(distance);
 
             AdjustLowPassFilter(distance);
         }
