@@ -34,37 +34,37 @@ public class GenericFunctions : MonoBehaviour
     {
         // A caller-supplied dictionary is filled in place, so passing one that already has
         // MESSAGE, TITLE, YES_BUTTON or NO_BUTTON makes Add throw.
-        Dictionary<string, object> paramDico = parameters != null ? parameters : new Dictionary<string, object>();
-        paramDico.Add("MESSAGE", message);
-        paramDico.Add("TITLE", title);
-        paramDico.Add("YES_BUTTON", LocalizationManager.Instance.GetLocalizedString("CONFIRM_BUTTON_MSG"));
-        paramDico.Add("NO_BUTTON", "X");
+        Dictionary<string, object> actionParameters = parameters != null ? parameters : new Dictionary<string, object>();
+        actionParameters.Add("MESSAGE", message);
+        actionParameters.Add("TITLE", title);
+        actionParameters.Add("YES_BUTTON", LocalizationManager.Instance.GetLocalizedString("CONFIRM_BUTTON_MSG"));
+        actionParameters.Add("NO_BUTTON", "X");
 
-        FlowManager.Instance.TriggerAction(actionKey, paramDico);
+        FlowManager.Instance.TriggerAction(actionKey, actionParameters);
     }
 
     public static void ShowPlayMiniGamePopup(string message, string actionKey = "GO_TO_PLAY_MINIGAME_POPUP", Dictionary<string, object> parameters = null)
     {
         // Same rule as ShowMessageBox: a passed dictionary is mutated, and an existing MESSAGE key
         // makes Add throw.
-        Dictionary<string, object> paramDico = parameters != null ? parameters : new Dictionary<string, object>();
-        paramDico.Add("MESSAGE", message);
+        Dictionary<string, object> actionParameters = parameters != null ? parameters : new Dictionary<string, object>();
+        actionParameters.Add("MESSAGE", message);
 
-        FlowManager.Instance.TriggerAction(actionKey, paramDico);
+        FlowManager.Instance.TriggerAction(actionKey, actionParameters);
     }
 
     public static void ShowYesNoMessageBox(string message, string actionKey = "GO_TO_YES_NO_POPUP", Dictionary<string, object> parameters = null)
     {
         // A passed dictionary is mutated, and existing MESSAGE, TITLE, YES_BUTTON or NO_BUTTON
         // keys make Add throw.
-        Dictionary<string, object> paramDico = parameters != null ? parameters : new Dictionary<string, object>();
-        paramDico.Add("MESSAGE", message);
-        paramDico.Add("TITLE", string.Empty);
-        paramDico.Add("YES_BUTTON", LocalizationManager.Instance.GetLocalizedString("RESET_YES"));
-        paramDico.Add("NO_BUTTON", LocalizationManager.Instance.GetLocalizedString("RESET_NO"));
+        Dictionary<string, object> actionParameters = parameters != null ? parameters : new Dictionary<string, object>();
+        actionParameters.Add("MESSAGE", message);
+        actionParameters.Add("TITLE", string.Empty);
+        actionParameters.Add("YES_BUTTON", LocalizationManager.Instance.GetLocalizedString("RESET_YES"));
+        actionParameters.Add("NO_BUTTON", LocalizationManager.Instance.GetLocalizedString("RESET_NO"));
        
 
-        FlowManager.Instance.TriggerAction(actionKey, paramDico);
+        FlowManager.Instance.TriggerAction(actionKey, actionParameters);
     }
 
     public static void ShowNoInternetPopup()
@@ -114,8 +114,7 @@ public class GenericFunctions : MonoBehaviour
         // rounds up to screen 2.
         float screenNumberFloat = (position.x - GameConstants.IPAD_RESOLUTION.x / 2f) / GameConstants.IPAD_RESOLUTION.x; 
 
-        int screenIndex = Mathf.CeilToInt(screenNumberFloat + 1);
-        return screenIndex;
+        return Mathf.CeilToInt(screenNumberFloat + 1);
     }
 
     public static void ClearConsole()
@@ -126,8 +125,7 @@ public class GenericFunctions : MonoBehaviour
     {
         // Returns a bit mask rather than a layer index. An unknown name gives NameToLayer -1, and
         // shifting 1 by -1 gives a mask with only the top bit set.
-        int layerUI = 1 << LayerMask.NameToLayer(layerName);
-        return layerUI;
+        return 1 << LayerMask.NameToLayer(layerName);
     }
 
     /// <summary>
@@ -272,7 +270,7 @@ public class GenericFunctions : MonoBehaviour
         return false;
     }
 
-    public static Rect GetAvaiableRectSize()
+    public static Rect GetAvailableRectSize()
     {
         // The rectangle is one iPad screen centred on the camera, clamped to the plantable
         // collider bounds. Upward it reaches only a quarter height, not half.
@@ -292,7 +290,7 @@ public class GenericFunctions : MonoBehaviour
 
     public static bool IsObjectWithinCamera(Vector3 position)
     {
-        Rect rect = GetAvaiableRectSize();
+        Rect rect = GetAvailableRectSize();
         // The bounds are strict, so a position exactly on an edge counts as outside.
         if (position.x < rect.xMax && position.x > rect.xMin &&
             position.y < rect.yMax && position.y > rect.yMin)

@@ -186,11 +186,11 @@ namespace PersistentData
 
             // Unlike the string overload, this one stores the new entry straight away, filled from
             // the entity, so later calls return the same object.
-            EntityData persistantData = CreatePersistentData<T>(entity.EntityID);
-            persistantData.SaveFromEntity(entity);
-            m_PersistentData.Add(entity.EntityID, persistantData);
+            EntityData persistentData = CreatePersistentData<T>(entity.EntityID);
+            persistentData.SaveFromEntity(entity);
+            m_PersistentData.Add(entity.EntityID, persistentData);
 
-            return persistantData as T;
+            return persistentData as T;
         }
 
         public bool DataExists<T>(WorldMap.Entities.Entity entity) where T : EntityData
@@ -213,42 +213,42 @@ namespace PersistentData
             }
             else
             {
-                EntityData persistantData = CreatePersistentData<T>(id);
-                persistantData.SaveFromEntity(entity);
-                m_PersistentData.Add(id, persistantData);
+                EntityData persistentData = CreatePersistentData<T>(id);
+                persistentData.SaveFromEntity(entity);
+                m_PersistentData.Add(id, persistentData);
             }
         }
 
         List<T> GetPersistentDataValuesOfType<T>() where T : ObjectData
         {
-            List<T> persistentDataOfTypetList = new List<T>();
+            List<T> persistentDataOfTypeList = new List<T>();
 
-            foreach (ObjectData persistantData in m_PersistentData.Values)
+            foreach (ObjectData persistentData in m_PersistentData.Values)
             {
                 // The type must match exactly; subclasses of T are not returned.
-                if (persistantData.GetType() == typeof(T))
+                if (persistentData.GetType() == typeof(T))
                 {
-                    persistentDataOfTypetList.Add(persistantData as T);
+                    persistentDataOfTypeList.Add(persistentData as T);
                 }
             }
 
 
-            return persistentDataOfTypetList;
+            return persistentDataOfTypeList;
         }
 
         List<string> GetPersistentDataKeysOfType<T>() where T : ObjectData
         {
-            List<string> persistentDataOfTypetList = new List<string>();
+            List<string> persistentDataOfTypeList = new List<string>();
 
-            foreach (KeyValuePair<string, ObjectData> persistantData in m_PersistentData)
+            foreach (KeyValuePair<string, ObjectData> persistentData in m_PersistentData)
             {
-                if (persistantData.Value.GetType() == typeof(T))
+                if (persistentData.Value.GetType() == typeof(T))
                 {
-                    persistentDataOfTypetList.Add(persistantData.Key);
+                    persistentDataOfTypeList.Add(persistentData.Key);
                 }
             }
 
-            return persistentDataOfTypetList;
+            return persistentDataOfTypeList;
         }
 
         public void LoadSavedEntities()
@@ -272,7 +272,7 @@ namespace PersistentData
 
         void ReloadDecorativeItemsEntities()
         {
-            List<KeyValuePair<string, ObjectData>> decorativeItemEntityValues = GetPersistetnDataKeyValuePair<DecorativeItemEntityData>();
+            List<KeyValuePair<string, ObjectData>> decorativeItemEntityValues = GetPersistentDataKeyValuePair<DecorativeItemEntityData>();
 
             foreach (KeyValuePair<string, ObjectData> decorativeItemEntityValue in decorativeItemEntityValues)
             {
@@ -302,20 +302,20 @@ namespace PersistentData
         }
         #endregion
 
-        private List<KeyValuePair<string, ObjectData>> GetPersistetnDataKeyValuePair<T>() where T : ObjectData
+        private List<KeyValuePair<string, ObjectData>> GetPersistentDataKeyValuePair<T>() where T : ObjectData
         {
-            List<KeyValuePair<string, ObjectData>> persistentDataOfTypetList = new List<KeyValuePair<string, ObjectData>>();
+            List<KeyValuePair<string, ObjectData>> persistentDataOfTypeList = new List<KeyValuePair<string, ObjectData>>();
 
-            foreach (KeyValuePair<string, ObjectData> persistantData in m_PersistentData)
+            foreach (KeyValuePair<string, ObjectData> persistentData in m_PersistentData)
             {
-                if (persistantData.Value.GetType() == typeof(T))
+                if (persistentData.Value.GetType() == typeof(T))
                 {
-                    persistentDataOfTypetList.Add(persistantData);
+                    persistentDataOfTypeList.Add(persistentData);
                 }
             }
 
 
-            return persistentDataOfTypetList;
+            return persistentDataOfTypeList;
         }
     }
 }
