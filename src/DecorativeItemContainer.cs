@@ -32,12 +32,12 @@ public class DecorativeItemContainer : GardenDraggableItemContainer
         if (m_CurrentDraggableEntity != null)
             (m_CurrentDraggableEntity as DecorativeItemEntity).HideParticleSystem();
 
-        DecorativeItemScrollDataItem girdItemScrollDataItem = this.ScrollDataItem as DecorativeItemScrollDataItem;
-        if (girdItemScrollDataItem != null)
+        DecorativeItemScrollDataItem gridItemScrollDataItem = this.ScrollDataItem as DecorativeItemScrollDataItem;
+        if (gridItemScrollDataItem != null)
         {
             // Clearing this lets a later refresh of the chest list the item again if it was not
             // placed.
-            girdItemScrollDataItem.IsBeingDragged = false;
+            gridItemScrollDataItem.IsBeingDragged = false;
         }
     }
 
