@@ -328,10 +328,10 @@ public class GardenView : View {
         CustomCameraContext cam = WorldMap.Camera.CameraManager.Instance.Context as CustomCameraContext;
 
         if (cam != null) {
-            Vector3 currentPosistion = cam.m_WorldLookAtPosition;
+            Vector3 currentPosition = cam.m_WorldLookAtPosition;
             // Only x is persisted; y and z keep their current values. With no saved value x
             // becomes DEFAULT_CAMERA_X_POS (512).
-            Vector3 newPosition = new Vector3(SaveManager.Instance.Load<float>(CAMERA_X_POS_SAVE_KEY, DEFAULT_CAMERA_X_POS), currentPosistion.y, currentPosistion.z);
+            Vector3 newPosition = new Vector3(SaveManager.Instance.Load<float>(CAMERA_X_POS_SAVE_KEY, DEFAULT_CAMERA_X_POS), currentPosition.y, currentPosition.z);
 
             cam.m_WorldLookAtPosition = newPosition;
         }
