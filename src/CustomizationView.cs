@@ -935,7 +935,7 @@ public class CustomizationView : View
 
         if(m_SmallPlantEntity != null)
         {
-            ThoughtBubbleManager.Instance.RemovePlantEntityWithThoughBubbleToList(m_SmallPlantEntity);
+            ThoughtBubbleManager.Instance.RemovePlantEntityWithThoughtBubbleToList(m_SmallPlantEntity);
         }
 
         HintController.Instance.StopHint();

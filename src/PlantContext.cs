@@ -84,15 +84,15 @@ public class PlantContext : EntityContext
 			// HarvestState is a GaugeState.
 			if(m_CurrentState is HarvestState && (m_CurrentState as HarvestState).m_HasSprinkles)
 			{
-				ThoughtBubbleManager.Instance.RemovePlantEntityWithThoughBubbleToList( m_PlantEntity);
+				ThoughtBubbleManager.Instance.RemovePlantEntityWithThoughtBubbleToList( m_PlantEntity);
 			}
 			else if(m_CurrentState is GaugeState)
 			{
-				ThoughtBubbleManager.Instance.AddPlantEntityWithThoughBubbleToList(m_PlantEntity, m_PlantEntity.transform.position);
+				ThoughtBubbleManager.Instance.AddPlantEntityWithThoughtBubbleToList(m_PlantEntity, m_PlantEntity.transform.position);
 			}
 			else
 			{
-				ThoughtBubbleManager.Instance.RemovePlantEntityWithThoughBubbleToList(m_PlantEntity);
+				ThoughtBubbleManager.Instance.RemovePlantEntityWithThoughtBubbleToList(m_PlantEntity);
 			}
 		}
 	}

@@ -77,7 +77,7 @@ public class PlantableLocationEntity : TappableEntity, IThoughtBubbleHandler
 
         // Registered with both managers here and removed in OnDestroy, and those managers may
         // already be gone by then.
-        ThoughtBubbleManager.Instance.AddPlantEntityWithThoughBubbleToList(this, transform.position);
+        ThoughtBubbleManager.Instance.AddPlantEntityWithThoughtBubbleToList(this, transform.position);
 
         EntityManager.Instance.AddEntity(this);
     }
@@ -119,7 +119,7 @@ public class PlantableLocationEntity : TappableEntity, IThoughtBubbleHandler
 
         if (!ThoughtBubbleManager.IsInstanceNull)
         {
-            ThoughtBubbleManager.Instance.RemovePlantEntityWithThoughBubbleToList(this);
+            ThoughtBubbleManager.Instance.RemovePlantEntityWithThoughtBubbleToList(this);
         }
 	}
 

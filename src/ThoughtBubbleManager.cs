@@ -3,11 +3,11 @@ using System.Collections.Generic;
 
 /// <summary>
 /// Rotates a thought bubble among the plants on screen, showing one at a time for
-/// THOUGH_BUBBLE_SHOW_TIMER seconds each.
+/// THOUGHT_BUBBLE_SHOW_TIMER seconds each.
 /// </summary>
 public class ThoughtBubbleManager : SingletonComponent<ThoughtBubbleManager>
 {
-	private const float THOUGH_BUBBLE_SHOW_TIMER = 3.0f;
+	private const float THOUGHT_BUBBLE_SHOW_TIMER = 3.0f;
 
 	private Timer m_ThoughtBubbleShowTimer;
 
@@ -20,8 +20,8 @@ public class ThoughtBubbleManager : SingletonComponent<ThoughtBubbleManager>
 	{
 		base.Awake();
 		
-		m_ThoughtBubbleShowTimer = new Timer(THOUGH_BUBBLE_SHOW_TIMER);
-		m_ThoughtBubbleShowTimer.m_OnDone += OnThoughBubbleShowTimerComplete;
+		m_ThoughtBubbleShowTimer = new Timer(THOUGHT_BUBBLE_SHOW_TIMER);
+		m_ThoughtBubbleShowTimer.m_OnDone += OnThoughtBubbleShowTimerComplete;
 		// Lets the rotation timer follow the game's pause state.
 		m_ThoughtBubbleShowTimer.IsHandlingPauseManager = true;
 	}
@@ -40,18 +40,18 @@ public class ThoughtBubbleManager : SingletonComponent<ThoughtBubbleManager>
 
 		if(m_ThoughtBubbleShowTimer!=null)
 		{
-			m_ThoughtBubbleShowTimer.m_OnDone -= OnThoughBubbleShowTimerComplete;
+			m_ThoughtBubbleShowTimer.m_OnDone -= OnThoughtBubbleShowTimerComplete;
 		}
 	}
 
-	public void HideAndStopCurrentThoughBubble(System.Action callback = null)
+	public void HideAndStopCurrentThoughtBubble(System.Action callback = null)
 	{
 		// Throws if no bubble is showing, since m_Entity is null then; callers check this first.
 		m_CurrentPlantThoughtBubbleShown.m_Entity.HideThoughtBubble(callback);
 		m_CurrentPlantThoughtBubbleShown.m_Entity = null;
 	}
 
-	public void AddPlantEntityWithThoughBubbleToList(IThoughtBubbleHandler plantEntity, Vector3 worldPosition)
+	public void AddPlantEntityWithThoughtBubbleToList(IThoughtBubbleHandler plantEntity, Vector3 worldPosition)
 	{
 		sEntity seedEntity = new sEntity(plantEntity, worldPosition);
 
@@ -71,7 +71,7 @@ public class ThoughtBubbleManager : SingletonComponent<ThoughtBubbleManager>
 		}
 	}
 
-	public void RemovePlantEntityWithThoughBubbleToList(IThoughtBubbleHandler plantEntity)
+	public void RemovePlantEntityWithThoughtBubbleToList(IThoughtBubbleHandler plantEntity)
 	{
 		// The position is irrelevant here because equality ignores it.
 		sEntity seedEntity = new sEntity(plantEntity, Vector3.zero);
@@ -96,7 +96,7 @@ public class ThoughtBubbleManager : SingletonComponent<ThoughtBubbleManager>
 	{
 		if(m_CurrentPlantThoughtBubbleShown.m_Entity != null && m_CurrentPlantThoughtBubbleShown.m_Entity == entity)
 		{
-			HideAndStopCurrentThoughBubble(callback);
+			HideAndStopCurrentThoughtBubble(callback);
 		}
 		else if(callback != null)
 		{
@@ -112,7 +112,7 @@ public class ThoughtBubbleManager : SingletonComponent<ThoughtBubbleManager>
 		if(m_CurrentPlantThoughtBubbleShown.m_Entity != null && m_CurrentPlantThoughtBubbleShown.m_Entity != entity)
 		{
 			// Hides the current bubble before showing the new one, so only one is up at a time.
-			HideAndStopCurrentThoughBubble();
+			HideAndStopCurrentThoughtBubble();
 			ShowThoughtBubble(entity);
 		}
 		else if(m_CurrentPlantThoughtBubbleShown.m_Entity == null)
@@ -135,9 +135,9 @@ public class ThoughtBubbleManager : SingletonComponent<ThoughtBubbleManager>
 		m_ThoughtBubbleShowTimer.Restart();
 	}
 
-	public void ShowRandomPlantThoughBubble()
+	public void ShowRandomPlantThoughtBubble()
 	{
-		GenerateListPlantsWithThoughBubbleInScreen();
+		GenerateListPlantsWithThoughtBubbleInScreen();
 
 		sEntity tempEntity = new sEntity();
 
@@ -173,7 +173,7 @@ public class ThoughtBubbleManager : SingletonComponent<ThoughtBubbleManager>
 		m_ThoughtBubbleShowTimer.Start();
 	}
 
-	private void GenerateListPlantsWithThoughBubbleInScreen()
+	private void GenerateListPlantsWithThoughtBubbleInScreen()
 	{
 		m_PlantsWithThoughtBubbleInScreen.Clear();
 
@@ -193,14 +193,14 @@ public class ThoughtBubbleManager : SingletonComponent<ThoughtBubbleManager>
 		}
 	}
 
-	private void OnThoughBubbleShowTimerComplete()
+	private void OnThoughtBubbleShowTimerComplete()
 	{
 		// With several plants on screen the next random bubble waits for the hide to finish. A
 		// lone plant keeps its bubble, and with none showing a bubble is picked at once.
 		if(m_CurrentPlantThoughtBubbleShown.m_Entity != null && m_PlantsWithThoughtBubbleInScreen.Count > 1)
 		{
 			// Gives Priority to OnExlickClick plant thought over a random thought
-			m_CurrentPlantThoughtBubbleShown.m_Entity.HideThoughtBubble(OnForcedThoughBubbleHideComplete);
+			m_CurrentPlantThoughtBubbleShown.m_Entity.HideThoughtBubble(OnForcedThoughtBubbleHideComplete);
 		}
 		else if(m_CurrentPlantThoughtBubbleShown.m_Entity != null && m_PlantsWithThoughtBubbleInScreen.Count == 1)
 		{
@@ -208,13 +208,13 @@ public class ThoughtBubbleManager : SingletonComponent<ThoughtBubbleManager>
 		}
 		else
 		{
-			ShowRandomPlantThoughBubble();
+			ShowRandomPlantThoughtBubble();
 		}
 	}
 
-	private void OnForcedThoughBubbleHideComplete()
+	private void OnForcedThoughtBubbleHideComplete()
 	{
-		ShowRandomPlantThoughBubble();
+		ShowRandomPlantThoughtBubble();
 	}
 
 	private void ShowThoughtBubble(IThoughtBubbleHandler entity)

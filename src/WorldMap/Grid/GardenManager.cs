@@ -360,7 +360,7 @@ namespace WorldMap.Grid
         
             EntityManager.Instance.RemoveEntity(plant);
         
-            SingletonComponent<ThoughtBubbleManager>.Instance.RemovePlantEntityWithThoughBubbleToList(plant);
+            SingletonComponent<ThoughtBubbleManager>.Instance.RemovePlantEntityWithThoughtBubbleToList(plant);
             
             PuffPuffDestroy(plant);
             TelemetryFullyPlantedGarden();
@@ -507,7 +507,7 @@ namespace WorldMap.Grid
             m_Initializers.ForEach(x => x.Initialize());
             InitMusic();
             
-            SingletonComponent<ThoughtBubbleManager>.Instance.ShowRandomPlantThoughBubble();
+            SingletonComponent<ThoughtBubbleManager>.Instance.ShowRandomPlantThoughtBubble();
         }
 
         private Animation GetAvailablePuffAnimation()
