@@ -248,10 +248,10 @@ public class CustomizationView : View
             
             // Initialize the pickup object specific settings
             temp.GetComponentInChildren<SprinkleItemManager>().m_Canvases = m_Canvas;
-            ScrollItemController test = temp.GetComponentInChildren<ScrollItemController>();
-            RevealColourScrollDataItem scrollDataItem = (RevealColourScrollDataItem)test.GetSelectedComponent();
+            ScrollItemController scrollItemController = temp.GetComponentInChildren<ScrollItemController>();
+            RevealColourScrollDataItem scrollDataItem = (RevealColourScrollDataItem)scrollItemController.GetSelectedComponent();
 
-            test.ScrollData.HighlightItem(scrollDataItem.ItemId);
+            scrollItemController.ScrollData.HighlightItem(scrollDataItem.ItemId);
 
             for(int i = 0; i < m_Canvas.Length; ++i)
             {
