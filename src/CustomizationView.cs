@@ -724,24 +724,24 @@ public class CustomizationView : View
             pointInGUICamera.z = this.transform.position.z - 10;
             m_PlantContext.PlantEntity.gameObject.transform.position = pointInGUICamera;
 
-            float k_Magic = 0;
+            float scaleFactor = 0;
 
             // These per-treat factors match the ones used for the photo in WaitAndTakePicture and
             // must change together with them.
             if (m_PlantContext.CurrentState.StateId == eEntityStateId.SEED_STATE)
             {
-                k_Magic = 0.095f;
+                scaleFactor = 0.095f;
             }
             else if(m_PlantContext.PlantEntity.SeedData.m_Treat == GameEnums.eTreat.EGG_CANDY || m_PlantContext.PlantEntity.SeedData.m_Treat == GameEnums.eTreat.GUMMY_BEAR || m_PlantContext.PlantEntity.SeedData.m_Treat == GameEnums.eTreat.CANDY_CANE)
             {
-                k_Magic = 0.31578f;
+                scaleFactor = 0.31578f;
             }
             else 
             {
-                k_Magic = 0.21f;
+                scaleFactor = 0.21f;
             }
 
-            m_PlantContext.PlantEntity.gameObject.transform.localScale = Vector3.one * orthographicMultiplier * k_Magic;
+            m_PlantContext.PlantEntity.gameObject.transform.localScale = Vector3.one * orthographicMultiplier * scaleFactor;
         }
         else if(null != m_PlantingContext)
         {
