@@ -244,11 +244,11 @@ public class CustomizationView : View
                 harvestState.CanvasGroup.gameObject.SetActive(true);
             }
 
-            GameObject temp = m_Loader.LoadAndAssignAssetAsChildren(SPRINKLE_GAME_PREFAB, gameObject.transform, true, false, false);
+            GameObject sprinkleGame = m_Loader.LoadAndAssignAssetAsChildren(SPRINKLE_GAME_PREFAB, gameObject.transform, true, false, false);
             
             // Initialize the pickup object specific settings
-            temp.GetComponentInChildren<SprinkleItemManager>().m_Canvases = m_Canvas;
-            ScrollItemController scrollItemController = temp.GetComponentInChildren<ScrollItemController>();
+            sprinkleGame.GetComponentInChildren<SprinkleItemManager>().m_Canvases = m_Canvas;
+            ScrollItemController scrollItemController = sprinkleGame.GetComponentInChildren<ScrollItemController>();
             RevealColourScrollDataItem scrollDataItem = (RevealColourScrollDataItem)scrollItemController.GetSelectedComponent();
 
             scrollItemController.ScrollData.HighlightItem(scrollDataItem.ItemId);
@@ -279,14 +279,14 @@ public class CustomizationView : View
                 }
             }
 
-            List<RevealColourScrollDataItem> revealColorsItemList = new List<RevealColourScrollDataItem>(temp.GetComponentsInChildren<RevealColourScrollDataItem>());
+            List<RevealColourScrollDataItem> revealColorsItemList = new List<RevealColourScrollDataItem>(sprinkleGame.GetComponentsInChildren<RevealColourScrollDataItem>());
 
             revealColorsItemList.ForEach(x =>
             {
                 x.Init(m_SmallPlantEntity.SeedData.m_Treat);
             });
 
-            m_StickerTray = temp.GetComponentInChildren<SprinkleTrayController>();
+            m_StickerTray = sprinkleGame.GetComponentInChildren<SprinkleTrayController>();
         }
     }
 
