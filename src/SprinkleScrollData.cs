@@ -12,7 +12,7 @@ public class SprinkleScrollData : ScrollData
 	{
 		m_ComponentList.Clear();
 
-		List<ScrollDataItem> items1 = new List<ScrollDataItem>();
+		List<ScrollDataItem> activeItems = new List<ScrollDataItem>();
 
 		ScrollDataItem[] items = GetComponentsInChildren<ScrollDataItem>(true);
 
@@ -23,10 +23,10 @@ public class SprinkleScrollData : ScrollData
 
 			RevealColourScrollDataItem item = items[i] as RevealColourScrollDataItem;
 			items[i].gameObject.SetActive(true);
-			items1.Add(item);
+			activeItems.Add(item);
 		}
 
-		m_ComponentList.AddRange(items1);
+		m_ComponentList.AddRange(activeItems);
 	}
 
 	public override void FeedComponentList()
