@@ -39,11 +39,11 @@ public class SeedScrollData : ScrollData
             {
                 items[i].gameObject.SetActive(true);
 
-                TreatDraggableScrollDataItem p = items[i] as TreatDraggableScrollDataItem;
+                TreatDraggableScrollDataItem treatItem = items[i] as TreatDraggableScrollDataItem;
 
-                if(p != null)
+                if(treatItem != null)
                 {
-                    p.Initialize();
+                    treatItem.Initialize();
                 }
 
                 item.IsUnlocked = CandyGardenLockableItem.IsItemUnlocked(seedName);
