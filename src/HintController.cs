@@ -202,12 +202,12 @@ public class HintController : SingletonComponent<HintController>, IObserver
     #endregion
 
     #region Show type functions
-    public void ShowCloudHint(Transform plant, float delay = 10f)
+    public void ShowCloudHint(Transform plant, float delay = DEFAULT_HINT_DELAY)
     {
         ShowHint(eHintType.DRAG, m_CloudTransform, Vector3.zero, null, plant, false, false, delay, true, false, true, false);
     }
 
-    public void ShowSunHint(Transform plant, float delay = 10f)
+    public void ShowSunHint(Transform plant, float delay = DEFAULT_HINT_DELAY)
     {
         ShowHint(eHintType.DRAG, m_SunTransform, Vector3.zero, null, plant, false, false, delay, true, false, true, false);
     }
