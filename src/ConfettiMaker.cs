@@ -129,7 +129,7 @@ public class ConfettiMaker : Subject
 		// With no prefabs the pool stays empty, and SpawnConfetti then does nothing.
 		if (m_ConfettiPrefabs.Length > 0)
 		{
-			Confetti confetti = (Confetti)Instantiate(m_ConfettiPrefabs[Random.Range(0, m_ConfettiPrefabs.Length)]);
+			Confetti confetti = Instantiate(m_ConfettiPrefabs[Random.Range(0, m_ConfettiPrefabs.Length)]);
 			confetti.gameObject.layer = LayerMask.NameToLayer("GUI");
 			confetti.transform.parent = transform;
 			confetti.transform.localPosition = Vector3.zero;

@@ -118,9 +118,7 @@ public class SprinkleCanvasGroup : SubjectObserver, ITouchable
 			// larger axis scale. For example, a scale of 1, canvas size 512 and scale (2, 4) gives
 			// 128.
 			canvas.BrushScale = (m_BrushScale * canvas.m_CanvasSize) / Mathf.Max(canvas.m_Renderer.transform.localScale.x, canvas.m_Renderer.transform.localScale.y);
-            // The cast is redundant; it also fails to compile if SprinklesCanvas does not derive
-            // from SubjectObserver.
-            RegisterObserver((SubjectObserver)canvas);
+            RegisterObserver(canvas);
         }
     }
 

@@ -80,7 +80,7 @@ public class SprinkleCanvasRenderer : MonoBehaviour
                 // not pile up textures.
                 CleanCurrentTexture();
                 // Each player instance is going to have its own texture
-                m_Texture = Instantiate(Resources.Load(association.m_TexturePath) as Texture2D) as Texture2D;
+                m_Texture = Instantiate(Resources.Load(association.m_TexturePath) as Texture2D);
                 // Apply the texture
                 m_Renderer.material.SetTexture("_MainTex", m_Texture);
 
