@@ -70,9 +70,7 @@ public class SeedDraggableItemContainer : GardenDraggableItemContainer
 	protected override Vector3 GetInitialPosition()
 	{
 		// The -10 z offset puts the item in front of the scroll view.
-		Vector3 initialPosition = m_ScrollController.transform.position + new Vector3(0,0,-10);
-
-		return initialPosition;
+		return m_ScrollController.transform.position + new Vector3(0,0,-10);
 	}
 
 	protected override Transform GetParent()
