@@ -244,14 +244,14 @@ public class CustomizationView : View
                 harvestState.CanvasGroup.gameObject.SetActive(true);
             }
 
-            GameObject temp = m_Loader.LoadAndAssignAssetAsChildren(SPRINKLE_GAME_PREFAB, gameObject.transform, true, false, false);
+            GameObject sprinkleGame = m_Loader.LoadAndAssignAssetAsChildren(SPRINKLE_GAME_PREFAB, gameObject.transform, true, false, false);
             
             // Initialize the pickup object specific settings
-            temp.GetComponentInChildren<SprinkleItemManager>().m_Canvases = m_Canvas;
-            ScrollItemController test = temp.GetComponentInChildren<ScrollItemController>();
-            RevealColourScrollDataItem scrollDataItem = (RevealColourScrollDataItem)test.GetSelectedComponent();
+            sprinkleGame.GetComponentInChildren<SprinkleItemManager>().m_Canvases = m_Canvas;
+            ScrollItemController scrollItemController = sprinkleGame.GetComponentInChildren<ScrollItemController>();
+            RevealColourScrollDataItem scrollDataItem = (RevealColourScrollDataItem)scrollItemController.GetSelectedComponent();
 
-            test.ScrollData.HighlightItem(scrollDataItem.ItemId);
+            scrollItemController.ScrollData.HighlightItem(scrollDataItem.ItemId);
 
             for(int i = 0; i < m_Canvas.Length; ++i)
             {
@@ -279,14 +279,14 @@ public class CustomizationView : View
                 }
             }
 
-            List<RevealColourScrollDataItem> revealColorsItemList = new List<RevealColourScrollDataItem>(temp.GetComponentsInChildren<RevealColourScrollDataItem>());
+            List<RevealColourScrollDataItem> revealColorsItemList = new List<RevealColourScrollDataItem>(sprinkleGame.GetComponentsInChildren<RevealColourScrollDataItem>());
 
             revealColorsItemList.ForEach(x =>
             {
                 x.Init(m_SmallPlantEntity.SeedData.m_Treat);
             });
 
-            m_StickerTray = temp.GetComponentInChildren<SprinkleTrayController>();
+            m_StickerTray = sprinkleGame.GetComponentInChildren<SprinkleTrayController>();
         }
     }
 
@@ -724,24 +724,24 @@ public class CustomizationView : View
             pointInGUICamera.z = this.transform.position.z - 10;
             m_PlantContext.PlantEntity.gameObject.transform.position = pointInGUICamera;
 
-            float k_Magic = 0;
+            float scaleFactor = 0;
 
             // These per-treat factors match the ones used for the photo in WaitAndTakePicture and
             // must change together with them.
             if (m_PlantContext.CurrentState.StateId == eEntityStateId.SEED_STATE)
             {
-                k_Magic = 0.095f;
+                scaleFactor = 0.095f;
             }
             else if(m_PlantContext.PlantEntity.SeedData.m_Treat == GameEnums.eTreat.EGG_CANDY || m_PlantContext.PlantEntity.SeedData.m_Treat == GameEnums.eTreat.GUMMY_BEAR || m_PlantContext.PlantEntity.SeedData.m_Treat == GameEnums.eTreat.CANDY_CANE)
             {
-                k_Magic = 0.31578f;
+                scaleFactor = 0.31578f;
             }
             else 
             {
-                k_Magic = 0.21f;
+                scaleFactor = 0.21f;
             }
 
-            m_PlantContext.PlantEntity.gameObject.transform.localScale = Vector3.one * orthographicMultiplier * k_Magic;
+            m_PlantContext.PlantEntity.gameObject.transform.localScale = Vector3.one * orthographicMultiplier * scaleFactor;
         }
         else if(null != m_PlantingContext)
         {
@@ -935,7 +935,7 @@ public class CustomizationView : View
 
         if(m_SmallPlantEntity != null)
         {
-            ThoughtBubbleManager.Instance.RemovePlantEntityWithThoughBubbleToList(m_SmallPlantEntity);
+            ThoughtBubbleManager.Instance.RemovePlantEntityWithThoughtBubbleToList(m_SmallPlantEntity);
         }
 
         HintController.Instance.StopHint();
