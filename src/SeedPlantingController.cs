@@ -151,16 +151,16 @@ public class SeedPlantingController : Subject
 			return null;
 		}
 
-		float closet = float.MaxValue;
+		float closest = float.MaxValue;
 		PlantableLocationEntity result = null;
 		foreach (PlantableLocationEntity plantableLocation in m_AvailablePlantableLocations)
 		{
 			position.z = plantableLocation.Center.z;
 			// The z value is copied from each hole, so only the x and y distance counts.
 			float dist = Vector2.Distance(plantableLocation.Center, position);
-			if (dist < closet)
+			if (dist < closest)
 			{
-				closet = dist;
+				closest = dist;
 				result = plantableLocation;
 			}
 		}
