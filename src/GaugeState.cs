@@ -30,7 +30,7 @@ public class GaugeState : InputState {
 
 		// Requires m_ThoughtBubble to be assigned in the inspector; Awake dereferences it without
 		// a null check.
-		m_ThoughtBubble.OnButtonFired = OnThoughBubbleTapped;
+		m_ThoughtBubble.OnButtonFired = OnThoughtBubbleTapped;
 	}
 
 	protected void Update()

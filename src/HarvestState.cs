@@ -296,9 +296,9 @@ public class HarvestState : GaugeState
 		m_SprinkleSmallRenderer.gameObject.SetActive(true);
 	}
 	//------------------------------------------------------------------------
-	protected override void OnThoughBubbleTapped()
+	protected override void OnThoughtBubbleTapped()
 	{
-		base.OnThoughBubbleTapped();
+		base.OnThoughtBubbleTapped();
 		OnEntityTouched();
 	}
 	#endregion

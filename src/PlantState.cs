@@ -75,7 +75,7 @@ public class PlantState : EntityState
 	/// Wired to the bubble's button in GaugeState.Awake; it does nothing unless a stage overrides
 	/// it.
 	/// </summary>
-	protected virtual void OnThoughBubbleTapped()
+	protected virtual void OnThoughtBubbleTapped()
 	{
 
 	}

@@ -72,7 +72,7 @@ public class PlantableLocationEntity : TappableEntity, IThoughtBubbleHandler
         if (m_ThoughtBubble != null)
         {
             // Set a callback for bubble button
-            m_ThoughtBubble.OnButtonFired = OnThoughBubbleTapped;
+            m_ThoughtBubble.OnButtonFired = OnThoughtBubbleTapped;
         }
 
         // Registered with both managers here and removed in OnDestroy, and those managers may
@@ -235,7 +235,7 @@ public class PlantableLocationEntity : TappableEntity, IThoughtBubbleHandler
         Destroy(gameObject);
     }
 
-    private void OnThoughBubbleTapped()
+    private void OnThoughtBubbleTapped()
     {
         // Ignore touch while animation is not done yet
         if (m_HoleAppearTimer.IsStarted && !m_HoleAppearTimer.IsDone)
