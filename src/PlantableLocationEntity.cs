@@ -123,7 +123,7 @@ public class PlantableLocationEntity : TappableEntity, IThoughtBubbleHandler
         }
 	}
 
-	public void ShowHightlight(bool show)
+	public void ShowHighlight(bool show)
 	{
 	    if (m_HighlightParticleSystem != null)
 	    {
