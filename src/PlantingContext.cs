@@ -20,7 +20,7 @@ public class PlantingContext : Context
     private Vector3                             m_TreatSeedStartPosition;
 
     private SeedData                            m_FinalSeedData;
-    private UIPanel.PanelAnimationCompleteDelegate m_PanelCompleteCallbak;
+    private UIPanel.PanelAnimationCompleteDelegate m_PanelCompleteCallback;
     private readonly Vector3 HINT_OFFSET = new Vector3(0f, 0f, -100f);
 
     public GameEnums.eFruit FruitSeed
