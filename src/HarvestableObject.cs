@@ -43,7 +43,7 @@ public class HarvestableObject : SubjectObserver
 
 	protected bool m_IsTap;
 	protected bool m_UpdatePhysics;
-	protected PhysicUpdateData m_Physicsdata = new PhysicUpdateData();
+	protected PhysicUpdateData m_PhysicsData = new PhysicUpdateData();
 	protected Vector3 m_TargetPosition;
 
 	protected BoxCollider m_BoxCollider;
@@ -85,8 +85,8 @@ public class HarvestableObject : SubjectObserver
 		if ( m_UpdatePhysics )
 		{
 			
-			PhysicsController.UpdatePhysicData( m_Physicsdata, true, Vector3.zero );
-			transform.position += m_Physicsdata.deltaPositionInMivilinMeter;
+			PhysicsController.UpdatePhysicData( m_PhysicsData, true, Vector3.zero );
+			transform.position += m_PhysicsData.deltaPositionInMivilinMeter;
 			// Landing is detected only by dropping below the target height, so the launch velocity
 			// must carry the item above the target and then bring it down through it.
 			if ( transform.position.y < m_TargetPosition.y )
@@ -111,7 +111,7 @@ public class HarvestableObject : SubjectObserver
 		// Must run before the velocity is computed, because it moves the item to the target depth
 		// and the launch starts from that position.
 		SetTargetPosition();
-		m_Physicsdata.velocity = PhysicsController.GetVelocityForAirtime( 
+		m_PhysicsData.velocity = PhysicsController.GetVelocityForAirtime( 
 			transform.position,
 			m_TargetPosition,
 			FLYING_TIME );
