@@ -10,7 +10,7 @@ public class ClassicCandyTransitionState : PlantTransitionState
     {
         base.SetColorRamps(plantBuilderInfo);
                
-        Shader colorRampShaderInator = GenericFunctions.GetDefaultColorRampShader();
+        Shader colorRampShader = GenericFunctions.GetDefaultColorRampShader();
         
         // Only runs when the builder info has a StemStripe entry; it holds the Resources path of
         // the ramp texture.
@@ -26,7 +26,7 @@ public class ClassicCandyTransitionState : PlantTransitionState
                     Texture t = Resources.Load( plantBuilderInfo["StemStripe"].ToString() ) as Texture;
                     if( t != null )
                     {
-                        rend.material.shader = colorRampShaderInator;
+                        rend.material.shader = colorRampShader;
                         rend.material.SetTexture("_RampTex", t );
                     }
                 }
