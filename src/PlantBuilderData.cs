@@ -170,8 +170,8 @@ public class PlantBuilderData
 				ArrayList spriteCollectionArray = plantElement.GetElementsByTagName(SPRITE_COLLECTIONS_TAG);
 				foreach (SecurityElement spriteCollection in spriteCollectionArray)
 				{
-					ArrayList spriteCollectionArray2 = spriteCollection.GetElementsByTagName(STATE_TAG);
-					foreach (SecurityElement plantState in spriteCollectionArray2)
+					ArrayList stateArray = spriteCollection.GetElementsByTagName(STATE_TAG);
+					foreach (SecurityElement plantState in stateArray)
 					{
 						if (plantState.Attributes.ContainsKey(NAME_ATTRIBUTE) && plantState.Attributes.ContainsKey(ATLAS_ATTRIBUTE))
 						{
@@ -275,8 +275,8 @@ public class PlantBuilderData
 				ArrayList spriteCollectionArray = plantElement.GetElementsByTagName(SPRITE_COLLECTIONS_TAG);
 				foreach (SecurityElement spriteCollection in spriteCollectionArray)
 				{
-					ArrayList spriteCollectionArray2 = spriteCollection.GetElementsByTagName(STATE_TAG);
-					foreach (SecurityElement plantState in spriteCollectionArray2)
+					ArrayList stateArray = spriteCollection.GetElementsByTagName(STATE_TAG);
+					foreach (SecurityElement plantState in stateArray)
 					{
 						if (plantState.Attributes.ContainsKey(NAME_ATTRIBUTE) && plantState.Attributes.ContainsKey(ATLAS_ATTRIBUTE))
 						{
