@@ -90,7 +90,7 @@ public class DecorativeItemBuilder : MonoBehaviour
 			return null;
 		}
 
-		DecorativeItemEntity decorativeItem = (Instantiate(prefab) as GameObject).GetComponent<DecorativeItemEntity>();
+		DecorativeItemEntity decorativeItem = Instantiate(prefab).GetComponent<DecorativeItemEntity>();
 		decorativeItem.name = decorationId;
 		decorativeItem.DecorationId = decorationId;
 		return decorativeItem;

@@ -104,7 +104,7 @@ public class PlantBuilder : MonoBehaviour
 	{
 		// GetPlantPrefab returns null when Resources.Load finds nothing at the built path.
 		// Instantiate then fails, so every seed needs a prefab at its path.
-		PlantEntity plantEntity = (Instantiate(GetPlantPrefab(seedData)) as GameObject).GetComponent<PlantEntity>();
+		PlantEntity plantEntity = Instantiate(GetPlantPrefab(seedData)).GetComponent<PlantEntity>();
 
 		// The entity gets a copy of the seed, so later changes to the caller's seedData do not
 		// reach the plant.
@@ -131,7 +131,7 @@ public class PlantBuilder : MonoBehaviour
 		// The big plant loads its prefab from the Big/ folder but keeps the small plant's ID, seed
 		// and builder data. This keeps its coloring the same as the small plant's rather than
 		// picking new colors.
-		PlantEntity plantEntity = (Instantiate(GetPlantPrefab(smallPlant.SeedData, true)) as GameObject).GetComponent<PlantEntity>();
+		PlantEntity plantEntity = Instantiate(GetPlantPrefab(smallPlant.SeedData, true)).GetComponent<PlantEntity>();
 
 		plantEntity.EntityID = smallPlant.EntityID;
 
@@ -159,7 +159,7 @@ public class PlantBuilder : MonoBehaviour
 		// The seed must be read from saved data before loading, because it decides which prefab is
 		// used. Load then restores the rest of the entity from the saved ID, which is why EntityID
 		// is set before Load is called.
-		PlantEntity plantEntity = (Instantiate(GetPlantPrefab(GetSeedDataFromId(savedEntityId))) as GameObject).GetComponent<PlantEntity>();
+		PlantEntity plantEntity = Instantiate(GetPlantPrefab(GetSeedDataFromId(savedEntityId))).GetComponent<PlantEntity>();
 
 		plantEntity.EntityID = savedEntityId;
 

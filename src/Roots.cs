@@ -234,7 +234,7 @@ public class Roots : MonoBehaviour
 			{
 				if(i >= m_Roots.Count)
 				{
-					LineRenderer root = Instantiate(m_Root) as LineRenderer;
+					LineRenderer root = Instantiate(m_Root);
 					root.transform.parent = transform;
 					root.SetVertexCount(3);
 					m_Roots.Add(root);
