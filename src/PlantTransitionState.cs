@@ -161,7 +161,7 @@ public class PlantTransitionState : TransitionState
             return;
         }
 
-        string assetName = m_CurrentContext.PreviousStateId.ToString().EnumToAssetName();
+        string assetName = m_CurrentContext.PreviousStateId.EnumToAssetName();
         if( m_SpriteListDictionary.ContainsKey( assetName ) )
         {
             foreach( AlriLix alriLix in m_SpriteListDictionary[assetName] )
