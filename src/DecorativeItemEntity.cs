@@ -252,9 +252,7 @@ public class DecorativeItemEntity : DraggableEntity
 
     protected override bool CanBePlaced()
     {
-        bool placable = false;
-        placable = GardenManager.Instance.PlantableCollider.OverlapPoint(GetFirstEntityComponent<CustomStaticAutoDepth>().RepositionTransform.position);
-        return placable;
+        return GardenManager.Instance.PlantableCollider.OverlapPoint(GetFirstEntityComponent<CustomStaticAutoDepth>().RepositionTransform.position);
     }
 
     /// <summary>

@@ -24,8 +24,7 @@ public class SeedData
         args.Add(KEY_TREAT, m_Treat.ToString());
         args.Add(KEY_MIX_STATE, m_MixState.ToString());
 
-        string data = MiniJSON.jsonEncode(args, false);
-        return data;
+        return MiniJSON.jsonEncode(args, false);
     }
 
     // Note the static instance method.
