@@ -72,7 +72,7 @@ public class PlantableLocationEntity : TappableEntity, IThoughtBubbleHandler
         if (m_ThoughtBubble != null)
         {
             // Set a callback for bubble button
-            m_ThoughtBubble.OnButtonFired = OnThoughBubbleTapped;
+            m_ThoughtBubble.OnButtonFired = OnThoughtBubbleTapped;
         }
 
         // Registered with both managers here and removed in OnDestroy, and those managers may
@@ -123,7 +123,7 @@ public class PlantableLocationEntity : TappableEntity, IThoughtBubbleHandler
         }
 	}
 
-	public void ShowHightlight(bool show)
+	public void ShowHighlight(bool show)
 	{
 	    if (m_HighlightParticleSystem != null)
 	    {
@@ -235,7 +235,7 @@ public class PlantableLocationEntity : TappableEntity, IThoughtBubbleHandler
         Destroy(gameObject);
     }
 
-    private void OnThoughBubbleTapped()
+    private void OnThoughtBubbleTapped()
     {
         // Ignore touch while animation is not done yet
         if (m_HoleAppearTimer.IsStarted && !m_HoleAppearTimer.IsDone)
