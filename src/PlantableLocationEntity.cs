@@ -151,7 +151,7 @@ public class PlantableLocationEntity : TappableEntity, IThoughtBubbleHandler
         GoToCustomization();
     }
 
-    // Implementation for IThoughBubbleHandler interface
+    // Implementation for IThoughtBubbleHandler interface
     public virtual void ShowThoughtBubble(bool immediate)
     {
         if(m_ThoughtBubble != null)
@@ -160,7 +160,7 @@ public class PlantableLocationEntity : TappableEntity, IThoughtBubbleHandler
         }
     }
 
-    // Implementation for IThoughBubbleHandler interface
+    // Implementation for IThoughtBubbleHandler interface
     public virtual void HideThoughtBubble(System.Action callBack)
     {
         if (m_ThoughtBubble != null)
